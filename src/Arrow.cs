@@ -68,6 +68,7 @@ public class Arrow : MonoBehaviour {
         AllScore = 0;
         ScoringRingScore = 0;
         AnimalScore = 0;
+        ShootToHoStage = 0;
         CollisionGaList.Clear();
         TargetPrefabList.Clear();
         UsedTargetPrefabList.Clear();

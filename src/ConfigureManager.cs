@@ -3,8 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using GameFramework;
 using UnityEngine.UI;
-using HedgehogTeam.EasyTouch;
-using GameFramework.Localization;
 
 
 public class ConfigureManager : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Excel;
 using DG.Tweening;
 using System.Collections.Generic;
 using System;
@@ -262,9 +261,9 @@ public class UIChallengePanel : UIBase {
                 Dic_BtnRewardMission.Add(RewardMission.Id, RewardMission);
             }
         }
-        // This covers keys 1 to Count, including the duplicate last key, so every key from 1 must
+        // This covers keys 1 to Count, not the duplicate last key, so every key from 1 must
         // exist or the lookup throws.
-        for (int i = 0; i < Dic_BtnMission.Count; i++)
+        for (int i = 0; i < CoinC.mCoins.Count; i++)
         {
             SetBtnMission(i + 1);
         }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Stats;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,0 +1,20 @@
+using System;
+
+/// <summary>
+/// Settings of the game.
+/// </summary>
+public class Config : Singleton<Config>
+{
+    // Shows the GM button of the main menu. Off as shipped; the environment variable GAME_GM=1
+    // switches it on.
+    public bool mGM;
+
+    public override void Awake()
+    {
+        base.Awake();
+        if (Environment.GetEnvironmentVariable("GAME_GM") == "1")
+        {
+            mGM = true;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Tabs of the equipment list.
+/// </summary>
+public enum EquipmentCostType
+{
+    Coin,
+    Diamond,
+    Owned,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of equipment.
+/// </summary>
+public enum EquipmentType
+{
+    Bow,
+    Arrow,
+    OpticalSight,
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+
+namespace BRALERELClient
+{
+    /// <summary>
+    /// The component on each pkAudio_ view: plays the view's AudioSource. A one-shot clip goes
+    /// back to the pool when it ends; a looping one stays until its owner returns it.
+    /// </summary>
+    public class LSoundClip : MonoBehaviour
+    {
+        private AudioSource mAudio;
+        private bool mOneShot;
+
+        public void Init(bool loop)
+        {
+            Init(loop, 1f);
+        }
+
+        public void Init(bool loop, float volume)
+        {
+            if (mAudio == null)
+            {
+                mAudio = GetComponent<AudioSource>();
+            }
+            mOneShot = !loop;
+            if (mAudio == null)
+            {
+                return;
+            }
+            mAudio.loop = loop;
+            mAudio.volume = volume;
+            mAudio.Play();
+        }
+
+        void Update()
+        {
+            if (mOneShot && (mAudio == null || !mAudio.isPlaying))
+            {
+                mOneShot = false;
+                PoolManager.Instance.RetrunPrefab(gameObject);
+            }
+        }
+
+        void OnDisable()
+        {
+            mOneShot = false;
+            if (mAudio != null)
+            {
+                mAudio.Stop();
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Stage events sent to the stats.
+/// </summary>
+public enum Mission_State
+{
+    开始,
+    胜利,
+    失败,
+}

@@ -1,0 +1,43 @@
+// Stand-in for Unity IAP's enums ProductType, PurchaseProcessingResult, PurchaseFailureReason, InitializationFailureReason, FakeStoreUIMode.
+namespace UnityEngine.Purchasing
+{
+	public enum ProductType
+	{
+		Consumable,
+		NonConsumable,
+		Subscription
+	}
+
+	public enum PurchaseProcessingResult
+	{
+		Complete,
+		Pending
+	}
+
+	public enum PurchaseFailureReason
+	{
+		PurchasingUnavailable,
+		ExistingPurchasePending,
+		ProductUnavailable,
+		SignatureInvalid,
+		UserCancelled,
+		PaymentDeclined,
+		DuplicateTransaction,
+		Unknown
+	}
+
+	public enum InitializationFailureReason
+	{
+		PurchasingUnavailable,
+		NoProductsAvailable,
+		AppNotKnown
+	}
+
+	/// <summary>How Unity's editor fake store asks the user; recorded here, the billing stand-in answers the same way in every mode.</summary>
+	public enum FakeStoreUIMode
+	{
+		Default,
+		StandardUser,
+		DeveloperUser
+	}
+}

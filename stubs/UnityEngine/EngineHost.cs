@@ -1,0 +1,148 @@
+// Stand-in for the Unity player loop (the Unity engine cannot run here): the host (play/, tests) drives frames, input and the text screen.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    /// <summary>The host side of the engine stand-in: Reset, Step/Run frames, feed input, click, show the UI.</summary>
+    public static partial class EngineHost
+    {
+        static string s_ResourcesPath;
+        static string s_DataPath;
+        static bool s_InStep;
+
+        /// <summary>Folder of the views; default AppContext.BaseDirectory/Resources. Setting it empties the load cache.</summary>
+        public static string ResourcesPath
+        {
+            get { return s_ResourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
+            set
+            {
+                s_ResourcesPath = value;
+                Resources.ClearCache();
+            }
+        }
+
+        /// <summary>Application.dataPath; default env GAME_DATA_PATH, else ./Data.</summary>
+        public static string DataPath
+        {
+            get
+            {
+                if (s_DataPath != null) return s_DataPath;
+                string env = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+                return string.IsNullOrEmpty(env) ? Path.Combine(Directory.GetCurrentDirectory(), "Data") : env;
+            }
+            set { s_DataPath = value; }
+        }
+
+        /// <summary>Empties the scene (no messages), Time, Input, coroutines, pending destroys, loaded
+        /// assets; PlayerPrefs reads its file again; DOTween and physics stand-ins reset.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject go in GameObject.SceneObjects)
+            {
+                go.m_Destroyed = true;
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+            }
+            GameObject.s_Roots.Clear();
+            Lifecycle.Reset();
+            Coroutines.Reset();
+            Time.Reset();
+            Screen.Reset();
+            Input.Reset();
+            Application.Reset();
+            Resources.ClearCache();
+            PlayerPrefs.Reload();
+            Guard(DG.Tweening.DOTweenEngine.Reset);
+            Guard(PhysicsWorld.Reset);
+        }
+
+        /// <summary>One frame of dt seconds (see the frame order in the README).</summary>
+        public static void Step(float dt)
+        {
+            if (s_InStep) throw new InvalidOperationException("EngineHost.Step called from inside a frame");
+            s_InStep = true;
+            try
+            {
+                Input.AdvanceFrame();
+                Time.Advance(dt);
+                Guard(Lifecycle.StartAndUpdate);
+                Guard(() => Coroutines.Resume(false));
+                Guard(PhysicsWorld.Step);
+                Guard(() => DG.Tweening.DOTweenEngine.Step(Time.deltaTime, Time.unscaledDeltaTime));
+                Guard(Lifecycle.LateUpdate);
+                Guard(() => Coroutines.Resume(true));
+                Guard(Lifecycle.ProcessDestroys);
+            }
+            finally
+            {
+                s_InStep = false;
+            }
+        }
+
+        /// <summary>Frames of dt until seconds have passed (at least one frame when seconds &gt; 0).</summary>
+        public static void Run(float seconds, float dt = 1f / 30f)
+        {
+            if (dt <= 0f) throw new ArgumentException("dt must be positive");
+            int frames = (int)Math.Ceiling(seconds / dt - 1e-4);
+            for (int i = 0; i < frames; i++) Step(dt);
+        }
+
+        /// <summary>GetKeyDown and GetKey on the next frame, GetKeyUp the frame after.</summary>
+        public static void Key(KeyCode key) { Input.QueueKey(key); }
+
+        /// <summary>Mouse button 0 (a finger) goes down on the next frame and stays down until Release.</summary>
+        public static void Press() { Input.QueueMouse(0, true); }
+        public static void Release() { Input.QueueMouse(0, false); }
+        public static void Press(int button) { Input.QueueMouse(button, true); }
+        public static void Release(int button) { Input.QueueMouse(button, false); }
+
+        /// <summary>"Mouse X"/"Mouse Y" axis values for the following frames until changed.</summary>
+        public static void Move(float dx, float dy) { Input.SetAxes(dx, dy); }
+
+        /// <summary>Input.mousePosition (screen pixels, origin bottom left).</summary>
+        public static void MouseAt(float x, float y) { Input.SetMousePosition(x, y); }
+
+        /// <summary>Clicks the active object at that path from a root, or of that name (the last one in
+        /// hierarchy order, i.e. the topmost drawn); false when there is none or nothing handled it.</summary>
+        public static bool Click(string nameOrPath)
+        {
+            System.Collections.Generic.List<GameObject> found = GameObject.FindAllActive(nameOrPath);
+            if (found.Count == 0) return false;
+            GameObject go = found[found.Count - 1];
+            string[] parts = nameOrPath.Trim('/').Split('/');
+            if (parts.Length > 1)
+            {
+                // a full path from a root wins over a partial one
+                GameObject rooted = found.FindLast(g => GameObject.Depth(g) == parts.Length - 1);
+                if (rooted != null) go = rooted;
+            }
+            try
+            {
+                return UnityEngine.EventSystems.EventSystem.SimulateClick(go);
+            }
+            catch (Exception ex)
+            {
+                Debug.LogException(ex);
+                return false;
+            }
+        }
+
+        /// <summary>The visible UI as text (UnityEngine.UI.UIPrinter.Print()).</summary>
+        public static string Show()
+        {
+            return UnityEngine.UI.UIPrinter.Print() ?? string.Empty;
+        }
+
+        static void Guard(Action a)
+        {
+            try
+            {
+                a();
+            }
+            catch (Exception ex)
+            {
+                Debug.LogException(ex);
+            }
+        }
+    }
+}
