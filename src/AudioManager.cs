@@ -523,9 +523,9 @@ public class AudioManager : MonoBehaviour {
 
         // load new BGM and set volume
         bool isLoop = true;
-        // Volume is 1 or 0 from the saved sound setting, so music starts muted when sound is off.
+        // Volume is 1 or 0 from the saved music setting, so music starts muted when music is off.
         // AudioBGCall reads isLoop at index 0 and the volume at index 1.
-        PoolManager.Instance.GetPrefab("pkAudio_" + path, gameObject, PrefabType.Sound, AudioBGCall, isLoop, SaveManager._inst.Setting_Sound ? 1 : 0);
+        PoolManager.Instance.GetPrefab("pkAudio_" + path, gameObject, PrefabType.Sound, AudioBGCall, isLoop, SaveManager._inst.Setting_Music ? 1 : 0);
     }
     private void AudioBGCall(GameObject prefab, params object[] numStack) {
 
@@ -549,7 +549,7 @@ public class AudioManager : MonoBehaviour {
 
     /// <summary>
     /// Only the volume changes, so muted music keeps playing at 0. With no music playing this does
-    /// nothing, and the next PlayBGAudio reads SaveManager._inst.Setting_Sound instead.
+    /// nothing, and the next PlayBGAudio reads SaveManager._inst.Setting_Music instead.
     /// </summary>
     public void SetAudioBG(bool value) {
         if (BGM) {

@@ -36,8 +36,6 @@ public class GameMain : Singleton<GameMain>
         PoolManager.Instance.GetPrefab("pkWorldManager", null, PrefabType.Item);
         PoolManager.Instance.GetPrefab("pkPlayer", null, PrefabType.Scene);
         _GameManager._inst.player = Player._inst;
-        _GameManager._inst.AimCamera = Player._inst.AimCamera;
-        _GameManager._inst.TargetParent = WorldManager._inst.TargetParent;
 
         PoolManager.Instance.GetPrefab("UIManager", null, PrefabType.Scene);
         UIManager._inst.GaGameTitle.GetComponent<Button>().onClick.AddListener(UIManager._inst.ClickTitle);
@@ -76,6 +74,8 @@ public class GameMain : Singleton<GameMain>
         {
             PoolManager.Instance.PretreatmentPrefab("pkUIChallengePanel", PrefabType.UI);
             UIMainMenuPanel._inst.Bottom_BtnClick(UIMainMenuPanel._inst.BtnGame);
+            // The face on the map's marker is drawn by the refresh.
+            UIMainMenuPanel._inst.RefreshShowPlayerData();
         }
     }
 }

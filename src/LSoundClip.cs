@@ -13,7 +13,7 @@ namespace BRALERELClient
 
         public void Init(bool loop)
         {
-            Init(loop, 1f);
+            Init(loop, SaveManager._inst == null || SaveManager._inst.Setting_Sound ? 1f : 0f);
         }
 
         public void Init(bool loop, float volume)

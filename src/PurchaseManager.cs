@@ -169,7 +169,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
 
         if (UIShopPanel._inst != null)
         {
-            if (UIShopPanel._inst.transform.parent == UIMainMenuPanel._inst.ImgContent.transform&&UIShopPanel._inst.gameObject.activeSelf)
+            if (UIShopPanel._inst.NowChooseShopID == e.purchasedProduct.definition.id&&UIShopPanel._inst.gameObject.activeSelf)
             {
                 if(UIShopPanel._inst.ShopAllPanel.activeSelf || UIShopPanel._inst.ShopListPanel.activeSelf)
                 {

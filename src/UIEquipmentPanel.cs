@@ -148,6 +148,9 @@ public class UIEquipmentPanel : UIBase
 	private void ChangeShopType(EquipmentType equipmentType)
 	{
 		ShopEquipmentType = equipmentType;
+		// Use and Buy clear the used mark of NowChooseBowBtn, so it must be this type's equipped button.
+		int nowChoose = equipmentType == EquipmentType.Bow ? SaveManager._inst.playerData.NowChooseBow : (equipmentType == EquipmentType.Arrow ? SaveManager._inst.playerData.NowChooseArrow : SaveManager._inst.playerData.NowChooseAim);
+		NowChooseBowBtn = BtnBowList.Find(btn => btn.name == nowChoose.ToString());
 		// All tabs are reset to a transparent sprite and grey text first, then only the chosen tab
 		// is made opaque with white text.
 		BtnBow.sprite = EP_Sprite_BtnOn;

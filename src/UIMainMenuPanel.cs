@@ -338,6 +338,7 @@ public class UIMainMenuPanel : MonoBehaviour
         // The challenge panel fills its parent with no inset.
         ga.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
         ga.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+        UIChallengePanel._inst.OpenChallengeMap();
     }
     /// <summary>
     /// 底部按钮点击监听

@@ -151,6 +151,10 @@ public class _GameManager : MonoBehaviour
         else
             PoolManager.Instance.GetPrefab("pkUIPVEFightPanel", UIManager._inst.gameObject, PrefabType.UI, FightPanelCall);
 
+        // Tutorial (issue 9): before it is passed, the stage runs under the tutorial panel.
+        if (!SaveManager._inst.IsPassTutorial)
+            UIManager._inst.Ga_UITutorialPanel = Instantiate(UIManager._inst.Prefab_UITutorialPanel, UIManager._inst.transform);
+
         if (StageStartEvent != null)
             StageStartEvent(NowStageData);
     }

@@ -106,7 +106,7 @@ public class pkUIGMPanel : MonoBehaviour {
         }
         else if (ga == BtnDoubleLive.gameObject)
         {
-            SaveManager._inst.playerData.NowHP = Mathf.Max(1,SaveManager._inst.playerData.nowHP * 2);
+            SaveManager._inst.playerData.NowHP = Mathf.Max(1,SaveManager._inst.playerData.nowHP * 2) - SaveManager._inst.playerData.nowHP; // the setter adds
             
         }
         else if (ga == BtnUnlockStage.gameObject)

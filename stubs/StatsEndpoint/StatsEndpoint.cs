@@ -19,8 +19,9 @@ using System.Threading;
 /// CA and a leaf for stats.example), reads the POST, answers 200 and records the "log" value.
 /// Nothing is ever forwarded: other hosts get 403. The CA is trusted only in a process started
 /// with SSL_CERT_FILE and STATS_TRUST_FILE naming the same file (it may not exist yet): Start
-/// writes there the system CAs plus this run's CA, before the game's first TLS handshake (.NET
-/// reads the file named by SSL_CERT_FILE when it first builds a chain). See TrustProblem.
+/// writes there the system CAs plus this run's CA (.NET reads the file named by SSL_CERT_FILE when
+/// it first checks a certificate, and re-reads it within 5 s of a change). See TrustProblem.
+/// Connections are served on the endpoint's own threads (the game blocks pool threads).
 /// </summary>
 public static partial class StatsEndpoint
 {
@@ -312,9 +313,20 @@ public static partial class StatsEndpoint
 	/// <summary>One request per tunnel: the answer says Connection: close.</summary>
 	static void ServeHttps(Stream s)
 	{
-		var head = ReadHead(s);
+		Tuple<string, Dictionary<string, string>> head;
+		try
+		{
+			head = ReadHead(s);
+		}
+		catch (IOException)
+		{
+			head = null;
+		}
 		if (head == null)
+		{
+			Console.WriteLine("StatsEndpoint: tunnel closed before a request (does the client trust this run's certificate? see StatsEndpoint.TrustProblem)");
 			return;
+		}
 		string[] requestLine = head.Item1.Split(' ');
 		Dictionary<string, string> headers = head.Item2;
 		if (headers.TryGetValue("expect", out string expect) && expect.Equals("100-continue", StringComparison.OrdinalIgnoreCase))

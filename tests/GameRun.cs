@@ -1,0 +1,66 @@
+// Test harness: runs the game in-process on the engine stand-in, as play/ does.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class GameRun
+{
+    /// <summary>A new, empty PlayerPrefs file for one test.</summary>
+    public static string NewSave()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "archery-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return Path.Combine(dir, "PlayerPrefs.txt");
+    }
+
+    /// <summary>A new save with the tutorial passed, as the menu jobs start from.</summary>
+    public static string PassedSave()
+    {
+        string save = NewSave();
+        PlayerPrefs.FilePath = save;
+        PlayerPrefs.SetString("IsPassTutorial", "true");
+        return save;
+    }
+
+    /// <summary>A fresh scene holding just GameMain on the given save, run for a second.</summary>
+    public static void Start(string save)
+    {
+        EngineHost.Reset();
+        // The scene is cleared without OnDisable: drop the static subscriptions of the last game.
+        ClearStaticEvents(typeof(GameMain));
+        ClearStaticEvents(typeof(MoPubManager));
+        PlayerPrefs.FilePath = save;
+        EngineHost.DataPath = Path.Combine(Path.GetDirectoryName(save), "Data");
+        new GameObject("GameMain").AddComponent<GameMain>();
+        EngineHost.Run(1f);
+    }
+
+    /// <summary>Starts on the save and clicks the title through to the main menu.</summary>
+    public static void StartToMenu(string save)
+    {
+        Start(save);
+        Click("GaGameTitle");
+        EngineHost.Run(2f);
+    }
+
+    public static void Click(string nameOrPath, float wait = 0.5f)
+    {
+        Assert.True(EngineHost.Click(nameOrPath), "click " + nameOrPath);
+        EngineHost.Run(wait);
+    }
+
+    private static void ClearStaticEvents(Type type)
+    {
+        foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+        {
+            if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+            {
+                f.SetValue(null, null);
+            }
+        }
+    }
+}
