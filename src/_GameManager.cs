@@ -497,4 +497,43 @@ public class _GameManager : MonoBehaviour
         if (UIChallengePanel._inst && SaveManager._inst.IsPassTutorial)
             UIChallengePanel._inst.OpenChallengeMap();
     }
+
+    #region PVP (issue 10: PVPStageLine, StartPVP, PVPPanelCall)
+
+    /// <summary>
+    /// The PVP map, read by StrToStageData; both sides get its ArrowNumber.
+    /// </summary>
+    const string PVPStageLine = "StageID_0,StageType_1,StageMap_1,ArrowNumber_5,Star1_0,Star2_0,Star3_0,WindForce_0,WindDirection_0,TimeLimit_60,TargetContect_Target_6_0_2_30_1_1_1_10_0_[AnimationNumber:0],Target_6_-4_2_45_1_1_1_10_0_[AnimationNumber:0],Target_6_4_3_60_1_1_1_10_0_[AnimationNumber:0]";
+
+    /// <summary>
+    /// The friend battle (main menu BtnFriend): the player against AIPlayer; UIPVPFightPanel ends it.
+    /// </summary>
+    public void StartPVP()
+    {
+        gameType = GameType.PVP;
+        Singleton<GameMain>.Instance.ChangeState(EGameStateType.Bttale);
+        UIMainMenuPanel._inst.gameObject.SetActive(false);
+        NowStageData = DataManager._inst.StrToStageData(PVPStageLine);
+        CreateStageWorld(NowStageData);
+        SetStageWind(NowStageData);
+        FighterDataPlayer1.Reset(NowStageData.ArrowNumber);
+        FighterDataPlayer2.Reset(NowStageData.ArrowNumber);
+        // Else Player.Update would lock input by the last PVE panel's arrows or time.
+        NowStageData = null;
+        if (UIPVPFightPanel._inst)
+            PVPPanelCall(UIPVPFightPanel._inst.gameObject);
+        else
+            PoolManager.Instance.GetPrefab("pkUIPVPFightPanel", UIManager._inst.gameObject, PrefabType.UI, PVPPanelCall);
+    }
+
+    void PVPPanelCall(GameObject ga, params object[] numStack)
+    {
+        ga.SetActive(true);
+        ga.transform.SetAsLastSibling();
+        UIPVPFightPanel._inst.PVPStart();
+        player.enabled = true;
+        AIPlayer._inst.NewSearchTarget();
+    }
+
+    #endregion
 }
