@@ -14,7 +14,7 @@ public class AIPlayer : MonoBehaviour
 	[Header("瞄准时间")]
 	public float AimTime = 3f;
 
-	TargetPrefab mTarget;
+	bool mSearching;
 	float mWait;
 
 	void Awake()
@@ -22,13 +22,35 @@ public class AIPlayer : MonoBehaviour
 		_inst = this;
 	}
 
+	/// <summary>
+	/// The next shot, AimTime from now, while the AI has arrows.
+	/// </summary>
 	public void NewSearchTarget()
 	{
-		mTarget = null;
-		if (_GameManager._inst.FighterDataPlayer2.Arrow <= 0)
+		mSearching = _GameManager._inst.FighterDataPlayer2.Arrow > 0;
+		mWait = AimTime;
+	}
+
+	void Update()
+	{
+		if (!mSearching || UIPVPFightPanel._inst.GameTime <= 0)
 		{
 			return;
 		}
+		mWait -= Time.deltaTime;
+		TargetPrefab target = mWait <= 0 ? PickTarget() : null;
+		if (target)
+		{
+			mSearching = false;
+			PoolManager.Instance.GetPrefab("pk" + ArrowC.mArrows[1001].prefabName, null, PrefabType.Item, ArrowCall, target);
+		}
+	}
+
+	/// <summary>
+	/// One of the first three live targets of the list, by the weights ShootTarget1..3.
+	/// </summary>
+	TargetPrefab PickTarget()
+	{
 		List<TargetPrefab> list = _GameManager._inst.TargetList;
 		int[] weights = { Data.ShootTarget1, Data.ShootTarget2, Data.ShootTarget3 };
 		int sum = 0;
@@ -40,32 +62,18 @@ public class AIPlayer : MonoBehaviour
 			}
 		}
 		int r = Random.Range(0, sum);
-		for (int i = 0; i < list.Count && i < 3 && mTarget == null; i++)
+		for (int i = 0; i < list.Count && i < 3; i++)
 		{
 			if (list[i])
 			{
 				if (r < weights[i])
 				{
-					mTarget = list[i];
+					return list[i];
 				}
 				r -= weights[i];
 			}
 		}
-		mWait = AimTime;
-	}
-
-	void Update()
-	{
-		if (mTarget == null || UIPVPFightPanel._inst.GameTime <= 0)
-		{
-			return;
-		}
-		mWait -= Time.deltaTime;
-		if (mWait <= 0)
-		{
-			PoolManager.Instance.GetPrefab("pk" + ArrowC.mArrows[1001].prefabName, null, PrefabType.Item, ArrowCall, mTarget);
-			mTarget = null;
-		}
+		return null;
 	}
 
 	void ArrowCall(GameObject prefab, params object[] numStack)

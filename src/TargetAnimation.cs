@@ -640,7 +640,7 @@ public class TargetAnimation : MonoBehaviour
 
         if (IsPause)
         {
-            Pause_NowAnimationNumber = NowAnimationNumber;
+            Pause_NowAnimationNumber = NowAnimationNumber + 1;
             return;
         }
         // Two channels run per step, move and rotate, and each counts this down once when it
@@ -1075,8 +1075,8 @@ public class TargetAnimation : MonoBehaviour
         }
         else
         {
-            // Pause stores the step index. After unpause, that step is started again from its
-            // beginning, and the 0 sentinel means there is nothing to resume.
+            // Pause stores the step index plus one. After unpause, that step is started again from
+            // its beginning, and the 0 sentinel means there is nothing to resume.
             if (Pause_NowAnimationNumber != 0)
             {
                 ShowAnimation();

@@ -189,6 +189,7 @@ public class UIMainMenuPanel : MonoBehaviour
         EventTriggerListener.Get(BtnGift.gameObject).onClick = Bottom_BtnClick;
         EventTriggerListener.Get(BtnEquipment.gameObject).onClick = Bottom_BtnClick;
         EventTriggerListener.Get(BtnShop.gameObject).onClick = Bottom_BtnClick;
+        EventTriggerListener.Get(BtnFriend.gameObject).onClick = (ga) => _GameManager._inst.StartPVP();
 
         WhitePanel = UIManager._inst.ImgFlash;
         WhitePanel.gameObject.SetActive(false);

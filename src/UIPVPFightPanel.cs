@@ -247,6 +247,10 @@ public class UIPVPFightPanel : MonoBehaviour
 
 	void ShowMessage()
 	{
+		Player1_Score.text = _GameManager._inst.FighterDataPlayer1.AllScore.ToString();
+		Player2_Score.text = _GameManager._inst.FighterDataPlayer2.AllScore.ToString();
+		Player1_Arrow.text = _GameManager._inst.FighterDataPlayer1.Arrow.ToString();
+		Player2_Arrow.text = _GameManager._inst.FighterDataPlayer2.Arrow.ToString();
 	}
 
 	/// <summary>
@@ -358,6 +362,7 @@ public class UIPVPFightPanel : MonoBehaviour
 			// over 2 s and is hidden.
 			this.gameObject.SetActive(false);
 			UIMainMenuPanel._inst.gameObject.SetActive(true);
+			Singleton<GameMain>.Instance.ChangeState(EGameStateType.Game);
 			UIMainMenuPanel._inst.WhitePanel.DOColor(new Color(0, 0, 0, 0), 2).OnComplete(() =>
 			{
 				UIMainMenuPanel._inst.WhitePanel.gameObject.SetActive(false);

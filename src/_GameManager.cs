@@ -18,6 +18,9 @@ public class _GameManager : MonoBehaviour
 
     [Header("世界用摄像机")]
     public Camera MainCamera;
+    /// <summary>
+    /// The scope camera (its own object, not Player.AimCamera, which Player.Update reads every frame).
+    /// </summary>
     [Header("瞄准用摄像机")]
     public Camera AimCamera;
     public Player player;
@@ -98,8 +101,6 @@ public class _GameManager : MonoBehaviour
     {
         if (player == null)
             player = Player._inst;
-        if (AimCamera == null && player != null)
-            AimCamera = player.AimCamera;
         if (TargetParent == null && WorldManager._inst)
             TargetParent = WorldManager._inst.TargetParent;
     }

@@ -1,4 +1,4 @@
-// Stage editor (issue 14): F12's Load/Save of Data/StageData/<id>.txt, and F11 playing from that file.
+// Stage editor (issue 14): F12 Load/Save of Data/StageData/<id>.txt, F11 playing from it, F7 track editor.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,5 +61,34 @@ public class EditorTests
         GameRun.Click("SMD_BtnPlay", 4f);
         Assert.Equal(5, _GameManager._inst.NowStageData.ArrowNumber);
         Assert.Contains("Txt_ArrowNumber: \"5/5\"", EngineHost.Show());
+    }
+
+    [Fact]
+    public void F7TrackEditorDrawsATrackAndPlaysIt()
+    {
+        GameRun.StartToMenu(GameRun.PassedSave());
+        EngineHost.Key(KeyCode.F7);
+        EngineHost.Run(0.5f);
+        TrackEditManager editor = Object.FindObjectOfType<TrackEditManager>();
+
+        EngineHost.Press();
+        for (int i = 0; i < 5; i++)
+        {
+            EngineHost.MouseAt(300 + i * 100, 700);
+            EngineHost.Run(0.1f);
+        }
+        EngineHost.Release();
+        EngineHost.Run(0.1f);
+        Assert.Equal(5, editor.MB_LineRenderer.positionCount);
+
+        EngineHost.Key(KeyCode.P);
+        EngineHost.Run(0.5f);
+        Vector3 moving = editor.Target.transform.localPosition;
+        Assert.True(moving.x > editor.MB_LineRenderer.GetPosition(0).x);
+        EngineHost.Key(KeyCode.O);
+        EngineHost.Run(0.1f);
+        moving = editor.Target.transform.localPosition;
+        EngineHost.Run(0.5f);
+        Assert.Equal(moving, editor.Target.transform.localPosition);
     }
 }
