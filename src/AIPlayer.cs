@@ -10,7 +10,7 @@ public class AIPlayer : MonoBehaviour
 	public static AIPlayer _inst;
 
 	// ShootTarget1..3: weights of the first three targets of the list; Ratio: accuracy in percent.
-	public AIData Data = new AIData { AIRank = 1, ShootTarget1 = 50, ShootTarget2 = 30, ShootTarget3 = 20, Ratio = 60 };
+	public AIData Data = new AIData { ShootTarget1 = 50, ShootTarget2 = 30, ShootTarget3 = 20, Ratio = 60 };
 	[Header("瞄准时间")]
 	public float AimTime = 3f;
 

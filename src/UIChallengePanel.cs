@@ -303,10 +303,11 @@ public class UIChallengePanel : UIBase {
 
     /// <summary>
     /// Redraws only the chosen stage and the one after it, with the unlock animation enabled. The
-    /// Min keeps the next ID within the stage count.
+    /// Min keeps the next ID within the stage count. A reward stage has no stage button to redraw.
     /// </summary>
     public void RefreshMissionBtn(int type = 0)
     {
+        if (!Dic_BtnMission.ContainsKey(NowChooseMission)) return;
         FirstShowBtnMission = true;
         SetBtnMission(this.NowChooseMission);
         SetBtnMission(Mathf.Min(CoinC.mCoins.Count, this.NowChooseMission + 1));

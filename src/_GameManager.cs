@@ -118,6 +118,9 @@ public class _GameManager : MonoBehaviour
         // Targets go back to the pool; the list is rebuilt by the next stage.
         PoolManager.Instance.RetrunPrefabs(mStageTargets);
         TargetList.Clear();
+        // The fight HUD is not part of the menu (the tutorial's pass leaves it on).
+        if (UIPVEFightPanel._inst)
+            UIPVEFightPanel._inst.gameObject.SetActive(false);
         if (UIMainMenuPanel._inst && !UIMainMenuPanel._inst.gameObject.activeSelf)
             UIMainMenuPanel._inst.gameObject.SetActive(true);
     }
@@ -195,6 +198,9 @@ public class _GameManager : MonoBehaviour
             Debug.LogError("pkUIPVEFightPanel missing");
             return;
         }
+        // A panel handed back to the pool (pkUIPVEFightPanel.EixtBattle) is parked outside the canvas.
+        if (ga.transform.parent != UIManager._inst.transform)
+            ga.transform.SetParent(UIManager._inst.transform, false);
         ga.transform.SetAsLastSibling();
         UIPVEFightPanel._inst.PVEStart();
         SetStageWind(NowStageData);
@@ -473,6 +479,8 @@ public class _GameManager : MonoBehaviour
             return;
         if (PlayerPrefs.GetString("RateUsShowed_" + id, string.Empty).Equals("true"))
             return;
+        // Marked here: UIRateUsPanel's own mark uses NowStageData at click time, by then the next stage.
+        PlayerPrefs.SetString("RateUsShowed_" + id, "true");
         if (UIRateUsPanel._inst)
             UIRateUsPanel._inst.ShowPanel();
         else

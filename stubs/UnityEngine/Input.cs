@@ -82,6 +82,8 @@ namespace UnityEngine
             }
             s_PendingKeys.Clear();
             s_Up.ExceptWith(s_Held);
+            // The pointer moves as the axes say (Unity's mouse axes are the pixel delta x 0.1).
+            s_MousePosition += new Vector3(s_MouseX, s_MouseY, 0f) / 0.1f;
 
             for (int b = 0; b < 3; b++)
             {

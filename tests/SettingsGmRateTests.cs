@@ -1,0 +1,166 @@
+// Settings, avatar choice, the GM panel and the rate-us prompt (issue 13), played through the menus.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SettingsGmRateTests
+{
+    private static string Screen()
+    {
+        return EngineHost.Show();
+    }
+
+    private static AudioSource Playing(string clip)
+    {
+        return UnityEngine.Object.FindObjectsOfType<AudioSource>().LastOrDefault(a => a.clip != null && a.clip.name == clip && a.isPlaying);
+    }
+
+    private static void Shoot()
+    {
+        EngineHost.Press();
+        EngineHost.Run(3f);
+        EngineHost.Release();
+        EngineHost.Run(6f);
+    }
+
+    [Fact]
+    public void MusicOffStaysOffAfterARestartAndTheStageResultMusicIsSilentAndSoundOffMutesEffects()
+    {
+        string save = GameRun.PassedSave();
+        GameRun.StartToMenu(save);
+        GameRun.Click("BtnSetting");
+        GameRun.Click("BtnMusic");
+        GameRun.Click("BtnSound", 1.5f);
+        string screen = Screen();
+        Assert.DoesNotContain("BtnMusicOpen", screen);
+        Assert.DoesNotContain("BtnSoundOpen", screen);
+        GameRun.Click("BtnSettingClose", 0.1f);
+        Assert.Equal(0f, Playing("fanhui").volume);
+        GameRun.Click("BtnSetting");
+        GameRun.Click("BtnSound");
+        GameRun.Click("BtnSettingClose");
+
+        GameRun.StartToMenu(save);
+        GameRun.Click("BtnSetting");
+        screen = Screen();
+        Assert.DoesNotContain("BtnMusicOpen", screen);
+        Assert.Contains("BtnSound/BtnSoundOpen: [setting_on]", screen);
+        GameRun.Click("BtnSettingClose");
+
+        // Stage 1 to its result, where the menu music starts: muted with Music off (Sound is on).
+        GameRun.Click("BtnMissionParent/1");
+        GameRun.Click("SMD_BtnPlay", 4f);
+        Assert.Null(AudioManager._inst.BGM);
+        Shoot();
+        Shoot();
+        Shoot();
+        EngineHost.Run(8f);
+        Assert.Contains("SuccessPanel", Screen());
+        AudioSource music = AudioManager._inst.BGM.GetComponent<AudioSource>();
+        Assert.Equal("BGM_LOBBY", music.clip.name);
+        Assert.True(music.isPlaying);
+        Assert.Equal(0f, music.volume);
+    }
+
+    [Fact]
+    public void AChosenFaceIsSavedAndShownOnTheTopBarAfterARestart()
+    {
+        string save = GameRun.PassedSave();
+        GameRun.StartToMenu(save);
+        Assert.Contains("ImgTop/BtnChooseFace/ImgPlayerFace: [1(Clone)]", Screen());
+        GameRun.Click("BtnChooseFace");
+        GameRun.Click("FaceGrid/7");
+        Assert.Contains("ImgTop/BtnChooseFace/ImgPlayerFace: [7(Clone)]", Screen());
+        GameRun.Click("BtnFaceClose");
+
+        GameRun.StartToMenu(save);
+        string screen = Screen();
+        Assert.Contains("ImgTop/BtnChooseFace/ImgPlayerFace: [7(Clone)]", screen);
+        Assert.Contains("PlayerFace/PlayerFaceBG/Image: [7(Clone)]", screen);
+        Assert.DoesNotContain("pkUIFacePanel", screen);
+    }
+
+    [Fact]
+    public void TheGmPanelDoublesCoinsDiamondsAndLivesUnlocksToStage30AndWipesTheSave()
+    {
+        string save = GameRun.PassedSave();
+        GameRun.StartToMenu(save);
+        Assert.DoesNotContain("BtnGM", Screen());
+        Environment.SetEnvironmentVariable("GAME_GM", "1");
+        try
+        {
+            GameRun.StartToMenu(save);
+            GameRun.Click("BtnGM");
+            GameRun.Click("BtnDoubleCoin");
+            GameRun.Click("BtnDoubleDiamond");
+            GameRun.Click("BtnDoubleLive");
+            GameRun.Click("BtnNoWind");
+            string screen = Screen();
+            Assert.Contains("Txt_PlayerMoney: \"4000\"", screen);
+            Assert.Contains("Txt_PlayerDiamond: \"1\"", screen);
+            Assert.Contains("Txt_PlayerHP: \"6/3\"", screen);
+            Assert.Contains("BtnNoWind/ChooseNoWind: [gm_on]", screen);
+            Assert.True(UIManager._inst.GM_NoWind);
+            GameRun.Click("BtnUnlockStage");
+            GameRun.Click("BtnGMClose");
+
+            GameRun.StartToMenu(save);
+            screen = Screen();
+            Assert.Contains("Txt_PlayerMoney: \"4000\"", screen);
+            Assert.Contains("BtnMissionParent/29/ImgStar: [star_3]", screen);
+            Assert.Contains("BtnMissionParent/30: [point_now_hard]", screen);
+            Assert.Contains("BtnMissionParent/31/ImgLock: [lock]", screen);
+
+            GameRun.Click("BtnGM");
+            GameRun.Click("BtnRestart");
+            Assert.False(PlayerPrefs.HasKey("PlayerMoney"));
+            Assert.False(PlayerPrefs.HasKey("ChallengeMissionData"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_GM", null);
+        }
+    }
+
+    [Fact]
+    public void TheRateUsPromptComesOnceAfterStages25And50AndOkOpensTheStore()
+    {
+        string save = GameRun.PassedSave();
+        PlayerPrefs.SetString("ChallengeMissionData", string.Join("_", Enumerable.Repeat("3", 24)));
+        GameRun.StartToMenu(save);
+        // Stage 25 won, as a result leaves it: its data loaded by its panel, its stars saved.
+        GameRun.Click("BtnMissionParent/25");
+        GameRun.Click("SMD_BtnClose");
+        SaveManager._inst.ChallengeMissionDataChange(25, 3);
+        Assert.DoesNotContain("This_Ga: [rateus_bg]", Screen());
+
+        // The next stage's panel (the result's Next button opens it) asks; Close hides it.
+        GameRun.Click("BtnMissionParent/26");
+        Assert.Contains("pkUIRateUsPanel/This_Ga: [rateus_bg]", Screen());
+        GameRun.Click("BtnClose");
+        Assert.DoesNotContain("This_Ga: [rateus_bg]", Screen());
+        Assert.Empty(Application.OpenedURLs);
+
+        // Once per stage: with stage 25 the last stage loaded again, the next panel does not ask.
+        GameRun.Click("SMD_BtnClose");
+        GameRun.Click("BtnMissionParent/25");
+        GameRun.Click("SMD_BtnClose");
+        GameRun.Click("BtnMissionParent/26");
+        Assert.DoesNotContain("This_Ga: [rateus_bg]", Screen());
+
+        // Stage 50 asks too; OK opens the store page and hides the prompt.
+        GameRun.Click("SMD_BtnClose");
+        for (int i = 26; i <= 50; i++)
+        {
+            SaveManager._inst.ChallengeMissionDataChange(i, 3);
+        }
+        GameRun.Click("BtnMissionParent/50");
+        GameRun.Click("SMD_BtnClose");
+        GameRun.Click("BtnMissionParent/51");
+        Assert.Contains("pkUIRateUsPanel/This_Ga: [rateus_bg]", Screen());
+        GameRun.Click("BtnOK");
+        Assert.Equal("https://play.google.com/store/apps/details?id=YOUR_APP_ID", Application.OpenedURLs.Last());
+        Assert.DoesNotContain("This_Ga: [rateus_bg]", Screen());
+    }
+}
