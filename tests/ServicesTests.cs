@@ -1,0 +1,37 @@
+// The outside services as the game calls them: the rewarded video and the stats endpoint.
+using Mobile;
+using UnityEngine;
+using Xunit;
+
+public class ServicesTests
+{
+    [Fact]
+    public void RewardedVideoShownLeavesTheRewardFlag()
+    {
+        GameRun.StartToMenu(GameRun.PassedSave());
+        AdsManager._inst.LoadRewardVideo();
+        EngineHost.Run(3f);
+        Assert.True(AdsManager._inst.IsRewardVideoLoaded());
+        AdsManager._inst.ShowRewardVideo(1);
+        EngineHost.Run(4f);
+        Assert.True(AdsManager._inst.IsGetReward());
+    }
+
+    [Fact]
+    public void StatsEventArrivesAsItsLogLine()
+    {
+        GameRun.Start(GameRun.PassedSave());
+        SaveManager._inst.debugProxyAddress = StatsEndpoint.Start();
+        Assert.Null(StatsEndpoint.TrustProblem);
+        // The first event registers the device (GameServer.Reg) and is dropped.
+        StatServer.Instance.BeginGame(3);
+        Assert.False(string.IsNullOrEmpty(SaveManager._inst.uid));
+        StatServer.Instance.BeginGame(3);
+        string line = StatsEndpoint.WaitForLine(l => l.StartsWith("BeginGame,"), 10000);
+        for (int i = 0; i < 30 && line == null; i++)
+        {
+            EngineHost.Step(1f / 30f);
+        }
+        Assert.Equal("BeginGame," + Application.version + ",1,1,0,0," + SaveManager._inst.uid + ",0,1,0,2000,3,,,,,,,,", line);
+    }
+}
