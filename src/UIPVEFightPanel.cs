@@ -8,7 +8,7 @@ public enum WatchVideoState
     WatchVideoForGetPower,//看视频补体
     WatchVideoForContinue,//看视频继续
     WatchVideoForDoubleMoney,//双倍奖励
-    WatchVideoForNewDayGift,//new-day gift
+    WatchVideoForNewDayGift,//每日礼物
 
 }
 
