@@ -29,8 +29,6 @@ public class StatServer : MonoBehaviour {
         set { }
     }
 
-    HttpWebRequest request;
-    HttpWebResponse response;
     Stream dataStream = null;
 
     /// <summary>
@@ -459,6 +457,9 @@ public class StatServer : MonoBehaviour {
 
         Task.Run(() => {
             var validTask = Task.Run(() => {
+                // Each post has its own request and response: posts run at the same time.
+                HttpWebRequest request = null;
+                HttpWebResponse response = null;
                 try {
                     // This callback is process-wide. It replaces certificate validation for every
                     // HttpWebRequest in the app and accepts a certificate only when there are no
@@ -492,6 +493,8 @@ public class StatServer : MonoBehaviour {
                     // Get Response
                     response = (HttpWebResponse)request.GetResponse();
                     dataStream = response.GetResponseStream();
+                    // Closing frees the connection for the next post.
+                    response.Close();
                 }
                 catch(WebException ex) {
                     // A timeout also aborts the request, while any other network failure is only

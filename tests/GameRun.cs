@@ -36,6 +36,8 @@ static class GameRun
         PlayerPrefs.FilePath = save;
         EngineHost.DataPath = Path.Combine(Path.GetDirectoryName(save), "Data");
         new GameObject("GameMain").AddComponent<GameMain>();
+        // As play/ does: the stats posts go to the local stand-in of their endpoint.
+        SaveManager._inst.debugProxyAddress = StatsEndpoint.Start();
         EngineHost.Run(1f);
     }
 

@@ -21,17 +21,12 @@ public class ServicesTests
     public void StatsEventArrivesAsItsLogLine()
     {
         GameRun.Start(GameRun.PassedSave());
-        SaveManager._inst.debugProxyAddress = StatsEndpoint.Start();
         Assert.Null(StatsEndpoint.TrustProblem);
         // The first event registers the device (GameServer.Reg) and is dropped.
         StatServer.Instance.BeginGame(3);
         Assert.False(string.IsNullOrEmpty(SaveManager._inst.uid));
         StatServer.Instance.BeginGame(3);
-        string line = StatsEndpoint.WaitForLine(l => l.StartsWith("BeginGame,"), 10000);
-        for (int i = 0; i < 30 && line == null; i++)
-        {
-            EngineHost.Step(1f / 30f);
-        }
-        Assert.Equal("BeginGame," + Application.version + ",1,1,0,0," + SaveManager._inst.uid + ",0,1,0,2000,3,,,,,,,,", line);
+        string expected = "BeginGame," + Application.version + ",1,1,0,0," + SaveManager._inst.uid + ",0,1,0,2000,3,,,,,,,,";
+        Assert.Equal(expected, StatsEndpoint.WaitForLine(l => l == expected, 10000));
     }
 }

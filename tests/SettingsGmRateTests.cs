@@ -16,10 +16,22 @@ public class SettingsGmRateTests
         return UnityEngine.Object.FindObjectsOfType<AudioSource>().LastOrDefault(a => a.clip != null && a.clip.name == clip && a.isPlaying);
     }
 
-    private static void Shoot()
+    // Draws for 3 s, aims (mouse right, then down, for those seconds), lets go, waits for the arrow.
+    private static void Shoot(float right = 0f, float down = 0f)
     {
         EngineHost.Press();
         EngineHost.Run(3f);
+        if (right > 0f)
+        {
+            EngineHost.Move(300f, 0f);
+            EngineHost.Run(right);
+        }
+        if (down > 0f)
+        {
+            EngineHost.Move(0f, -300f);
+            EngineHost.Run(down);
+        }
+        EngineHost.Move(0f, 0f);
         EngineHost.Release();
         EngineHost.Run(6f);
     }
@@ -124,32 +136,39 @@ public class SettingsGmRateTests
     }
 
     [Fact]
-    public void TheRateUsPromptComesOnceAfterStages25And50AndOkOpensTheStore()
+    public void TheRateUsPromptComesOnceAfterClearingStage25AndAt50WhereOkOpensTheStore()
     {
         string save = GameRun.PassedSave();
         PlayerPrefs.SetString("ChallengeMissionData", string.Join("_", Enumerable.Repeat("3", 24)));
         GameRun.StartToMenu(save);
-        // Stage 25 won, as a result leaves it: its data loaded by its panel, its stars saved.
+        // Stage 25 won with 10 points: the rabbit (right, down), then the deer as it passes.
         GameRun.Click("BtnMissionParent/25");
-        GameRun.Click("SMD_BtnClose");
-        SaveManager._inst.ChallengeMissionDataChange(25, 3);
+        GameRun.Click("SMD_BtnPlay", 4f);
+        Shoot(1.8f, 0.5f);
+        EngineHost.Run(0.5f);
+        Shoot(0f, 0.2f);
+        Shoot();
+        Shoot();
+        Shoot();
+        EngineHost.Run(6f);
+        Assert.Contains("SuccessPanel/SP_BG/TxtSP_Score: \"10\"", Screen());
         Assert.DoesNotContain("This_Ga: [rateus_bg]", Screen());
 
-        // The next stage's panel (the result's Next button opens it) asks; Close hides it.
-        GameRun.Click("BtnMissionParent/26");
+        // Next opens stage 26's panel, which asks; Close only hides the prompt.
+        GameRun.Click("BtnSP_Next", 2f);
         Assert.Contains("pkUIRateUsPanel/This_Ga: [rateus_bg]", Screen());
         GameRun.Click("BtnClose");
         Assert.DoesNotContain("This_Ga: [rateus_bg]", Screen());
         Assert.Empty(Application.OpenedURLs);
 
-        // Once per stage: with stage 25 the last stage loaded again, the next panel does not ask.
+        // Once: with stage 25 the last stage loaded again, the next panel does not ask.
         GameRun.Click("SMD_BtnClose");
         GameRun.Click("BtnMissionParent/25");
         GameRun.Click("SMD_BtnClose");
         GameRun.Click("BtnMissionParent/26");
         Assert.DoesNotContain("This_Ga: [rateus_bg]", Screen());
 
-        // Stage 50 asks too; OK opens the store page and hides the prompt.
+        // Stages 26..50 saved as won (not played here); after stage 50 OK opens the store page.
         GameRun.Click("SMD_BtnClose");
         for (int i = 26; i <= 50; i++)
         {
@@ -160,7 +179,7 @@ public class SettingsGmRateTests
         GameRun.Click("BtnMissionParent/51");
         Assert.Contains("pkUIRateUsPanel/This_Ga: [rateus_bg]", Screen());
         GameRun.Click("BtnOK");
-        Assert.Equal("https://play.google.com/store/apps/details?id=YOUR_APP_ID", Application.OpenedURLs.Last());
+        Assert.Equal("https://play.google.com/store/apps/details?id=YOUR_APP_ID", Application.OpenedURLs.Single());
         Assert.DoesNotContain("This_Ga: [rateus_bg]", Screen());
     }
 }
