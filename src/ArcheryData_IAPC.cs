@@ -39,7 +39,6 @@ public static class ArcheryData_IAPC
     {
         ArcheryData_IAPData d = new ArcheryData_IAPData();
         d.name = name;
-        d.billingPoint = string.Empty;
         d.price = price;
         d.number = number;
         d.saleNumber = saleNumber;

@@ -1,7 +1,5 @@
 /// <summary>
-/// A product of the shop. name is the store product id and the text key of its title;
-/// billingPoint the store SKU (empty: the name). number is what it grants, saleNumber the amount
-/// before the bonus of discount percent; icon the 1-based sprite of its kind in UIManager.
+/// A product of the shop; name is its store id, billingPoint a store SKU other than the name.
 /// </summary>
 public class ArcheryData_IAPData
 {

@@ -5,8 +5,7 @@ using System;
 /// </summary>
 public class Config : Singleton<Config>
 {
-    // Shows the GM button of the main menu. Off as shipped; the environment variable GAME_GM=1
-    // switches it on.
+    // Shows the GM button of the main menu (off as shipped; GAME_GM=1 switches it on).
     public bool mGM;
 
     public override void Awake()

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Opens the debug views, as UIManager opens the stage editor on F12: F5 PurchaseTest, F6 test, F7 the
-/// track editor. They go under GameMain (first in the scene), so the track editor's camera is Camera.main.
+/// Opens the debug views: F5 PurchaseTest, F6 test, F7 the track editor (under GameMain, so its camera is Camera.main).
 /// </summary>
 public class DebugViewKeys : MonoBehaviour
 {

@@ -11,22 +11,19 @@ namespace BRALERELClient
         private AudioSource mAudio;
         private bool mOneShot;
 
+        void Awake()
+        {
+            mAudio = GetComponent<AudioSource>();
+        }
+
         public void Init(bool loop)
         {
-            Init(loop, SaveManager._inst == null || SaveManager._inst.Setting_Sound ? 1f : 0f);
+            Init(loop, SaveManager._inst.Setting_Sound ? 1f : 0f);
         }
 
         public void Init(bool loop, float volume)
         {
-            if (mAudio == null)
-            {
-                mAudio = GetComponent<AudioSource>();
-            }
             mOneShot = !loop;
-            if (mAudio == null)
-            {
-                return;
-            }
             mAudio.loop = loop;
             mAudio.volume = volume;
             mAudio.Play();
@@ -34,7 +31,7 @@ namespace BRALERELClient
 
         void Update()
         {
-            if (mOneShot && (mAudio == null || !mAudio.isPlaying))
+            if (mOneShot && !mAudio.isPlaying)
             {
                 mOneShot = false;
                 PoolManager.Instance.RetrunPrefab(gameObject);
@@ -43,11 +40,7 @@ namespace BRALERELClient
 
         void OnDisable()
         {
-            mOneShot = false;
-            if (mAudio != null)
-            {
-                mAudio.Stop();
-            }
+            mAudio.Stop();
         }
     }
 }

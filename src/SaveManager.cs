@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using UnityEngine;
 
 public class SaveManager : MonoBehaviour

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of a behaviour that has one instance. Instance is the registered one, or a new one on its
-/// own GameObject when none has registered yet.
+/// Base of a behaviour that has one instance, made on its own GameObject when none is registered.
 /// </summary>
 public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 {
@@ -14,13 +13,8 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
         {
             if (_inst == null)
             {
-                GameObject go = new GameObject(typeof(T).Name);
-                T t = go.AddComponent<T>();
-                // Awake registers it; an override that skips base.Awake() still gets it here.
-                if (_inst == null)
-                {
-                    _inst = t;
-                }
+                // Awake registers it.
+                new GameObject(typeof(T).Name).AddComponent<T>();
             }
             return _inst;
         }

@@ -174,7 +174,7 @@ public class UIManager : MonoBehaviour {
             AudioManager._inst.CreateAudio(AudioEnum.人声_finish);
 			PoolManager.Instance.GetPrefab("pkEffect_finish", this.gameObject, PrefabType.UIAnimation);
 		} else if (str.Equals("TIME UP")) {
-            AudioManager._inst.CreateAudio(AudioEnum.人声_finish);
+            AudioManager._inst.CreateAudio(AudioEnum.人声_timeUp);
 			PoolManager.Instance.GetPrefab("pkEffect_time_up", this.gameObject, PrefabType.UIAnimation);
 		} else if (str.Equals("YOU ARE DEAD")) {
 			PoolManager.Instance.GetPrefab("pkEffect_youareDead", this.gameObject, PrefabType.UIAnimation);

@@ -11,11 +11,6 @@ public class _GameManager : MonoBehaviour
 {
     public static _GameManager _inst;
 
-    /// <summary>
-    /// Raised at the end of StartPlayStage, after the fight panel has started (hook for the tutorial).
-    /// </summary>
-    public static event Action<StageData> StageStartEvent;
-
     [Header("世界用摄像机")]
     public Camera MainCamera;
     /// <summary>
@@ -79,7 +74,7 @@ public class _GameManager : MonoBehaviour
             mWatchVideoState = value;
             mWaitVideoReward = true;
             // A flag left over from an earlier video must drop before a new reward counts.
-            mRewardFlagCleared = !(AdsManager._inst && AdsManager._inst.IsGetReward());
+            mRewardFlagCleared = !AdsManager._inst.IsGetReward();
         }
     }
 
@@ -132,11 +127,6 @@ public class _GameManager : MonoBehaviour
     /// </summary>
     public void StartPlayStage()
     {
-        if (NowStageData == null)
-        {
-            Debug.LogError("StartPlayStage: NowStageData is null");
-            return;
-        }
         Debug.Log("StartPlayStage:" + NowStageData.StageID + " " + NowStageData.StageType);
         gameType = GameType.PVE;
         Singleton<GameMain>.Instance.ChangeState(EGameStateType.Bttale);
@@ -155,12 +145,10 @@ public class _GameManager : MonoBehaviour
         else
             PoolManager.Instance.GetPrefab("pkUIPVEFightPanel", UIManager._inst.gameObject, PrefabType.UI, FightPanelCall);
 
-        // Tutorial (issue 9): before it is passed, the stage runs under the tutorial panel.
+        // Before the tutorial is passed, the stage runs under the tutorial panel.
         if (!SaveManager._inst.IsPassTutorial)
             UIManager._inst.Ga_UITutorialPanel = Instantiate(UIManager._inst.Prefab_UITutorialPanel, UIManager._inst.transform);
 
-        if (StageStartEvent != null)
-            StageStartEvent(NowStageData);
     }
 
     /// <summary>
@@ -193,11 +181,6 @@ public class _GameManager : MonoBehaviour
 
     private void FightPanelCall(GameObject ga, params object[] numStack)
     {
-        if (ga == null)
-        {
-            Debug.LogError("pkUIPVEFightPanel missing");
-            return;
-        }
         // A panel handed back to the pool (pkUIPVEFightPanel.EixtBattle) is parked outside the canvas.
         if (ga.transform.parent != UIManager._inst.transform)
             ga.transform.SetParent(UIManager._inst.transform, false);
@@ -417,7 +400,7 @@ public class _GameManager : MonoBehaviour
 
     public bool IsVideoDownLoad()
     {
-        return AdsManager._inst && AdsManager._inst.IsRewardVideoLoaded();
+        return AdsManager._inst.IsRewardVideoLoaded();
     }
 
     /// <summary>
@@ -425,7 +408,7 @@ public class _GameManager : MonoBehaviour
     /// </summary>
     void CheckVideoReward()
     {
-        if (!mWaitVideoReward || !AdsManager._inst)
+        if (!mWaitVideoReward)
             return;
         bool got = AdsManager._inst.IsGetReward();
         if (!mRewardFlagCleared)
@@ -507,7 +490,7 @@ public class _GameManager : MonoBehaviour
             UIChallengePanel._inst.OpenChallengeMap();
     }
 
-    #region PVP (issue 10: PVPStageLine, StartPVP, PVPPanelCall)
+    #region PVP
 
     /// <summary>
     /// The PVP map, read by StrToStageData; both sides get its ArrowNumber.

@@ -1,4 +1,4 @@
-// Stage editor (issue 14): F12 Load/Save of Data/StageData/<id>.txt, F11 playing from it, F7 track editor.
+// Stage editor: F12 Load/Save of Data/StageData/<id>.txt, F11 playing from it, F7 track editor.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -57,8 +57,7 @@ public class EditorTests
         EngineHost.Key(KeyCode.F11);
         EngineHost.Run(0.5f);
 
-        GameRun.Click("BtnMissionParent/1");
-        GameRun.Click("SMD_BtnPlay", 4f);
+        GameRun.PlayStage("BtnMissionParent/1");
         Assert.Equal(5, _GameManager._inst.NowStageData.ArrowNumber);
         Assert.Contains("Txt_ArrowNumber: \"5/5\"", EngineHost.Show());
     }

@@ -1,4 +1,4 @@
-// Equipment tab (issue 11): buying with coins, the refusal, equipping and what a restart keeps.
+// Equipment tab: buying with coins, the refusal, equipping and what a restart keeps.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -6,11 +6,6 @@ using Xunit;
 public class EquipmentTests
 {
     private const string Grid = "BowGrid/";
-
-    private static PlayerData Player
-    {
-        get { return SaveManager._inst.playerData; }
-    }
 
     private static string OpenEquipment(string save)
     {
@@ -42,8 +37,8 @@ public class EquipmentTests
         Assert.Contains("BowGrid/2/ImgUsed:", screen);
         Assert.DoesNotContain("BowGrid/2/ImgMoney", screen);
         Assert.Equal(500, PlayerPrefs.GetInt("PlayerMoney"));
-        Assert.Contains(2, Player.UnlockEquipmentList);
-        Assert.Equal(2, Player.NowChooseBow);
+        Assert.Contains(2, GameRun.Data.UnlockEquipmentList);
+        Assert.Equal(2, GameRun.Data.NowChooseBow);
     }
 
     [Fact]
@@ -58,9 +53,9 @@ public class EquipmentTests
         Assert.Contains("EP_TxtMessage: \"No enough coins\"", screen);
         Assert.Contains("Txt_PlayerMoney: \"2000\"", screen);
         Assert.Contains("BowGrid/3/ImgMoney/TxtMoney: \"4000\"", screen);
-        Assert.Equal(2000, Player.PlayerMoney);
-        Assert.DoesNotContain(3, Player.UnlockEquipmentList);
-        Assert.Equal(1, Player.NowChooseBow);
+        Assert.Equal(2000, GameRun.Data.PlayerMoney);
+        Assert.DoesNotContain(3, GameRun.Data.UnlockEquipmentList);
+        Assert.Equal(1, GameRun.Data.NowChooseBow);
     }
 
     [Fact]
@@ -84,7 +79,7 @@ public class EquipmentTests
         string screen = EngineHost.Show();
         Assert.Contains("BowGrid/1001/ImgUsed:", screen);
         Assert.DoesNotContain("BowGrid/1002/ImgUsed:", screen);
-        Assert.Equal(1300, Player.PlayerMoney);
+        Assert.Equal(1300, GameRun.Data.PlayerMoney);
 
         // Buying and using arrows and sights left the bow's used mark alone.
         GameRun.Click("BtnBow");
@@ -93,10 +88,10 @@ public class EquipmentTests
         screen = OpenEquipment(save);
         Assert.Contains("BowGrid/2/ImgUsed:", screen);
         Assert.Contains("EP_ImgUsing/mTUsing: \"USING\"", screen);
-        Assert.Equal(new List<int> { 1, 1001, 2001, 2, 1002, 2002 }, Player.UnlockEquipmentList);
-        Assert.Equal(2, Player.NowChooseBow);
-        Assert.Equal(1001, Player.NowChooseArrow);
-        Assert.Equal(2002, Player.NowChooseAim);
-        Assert.Equal(1300, Player.PlayerMoney);
+        Assert.Equal(new List<int> { 1, 1001, 2001, 2, 1002, 2002 }, GameRun.Data.UnlockEquipmentList);
+        Assert.Equal(2, GameRun.Data.NowChooseBow);
+        Assert.Equal(1001, GameRun.Data.NowChooseArrow);
+        Assert.Equal(2002, GameRun.Data.NowChooseAim);
+        Assert.Equal(1300, GameRun.Data.PlayerMoney);
     }
 }

@@ -1,6 +1,7 @@
 // Test harness: runs the game in-process on the engine stand-in, as play/ does.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,19 @@ static class GameRun
         PlayerPrefs.FilePath = save;
         PlayerPrefs.SetString("IsPassTutorial", "true");
         return save;
+    }
+
+    /// <summary>A passed save with stages 1..cleared won at 3 stars.</summary>
+    public static string ClearedSave(int cleared)
+    {
+        string save = PassedSave();
+        PlayerPrefs.SetString("ChallengeMissionData", string.Join("_", Enumerable.Repeat("3", cleared)));
+        return save;
+    }
+
+    public static PlayerData Data
+    {
+        get { return SaveManager._inst.playerData; }
     }
 
     /// <summary>A fresh scene holding just GameMain on the given save, run for a second.</summary>
@@ -53,6 +67,29 @@ static class GameRun
     {
         Assert.True(EngineHost.Click(nameOrPath), "click " + nameOrPath);
         EngineHost.Run(wait);
+    }
+
+    /// <summary>The stage's map button, then PLAY.</summary>
+    public static void PlayStage(string button, float wait = 4f)
+    {
+        Click(button, 1f);
+        Click("SMD_BtnPlay", wait);
+    }
+
+    /// <summary>Press, hold through the draw, aim with each (dx, dy) of the mouse axes for its seconds, let go, wait.</summary>
+    public static void Shoot(float after, params (float dx, float dy, float seconds)[] aims)
+    {
+        EngineHost.Press();
+        EngineHost.Run(3f);
+        Assert.Equal(PlayerState.Aim, Player._inst.CurPlayerState);
+        foreach (var a in aims)
+        {
+            EngineHost.Move(a.dx, a.dy);
+            EngineHost.Run(a.seconds);
+        }
+        EngineHost.Move(0, 0);
+        EngineHost.Release();
+        EngineHost.Run(after);
     }
 
     private static void ClearStaticEvents(Type type)

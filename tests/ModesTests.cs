@@ -1,6 +1,5 @@
-// Issue 8: each stage mode plays to its result; the fight panel's pause, continue, double money, next and retry.
+// Each stage mode plays to its result; the fight panel's pause, continue, double money, next and retry.
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,20 +8,11 @@ public class ModesTests
     static UIPVEFightPanel Panel { get { return UIPVEFightPanel._inst; } }
     static TargetPrefab Target(int i) { return _GameManager._inst.TargetList[i]; }
 
-    // A save with stages 1..cleared at 3 stars, at the map.
-    static void Map(int cleared)
-    {
-        string save = GameRun.PassedSave();
-        PlayerPrefs.SetString("ChallengeMissionData", string.Join("_", Enumerable.Repeat("3", cleared)));
-        GameRun.StartToMenu(save);
-    }
-
-    // The stage's panel, PLAY, then past "go".
+    // At the map with the stages before it cleared: the stage's panel, PLAY, then past "go".
     static void Play(int stage)
     {
-        Map(stage - 1);
-        GameRun.Click(stage.ToString(), 1f);
-        GameRun.Click("SMD_BtnPlay", 4f);
+        GameRun.StartToMenu(GameRun.ClearedSave(stage - 1));
+        GameRun.PlayStage(stage.ToString());
     }
 
     // Draws, aims the straight shot at a world point, waits for ready, lets go and waits.
@@ -126,7 +116,7 @@ public class ModesTests
     public void BeehiveRewardStageUnlocksDailyAndPays()
     {
         // Stage 32 (10001's second stage) cleared with 32 gold medals, 18 needed.
-        Map(32);
+        GameRun.StartToMenu(GameRun.ClearedSave(32));
         GameRun.Click("10001", 1f);
         Assert.Contains("RewardStage_Txt_BtnDes: \"UNLOCK\"", EngineHost.Show());
         GameRun.Click("RewardStage_BtnSure", 1f);

@@ -1,4 +1,4 @@
-// The PVP match (issue 10): opened by the main menu's BtnFriend, played against the AI, back to the menu.
+// The PVP match: opened by the main menu's BtnFriend, played against the AI, back to the menu.
 using UnityEngine;
 using Xunit;
 

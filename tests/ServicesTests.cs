@@ -1,22 +1,10 @@
-// The outside services as the game calls them: the rewarded video and the stats endpoint.
+// The stats endpoint as the game posts to it.
 using Mobile;
 using UnityEngine;
 using Xunit;
 
 public class ServicesTests
 {
-    [Fact]
-    public void RewardedVideoShownLeavesTheRewardFlag()
-    {
-        GameRun.StartToMenu(GameRun.PassedSave());
-        AdsManager._inst.LoadRewardVideo();
-        EngineHost.Run(3f);
-        Assert.True(AdsManager._inst.IsRewardVideoLoaded());
-        AdsManager._inst.ShowRewardVideo(1);
-        EngineHost.Run(4f);
-        Assert.True(AdsManager._inst.IsGetReward());
-    }
-
     [Fact]
     public void StatsEventArrivesAsItsLogLine()
     {

@@ -1,4 +1,4 @@
-// Settings, avatar choice, the GM panel and the rate-us prompt (issue 13), played through the menus.
+// Settings, avatar choice, the GM panel and the rate-us prompt, played through the menus.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -14,26 +14,6 @@ public class SettingsGmRateTests
     private static AudioSource Playing(string clip)
     {
         return UnityEngine.Object.FindObjectsOfType<AudioSource>().LastOrDefault(a => a.clip != null && a.clip.name == clip && a.isPlaying);
-    }
-
-    // Draws for 3 s, aims (mouse right, then down, for those seconds), lets go, waits for the arrow.
-    private static void Shoot(float right = 0f, float down = 0f)
-    {
-        EngineHost.Press();
-        EngineHost.Run(3f);
-        if (right > 0f)
-        {
-            EngineHost.Move(300f, 0f);
-            EngineHost.Run(right);
-        }
-        if (down > 0f)
-        {
-            EngineHost.Move(0f, -300f);
-            EngineHost.Run(down);
-        }
-        EngineHost.Move(0f, 0f);
-        EngineHost.Release();
-        EngineHost.Run(6f);
     }
 
     [Fact]
@@ -61,12 +41,11 @@ public class SettingsGmRateTests
         GameRun.Click("BtnSettingClose");
 
         // Stage 1 to its result, where the menu music starts: muted with Music off (Sound is on).
-        GameRun.Click("BtnMissionParent/1");
-        GameRun.Click("SMD_BtnPlay", 4f);
+        GameRun.PlayStage("BtnMissionParent/1");
         Assert.Null(AudioManager._inst.BGM);
-        Shoot();
-        Shoot();
-        Shoot();
+        GameRun.Shoot(6f);
+        GameRun.Shoot(6f);
+        GameRun.Shoot(6f);
         EngineHost.Run(8f);
         Assert.Contains("SuccessPanel", Screen());
         AudioSource music = AudioManager._inst.BGM.GetComponent<AudioSource>();
@@ -138,18 +117,15 @@ public class SettingsGmRateTests
     [Fact]
     public void TheRateUsPromptComesOnceAfterClearingStage25AndAt50WhereOkOpensTheStore()
     {
-        string save = GameRun.PassedSave();
-        PlayerPrefs.SetString("ChallengeMissionData", string.Join("_", Enumerable.Repeat("3", 24)));
-        GameRun.StartToMenu(save);
+        GameRun.StartToMenu(GameRun.ClearedSave(24));
         // Stage 25 won with 10 points: the rabbit (right, down), then the deer as it passes.
-        GameRun.Click("BtnMissionParent/25");
-        GameRun.Click("SMD_BtnPlay", 4f);
-        Shoot(1.8f, 0.5f);
+        GameRun.PlayStage("BtnMissionParent/25");
+        GameRun.Shoot(6f, (300f, 0f, 1.8f), (0f, -300f, 0.5f));
         EngineHost.Run(0.5f);
-        Shoot(0f, 0.2f);
-        Shoot();
-        Shoot();
-        Shoot();
+        GameRun.Shoot(6f, (0f, -300f, 0.2f));
+        GameRun.Shoot(6f);
+        GameRun.Shoot(6f);
+        GameRun.Shoot(6f);
         EngineHost.Run(6f);
         Assert.Contains("SuccessPanel/SP_BG/TxtSP_Score: \"10\"", Screen());
         Assert.DoesNotContain("This_Ga: [rateus_bg]", Screen());

@@ -1,4 +1,4 @@
-// Shop, lives and rewards (issue 12): unpaid and test-paid purchases, the no-lives panel, life
+// Shop, lives and rewards: unpaid and test-paid purchases, the no-lives panel, life
 // recovery, the daily gift, and purchases from the no-lives and in-fight shops.
 using System;
 using System.Collections.Generic;
@@ -8,11 +8,6 @@ using Xunit;
 
 public class ShopLivesTests
 {
-    private static PlayerData Player
-    {
-        get { return SaveManager._inst.playerData; }
-    }
-
     private static string Save(params (string key, object value)[] entries)
     {
         string save = GameRun.PassedSave();
@@ -41,23 +36,6 @@ public class ShopLivesTests
     {
         GameRun.Click("BtnShop", 1f);
         GameRun.Click("BtnCoin", 1f);
-    }
-
-    private static void PlayStage1()
-    {
-        GameRun.Click("1", 1f);
-        GameRun.Click("SMD_BtnPlay", 6f);
-    }
-
-    private static void MissAShot()
-    {
-        EngineHost.Press();
-        EngineHost.Run(3f);
-        EngineHost.Move(200, 200);
-        EngineHost.Run(1f);
-        EngineHost.Move(0, 0);
-        EngineHost.Release();
-        EngineHost.Run(5f);
     }
 
     [Fact]
@@ -104,14 +82,13 @@ public class ShopLivesTests
     public void LivesSpentToZeroOpenTheNoLivesPanelAndAVideoGivesOneBack()
     {
         GameRun.StartToMenu(Save(("NowHP", 1)));
-        PlayStage1();
+        GameRun.PlayStage("1", 6f);
         Assert.Equal(0, PlayerPrefs.GetInt("NowHP"));
         GameRun.Click("BtnReturnMenu");
         GameRun.Click("WV_Btn_Leave", 4f);
         GameRun.Click("BtnFP_Close", 3f);
 
-        GameRun.Click("1", 1f);
-        GameRun.Click("SMD_BtnPlay", 1f);
+        GameRun.PlayStage("1", 1f);
         string screen = EngineHost.Show();
         Assert.Contains("Txt_PlayerHP: \"0/3\"", screen);
         Assert.Contains("pkUINoLivePanel/This_Ga/mTOutOfLife: \"OUT OF LIFE\"", screen);
@@ -135,7 +112,7 @@ public class ShopLivesTests
         GameRun.StartToMenu(Save(("NowHP", 1), ("HPRecoveTime", started)));
 
         int expected = Math.Min(ConfigureManager._inst.Basic_HP, 1 + 90 / ConfigureManager._inst.HP_Recover_Time);
-        Assert.Equal(expected, Player.NowHP);
+        Assert.Equal(expected, GameRun.Data.NowHP);
         Assert.Equal(expected, PlayerPrefs.GetInt("NowHP"));
         string screen = EngineHost.Show();
         Assert.Contains("Txt_PlayerHP: \"" + expected + "/3\"", screen);
@@ -171,8 +148,7 @@ public class ShopLivesTests
         GameRun.StartToMenu(Save(("NowHP", 0)));
         GameRun.Click("BtnShop", 1f);
         GameRun.Click("BtnGame", 1f);
-        GameRun.Click("1", 1f);
-        GameRun.Click("SMD_BtnPlay", 1f);
+        GameRun.PlayStage("1", 1f);
         GameRun.Click("3 Lives", 0.1f);
 
         FakeStore.CompletePurchase("3 Lives");
@@ -188,10 +164,9 @@ public class ShopLivesTests
     public void DiamondsPaidInTheShopOpenedFromTheSupplyPanelAreGranted()
     {
         GameRun.StartToMenu(GameRun.PassedSave());
-        PlayStage1();
-        MissAShot();
-        MissAShot();
-        MissAShot();
+        GameRun.PlayStage("1", 6f);
+        for (int i = 0; i < 3; i++)
+            GameRun.Shoot(5f, (200, 200, 1f));
         EngineHost.Run(2f);
         Assert.Contains("pkUISupplePanel/This_Ga/ImgBG/Txt_Title: \"NO MORE ARROWS\"", EngineHost.Show());
 

@@ -1,4 +1,4 @@
-// Playing a stage (issue 7): stage 1 from the challenge map, three arrows (hit, miss, hit), the result,
+// Playing a stage: stage 1 from the challenge map, three arrows (hit, miss, hit), the result,
 // the coins and lives, the saved stars and the map afterwards.
 using UnityEngine;
 using Xunit;
@@ -6,22 +6,6 @@ using Xunit;
 public class StageTests
 {
     private const string MapButtons = "UIManager/pkUIMainMenuPanel/ImgContent/pkUIChallengePanel/ChallengeMap/MapContent/BtnMissionParent/";
-
-    /// <summary>Press, hold through the draw, drag (dx) while aiming, release, wait for the shot to end.</summary>
-    private static void Shoot(float dx, float after)
-    {
-        EngineHost.Press();
-        EngineHost.Run(2f);
-        Assert.Equal(PlayerState.Aim, Player._inst.CurPlayerState);
-        if (dx != 0)
-        {
-            EngineHost.Move(dx, 0);
-            EngineHost.Run(2f);
-            EngineHost.Move(0, 0);
-        }
-        EngineHost.Release();
-        EngineHost.Run(after);
-    }
 
     [Fact]
     public void Stage1_HitMissHit_TwoStars_CoinsLifeAndStarsSaved()
@@ -42,18 +26,18 @@ public class StageTests
         Assert.Equal(3, UIPVEFightPanel._inst.NowArrows);
         Assert.True(Player._inst.enabled);
 
-        Shoot(0, 4f);
+        GameRun.Shoot(4f);
         Assert.Equal(10, UIPVEFightPanel._inst.NowPoint);
         Assert.Equal(2, UIPVEFightPanel._inst.NowArrows);
         // The shot camera is gone and the world and scope cameras are back.
         Assert.True(_GameManager._inst.MainCamera.gameObject.activeSelf);
         Assert.True(_GameManager._inst.AimCamera.gameObject.activeSelf);
 
-        Shoot(5, 6f);
+        GameRun.Shoot(6f, (5, 0, 2f));
         Assert.Equal(10, UIPVEFightPanel._inst.NowPoint);
         Assert.Equal(1, UIPVEFightPanel._inst.NowArrows);
 
-        Shoot(0, 10f);
+        GameRun.Shoot(10f);
         Assert.Equal(20, UIPVEFightPanel._inst.NowPoint);
         Assert.Equal(2, UIPVEFightPanel._inst.ResultStar);
         string result = EngineHost.Show();

@@ -1,4 +1,4 @@
-// Issue 9: a new save plays the tutorial from the title; passing it opens the map with stage 1 at 3 stars.
+// A new save plays the tutorial from the title; passing it opens the map with stage 1 at 3 stars.
 using UnityEngine;
 using Xunit;
 

@@ -1,40 +1,48 @@
 // Stand-in for DOTween's static DOTween class (DG.Tweening.DOTween).
+using System;
+
 namespace DG.Tweening
 {
     public partial class DOTween
     {
-        /// <summary>Ease of new Tweeners that get no SetEase (DOTween's default, OutQuad).</summary>
-        public static Ease defaultEaseType = Ease.OutQuad;
-
-        /// <summary>Kills the tweens whose target or id is targetOrId (complete: jump them to their end first, firing OnComplete).</summary>
-        public static int Kill(object targetOrId, bool complete = false)
+        /// <summary>Kills the tweens of this target (complete: jump them to their end first, firing OnComplete).</summary>
+        public static int Kill(object target, bool complete = false)
         {
-            if (targetOrId == null) return 0;
-            return DOTweenEngine.KillWhere(t => ReferenceEquals(t.target, targetOrId) || (t.id != null && (ReferenceEquals(t.id, targetOrId) || (!(t.id is UnityEngine.Object) && t.id.Equals(targetOrId)))), complete);
+            int n = 0;
+            foreach (Tween t in DOTweenEngine.tweens.ToArray())
+            {
+                if (!t.active || !ReferenceEquals(t.target, target)) continue;
+                if (complete) t.DoComplete();
+                t.active = false;
+                n++;
+            }
+            return n;
         }
 
-        public static int KillAll(bool complete = false)
+        // A tween of a value held as floats (1 for float, 3 for Vector3, 4 for Color); shortRotation: each
+        // euler angle takes the shortest way (RotateMode.Fast).
+        internal static Tweener Make(object target, Func<float[]> getter, Action<float[]> setter, float[] end, float duration, bool shortRotation = false)
         {
-            return DOTweenEngine.KillWhere(t => true, complete);
-        }
-
-        public static Sequence Sequence()
-        {
-            Sequence s = new Sequence();
-            DOTweenEngine.Add(s);
-            return s;
-        }
-
-        internal static Tweener Make(object target, System.Func<float[]> getter, System.Action<float[]> setter, float[] endValue, float duration)
-        {
-            Tweener t = new Tweener();
-            t.target = target;
-            t.getter = getter;
-            t.setter = setter;
-            t.endValue = endValue;
-            t.duration = duration < 0 ? 0 : duration;
-            t.easeType = defaultEaseType;
-            DOTweenEngine.Add(t);
+            float[] start = null, change = null;
+            Tweener t = new Tweener { target = target, duration = Math.Max(0f, duration) };
+            t.startup = () =>
+            {
+                start = getter();
+                change = new float[start.Length];
+                for (int i = 0; i < start.Length; i++)
+                {
+                    float ev = shortRotation && end[i] > 360f ? end[i] % 360f : end[i];
+                    float c = ev - start[i], abs = Math.Abs(c);
+                    change[i] = shortRotation && abs > 180f ? (c > 0 ? abs - 360f : 360f - abs) : c;
+                }
+            };
+            t.apply = e =>
+            {
+                float[] v = new float[start.Length];
+                for (int i = 0; i < v.Length; i++) v[i] = start[i] + change[i] * e;
+                setter(v);
+            };
+            DOTweenEngine.tweens.Add(t);
             return t;
         }
     }

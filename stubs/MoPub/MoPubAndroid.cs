@@ -1,10 +1,6 @@
 // Stand-in for MoPub Unity SDK's MoPubAndroid (the Android ads API; the SDK and its ad network cannot run here).
 
-/// <summary>
-/// Static calls as the game makes them. The work is done by the SDK object (MoPubManager) on the
-/// frame loop: see MoPubManager for the timings. Calls before InitializeSdk has finished, or for
-/// an ad unit whose plugin was not loaded, are ignored with a log line, as the SDK does.
-/// </summary>
+/// <summary>Static calls as the game makes them; the SDK object (MoPubManager) does the work.</summary>
 public partial class MoPubAndroid : MoPubBase
 {
 	public static bool IsSdkInitialized

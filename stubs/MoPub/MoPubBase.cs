@@ -3,26 +3,10 @@
 /// <summary>Types shared by the platform classes (MoPubAndroid derives from it).</summary>
 public partial class MoPubBase
 {
-	public enum AdPosition
-	{
-		TopLeft,
-		TopCenter,
-		TopRight,
-		Centered,
-		BottomLeft,
-		BottomCenter,
-		BottomRight
-	}
+	public enum AdPosition { BottomCenter }
 
 	public partial class Consent
 	{
-		public enum Status
-		{
-			Unknown,
-			Denied,
-			DoNotTrack,
-			PotentialWhitelist,
-			Consented
-		}
+		public enum Status { Unknown }
 	}
 }

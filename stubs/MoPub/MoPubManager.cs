@@ -4,32 +4,17 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The SDK object. One is made on first use (a "MoPubManager" object) unless the scene has one.
-/// Its Update advances the SDK by Time.unscaledDeltaTime (ads play while the game is paused) and
-/// fires the static events in this order:
-/// InitializeSdk: OnSdkInitalizedEvent after SdkInitSeconds.
-/// RequestInterstitialAd: OnInterstitialLoadedEvent after InterstitialLoadSeconds.
-/// ShowInterstitialAd (loaded ad): OnInterstitialShownEvent on the next frame, OnInterstitialDismissedEvent InterstitialShowSeconds later.
-/// RequestRewardedVideo: OnRewardedVideoLoadedEvent after RewardedVideoLoadSeconds.
-/// ShowRewardedVideo (loaded video): OnRewardedVideoShownEvent on the next frame, OnRewardedVideoReceivedRewardEvent(unit, RewardLabel, RewardAmount)
-/// RewardedVideoWatchSeconds later, then OnRewardedVideoClosedEvent RewardedVideoCloseSeconds after that.
-/// ShowRewardedVideo without a loaded video: OnRewardedVideoFailedToPlayEvent on the next frame.
-/// CreateBanner: OnAdLoadedEvent(unit, BannerHeight) after BannerLoadSeconds.
-/// State lives on this object: when the scene is cleared (EngineHost.Reset) the next call starts a fresh SDK.
+/// The SDK object, made on first use; its state goes with the scene. Answers come on the frame loop in
+/// real time (ads play while the game is paused): the SDK initialises after 1 s; a banner loads and shows
+/// after 1 s; an interstitial loads after 1.5 s and, once shown, is dismissed 2 s later; a rewarded video
+/// loads after 2 s and, once shown, grants its reward 3 s later and closes 0.5 s after that (shown
+/// without a loaded video, it fails to play). Calls before the SDK is initialised, or for an ad unit
+/// whose plugin was not loaded, are ignored with a log line, as the SDK does.
 /// </summary>
 public partial class MoPubManager : MonoBehaviour
 {
-	public const float SdkInitSeconds = 1f;
-	public const float InterstitialLoadSeconds = 1.5f;
-	public const float InterstitialShowSeconds = 2f;
-	public const float RewardedVideoLoadSeconds = 2f;
-	public const float RewardedVideoWatchSeconds = 3f;
-	public const float RewardedVideoCloseSeconds = 0.5f;
-	public const float BannerLoadSeconds = 1f;
-	public const float BannerHeight = 50f;
-	/// <summary>The reward configured for the rewarded ad unit (MoPub sends the unit's currency name and amount).</summary>
-	public const string RewardLabel = "Reward";
-	public const float RewardAmount = 1f;
+	const string RewardLabel = "Reward";   // the rewarded unit's currency name and amount
+	const float RewardAmount = 1f;
 
 	public static event Action<string> OnSdkInitalizedEvent;
 
@@ -63,16 +48,7 @@ public partial class MoPubManager : MonoBehaviour
 
 	internal sealed class AdUnit
 	{
-		public bool loading;
-		public bool loaded;
-		public bool showing;
-	}
-
-	sealed class Pending
-	{
-		public float due;
-		public long order;
-		public Action action;
+		public bool loading, loaded;
 	}
 
 	static MoPubManager instance;
@@ -81,10 +57,7 @@ public partial class MoPubManager : MonoBehaviour
 	bool initializing;
 	internal readonly Dictionary<string, AdUnit> interstitials = new Dictionary<string, AdUnit>();
 	internal readonly Dictionary<string, AdUnit> rewardedVideos = new Dictionary<string, AdUnit>();
-	readonly Dictionary<string, AdUnit> banners = new Dictionary<string, AdUnit>();
-	readonly List<Pending> pending = new List<Pending>();
-	float clock;
-	long nextOrder;
+	readonly HashSet<string> banners = new HashSet<string>();
 
 	/// <summary>The SDK object of the current scene, or null (reads do not make one).</summary>
 	internal static MoPubManager Current
@@ -97,40 +70,14 @@ public partial class MoPubManager : MonoBehaviour
 	{
 		get
 		{
-			if (instance == null)
-			{
-				var go = new GameObject("MoPubManager");
-				go.hideFlags = HideFlags.HideAndDontSave;
-				DontDestroyOnLoad(go);
-				instance = go.AddComponent<MoPubManager>();
-			}
+			if (instance == null) instance = new GameObject("MoPubManager").AddComponent<MoPubManager>();
 			return instance;
 		}
 	}
 
-	void Awake()
+	static void After(float seconds, Action action)
 	{
-		if (instance == null)
-			instance = this;
-	}
-
-	void Update()
-	{
-		clock += Time.unscaledDeltaTime;
-		// Actions due now run in the order they were scheduled; those they schedule wait for a later frame.
-		List<Pending> due = pending.FindAll(p => p.due <= clock);
-		if (due.Count == 0)
-			return;
-		pending.RemoveAll(p => p.due <= clock);
-		due.Sort((a, b) => a.due != b.due ? a.due.CompareTo(b.due) : a.order.CompareTo(b.order));
-		foreach (Pending p in due)
-			p.action();
-	}
-
-	/// <summary>Runs action after seconds of real time (0 = on the next frame).</summary>
-	void After(float seconds, Action action)
-	{
-		pending.Add(new Pending { due = clock + seconds, order = nextOrder++, action = action });
+		Later.Get().After(seconds, action);
 	}
 
 	static void Log(string line)
@@ -147,7 +94,7 @@ public partial class MoPubManager : MonoBehaviour
 		}
 		initializing = true;
 		Log("initializing SDK with " + adUnitId);
-		After(SdkInitSeconds, () => {
+		After(1f, () => {
 			initializing = false;
 			initialized = true;
 			Log("SDK initialized " + adUnitId);
@@ -168,111 +115,78 @@ public partial class MoPubManager : MonoBehaviour
 	bool Usable(Dictionary<string, AdUnit> units, string adUnitId, string call, out AdUnit unit)
 	{
 		unit = null;
-		if (!initialized)
-		{
-			Log(call + " " + adUnitId + " ignored: SDK not initialized");
-			return false;
-		}
-		if (!units.TryGetValue(adUnitId, out unit))
-		{
-			Log(call + " " + adUnitId + " ignored: ad unit not found, no plugin was loaded for it");
-			return false;
-		}
-		return true;
+		string why = !initialized ? "SDK not initialized" : !units.TryGetValue(adUnitId, out unit) ? "no plugin was loaded for the ad unit" : null;
+		if (why != null)
+			Log(call + " " + adUnitId + " ignored: " + why);
+		return why == null;
 	}
 
 	internal void CreateBanner(string adUnitId, MoPubBase.AdPosition position)
 	{
-		if (!initialized)
+		if (!initialized || !banners.Add(adUnitId))
 		{
-			Log("CreateBanner " + adUnitId + " ignored: SDK not initialized");
+			Log("CreateBanner " + adUnitId + " ignored: " + (initialized ? "banner already created" : "SDK not initialized"));
 			return;
 		}
-		if (banners.ContainsKey(adUnitId))
-		{
-			Log("CreateBanner " + adUnitId + " ignored: banner already created");
-			return;
-		}
-		var banner = new AdUnit { loading = true };
-		banners[adUnitId] = banner;
 		Log("banner requested " + adUnitId + " at " + position);
-		After(BannerLoadSeconds, () => {
-			banner.loading = false;
-			banner.loaded = true;
-			banner.showing = true;
+		After(1f, () => {
 			Log("banner loaded and shown " + adUnitId);
-			OnAdLoadedEvent?.Invoke(adUnitId, BannerHeight);
+			OnAdLoadedEvent?.Invoke(adUnitId, 50f);
 		});
 	}
 
 	internal void ShowBanner(string adUnitId, bool shouldShow)
 	{
-		if (!banners.TryGetValue(adUnitId, out AdUnit banner))
+		Log(banners.Contains(adUnitId) ? "banner " + (shouldShow ? "shown " : "hidden ") + adUnitId : "ShowBanner " + adUnitId + " ignored: no banner created");
+	}
+
+	// Loads an ad of the unit after seconds, then fires loadedEvent.
+	void Request(Dictionary<string, AdUnit> units, string adUnitId, string kind, float seconds, Action<string> loadedEvent)
+	{
+		if (!Usable(units, adUnitId, "request of " + kind, out AdUnit ad))
+			return;
+		if (ad.loading)
 		{
-			Log("ShowBanner " + adUnitId + " ignored: no banner created");
+			Log(kind + " request " + adUnitId + " ignored: already loading");
 			return;
 		}
-		banner.showing = shouldShow;
-		Log("banner " + (shouldShow ? "shown " : "hidden ") + adUnitId);
+		ad.loading = true;
+		Log(kind + " requested " + adUnitId);
+		After(seconds, () => {
+			ad.loading = false;
+			ad.loaded = true;
+			Log(kind + " loaded " + adUnitId);
+			loadedEvent(adUnitId);
+		});
 	}
 
 	internal void RequestInterstitialAd(string adUnitId)
 	{
-		if (!Usable(interstitials, adUnitId, "RequestInterstitialAd", out AdUnit ad))
-			return;
-		if (ad.loading)
-		{
-			Log("interstitial request " + adUnitId + " ignored: already loading");
-			return;
-		}
-		ad.loading = true;
-		Log("interstitial requested " + adUnitId);
-		After(InterstitialLoadSeconds, () => {
-			ad.loading = false;
-			ad.loaded = true;
-			Log("interstitial loaded " + adUnitId);
-			OnInterstitialLoadedEvent?.Invoke(adUnitId);
-		});
+		Request(interstitials, adUnitId, "interstitial", 1.5f, id => OnInterstitialLoadedEvent?.Invoke(id));
+	}
+
+	internal void RequestRewardedVideo(string adUnitId)
+	{
+		Request(rewardedVideos, adUnitId, "rewarded video", 2f, id => OnRewardedVideoLoadedEvent?.Invoke(id));
 	}
 
 	internal void ShowInterstitialAd(string adUnitId)
 	{
 		if (!Usable(interstitials, adUnitId, "ShowInterstitialAd", out AdUnit ad))
 			return;
-		if (!ad.loaded || ad.showing)
+		if (!ad.loaded)
 		{
 			Log("ShowInterstitialAd " + adUnitId + " ignored: no interstitial loaded");
 			return;
 		}
 		ad.loaded = false;
-		ad.showing = true;
 		After(0f, () => {
 			Log("interstitial shown " + adUnitId);
 			OnInterstitialShownEvent?.Invoke(adUnitId);
-			After(InterstitialShowSeconds, () => {
-				ad.showing = false;
+			After(2f, () => {
 				Log("interstitial dismissed " + adUnitId);
 				OnInterstitialDismissedEvent?.Invoke(adUnitId);
 			});
-		});
-	}
-
-	internal void RequestRewardedVideo(string adUnitId)
-	{
-		if (!Usable(rewardedVideos, adUnitId, "RequestRewardedVideo", out AdUnit ad))
-			return;
-		if (ad.loading)
-		{
-			Log("rewarded video request " + adUnitId + " ignored: already loading");
-			return;
-		}
-		ad.loading = true;
-		Log("rewarded video requested " + adUnitId);
-		After(RewardedVideoLoadSeconds, () => {
-			ad.loading = false;
-			ad.loaded = true;
-			Log("rewarded video loaded " + adUnitId);
-			OnRewardedVideoLoadedEvent?.Invoke(adUnitId);
 		});
 	}
 
@@ -294,15 +208,13 @@ public partial class MoPubManager : MonoBehaviour
 			return;
 		}
 		ad.loaded = false;
-		ad.showing = true;
 		After(0f, () => {
 			Log("rewarded video shown " + adUnitId);
 			OnRewardedVideoShownEvent?.Invoke(adUnitId);
-			After(RewardedVideoWatchSeconds, () => {
+			After(3f, () => {
 				Log("rewarded video reward " + adUnitId + " " + RewardLabel + " " + RewardAmount);
 				OnRewardedVideoReceivedRewardEvent?.Invoke(adUnitId, RewardLabel, RewardAmount);
-				After(RewardedVideoCloseSeconds, () => {
-					ad.showing = false;
+				After(0.5f, () => {
 					Log("rewarded video closed " + adUnitId);
 					OnRewardedVideoClosedEvent?.Invoke(adUnitId);
 				});

@@ -4,7 +4,7 @@ namespace UnityEngine.EventSystems
     public abstract partial class UIBehaviour : MonoBehaviour
     {
         /// <summary>Enabled and its object active in the hierarchy.</summary>
-        public virtual bool IsActive()
+        public bool IsActive()
         {
             return enabled && gameObject.activeInHierarchy;
         }

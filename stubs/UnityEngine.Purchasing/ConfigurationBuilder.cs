@@ -4,21 +4,14 @@ using UnityEngine.Purchasing.Extension;
 
 namespace UnityEngine.Purchasing
 {
-	/// <summary>Collects the product definitions handed to UnityPurchasing.Initialize. Each product's store-specific id is the one given for the module's store, else its id.</summary>
+	/// <summary>Collects the product definitions handed to UnityPurchasing.Initialize. Each product's store-specific id is the one given for Google Play, else its id.</summary>
 	public partial class ConfigurationBuilder
 	{
-		readonly string storeName;
 		internal readonly List<ProductDefinition> definitions = new List<ProductDefinition>();
-
-		ConfigurationBuilder(string storeName)
-		{
-			this.storeName = storeName;
-		}
 
 		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
 		{
-			var standard = first as StandardPurchasingModule ?? StandardPurchasingModule.Instance();
-			return new ConfigurationBuilder(standard.storeName);
+			return new ConfigurationBuilder();
 		}
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
@@ -28,9 +21,9 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
-			string specific = storeIDs == null ? id : storeIDs.SpecificIDForStore(storeName, id);
+			string specific = storeIDs == null ? id : storeIDs.SpecificIDForStore("GooglePlay", id);
 			definitions.RemoveAll(d => d.id == id);
-			definitions.Add(new ProductDefinition(id, specific, type));
+			definitions.Add(new ProductDefinition(id, specific));
 			return this;
 		}
 	}

@@ -10,8 +10,7 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public enum PurchaseFailureReason
@@ -19,11 +18,8 @@ namespace UnityEngine.Purchasing
 		PurchasingUnavailable,
 		ExistingPurchasePending,
 		ProductUnavailable,
-		SignatureInvalid,
 		UserCancelled,
-		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
+		PaymentDeclined
 	}
 
 	public enum InitializationFailureReason
@@ -33,11 +29,9 @@ namespace UnityEngine.Purchasing
 		AppNotKnown
 	}
 
-	/// <summary>How Unity's editor fake store asks the user; recorded here, the billing stand-in answers the same way in every mode.</summary>
+	/// <summary>How Unity's editor fake store asks the user; the billing stand-in answers the same way in every mode.</summary>
 	public enum FakeStoreUIMode
 	{
-		Default,
-		StandardUser,
-		DeveloperUser
+		StandardUser
 	}
 }

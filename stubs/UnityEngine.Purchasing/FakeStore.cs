@@ -1,4 +1,4 @@
-// Stand-in for the store behind Unity IAP (Google Play billing; the App Store for Apple extensions): a billing service that answers unpaid.
+// Stand-in for the store behind Unity IAP (Google Play billing): a billing service that answers unpaid.
 using System;
 using System.Linq;
 
@@ -8,36 +8,23 @@ namespace UnityEngine.Purchasing
 	/// The store. Initialize answers after InitializeSeconds with every product the builder added
 	/// (OnInitializeFailed(NoProductsAvailable) when there are none). InitiatePurchase answers, after
 	/// PurchaseAnswerSeconds, OnPurchaseFailed(product, PaymentDeclined): nobody pays here. A purchase
-	/// that is still open makes a new one fail at once with ExistingPurchasePending; an unknown or
-	/// unavailable product fails at once with ProductUnavailable. Apple's RestoreTransactions answers
-	/// false (nothing was bought) after InitializeSeconds.
+	/// that is still open makes a new one fail at once with ExistingPurchasePending.
 	/// CompletePurchase is for tests only: nothing in the game or play/ may call it.
 	/// </summary>
 	public static partial class FakeStore
 	{
-		public const float InitializeSeconds = 0.5f;
-		public const float PurchaseAnswerSeconds = 1f;
+		const float InitializeSeconds = 0.5f;
+		const float PurchaseAnswerSeconds = 1f;
 
 		static Session current;
 
-		/// <summary>The store's products once initialized, else null.</summary>
-		public static ProductCollection Products
-		{
-			get { return current != null && current.initialized ? current.products : null; }
-		}
-
 		/// <summary>
-		/// TEST ONLY (never called by the game or play/): the test pays for productId. Closes any open
-		/// purchase of it (its decline will not come) and hands ProcessPurchase a new transaction at
-		/// once; returns what the listener answered.
+		/// TEST ONLY (never called by the game or play/): the test pays for productId (an open purchase of
+		/// it is closed: its decline will not come); ProcessPurchase gets a new transaction at once.
 		/// </summary>
 		public static PurchaseProcessingResult CompletePurchase(string productId)
 		{
-			if (current == null || !current.initialized)
-				throw new InvalidOperationException("FakeStore.CompletePurchase: the store is not initialized");
 			Product product = current.products.WithID(productId);
-			if (product == null)
-				throw new ArgumentException("FakeStore.CompletePurchase: no product " + productId);
 			if (current.open == product)
 				current.open = null;
 			product.transactionID = "GPA." + Guid.NewGuid().ToString("N").ToUpperInvariant();
@@ -52,15 +39,14 @@ namespace UnityEngine.Purchasing
 			var session = new Session(listener, builder.definitions.ToArray());
 			current = session;
 			Debug.Log("UnityIAP: initializing, " + session.definitions.Length + " products requested");
-			IAPUtil.Get().After(InitializeSeconds, session.Answer);
+			Later.Get().After(InitializeSeconds, session.Answer);
 		}
 
-		sealed class Session : IStoreController, IExtensionProvider, IAppleExtensions
+		sealed class Session : IStoreController, IExtensionProvider
 		{
 			internal readonly IStoreListener listener;
 			internal readonly ProductDefinition[] definitions;
 			internal ProductCollection products;
-			internal bool initialized;
 			internal Product open;
 
 			internal Session(IStoreListener listener, ProductDefinition[] definitions)
@@ -77,8 +63,7 @@ namespace UnityEngine.Purchasing
 					listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
 					return;
 				}
-				products = new ProductCollection(definitions.Select(d => new Product(d, true)));
-				initialized = true;
+				products = new ProductCollection(definitions.Select(d => new Product(d)));
 				Debug.Log("UnityIAP: initialized with " + definitions.Length + " products");
 				listener.OnInitialized(this, this);
 			}
@@ -90,11 +75,6 @@ namespace UnityEngine.Purchasing
 
 			public void InitiatePurchase(Product product)
 			{
-				if (product == null)
-				{
-					Debug.Log("UnityIAP: InitiatePurchase of a null product ignored");
-					return;
-				}
 				string id = product.definition.id;
 				if (open != null)
 				{
@@ -102,36 +82,21 @@ namespace UnityEngine.Purchasing
 					listener.OnPurchaseFailed(product, PurchaseFailureReason.ExistingPurchasePending);
 					return;
 				}
-				Product known = products.WithID(id);
-				if (known == null || !known.availableToPurchase)
-				{
-					Debug.Log("UnityIAP: purchase of " + id + " failed: " + PurchaseFailureReason.ProductUnavailable);
-					listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-					return;
-				}
-				open = known;
-				Debug.Log("UnityIAP: purchase started " + id + " (" + known.definition.storeSpecificId + ")");
-				IAPUtil.Get().After(PurchaseAnswerSeconds, () => {
-					if (open != known)
+				open = product;
+				Debug.Log("UnityIAP: purchase started " + id + " (" + product.definition.storeSpecificId + ")");
+				Later.Get().After(PurchaseAnswerSeconds, () => {
+					if (open != product)
 						return;
 					open = null;
 					Debug.Log("UnityIAP: purchase of " + id + " failed: " + PurchaseFailureReason.PaymentDeclined + " (unpaid)");
-					listener.OnPurchaseFailed(known, PurchaseFailureReason.PaymentDeclined);
+					listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 				});
 			}
 
+			/// <summary>Google Play offers none of the extensions the game asks for (Apple's).</summary>
 			public T GetExtension<T>() where T : IStoreExtension
 			{
-				return this is T ext ? ext : default(T);
-			}
-
-			public void RestoreTransactions(Action<bool> callback)
-			{
-				Debug.Log("UnityIAP: restoring transactions");
-				IAPUtil.Get().After(InitializeSeconds, () => {
-					Debug.Log("UnityIAP: restore finished: False (nothing bought)");
-					callback(false);
-				});
+				return default(T);
 			}
 		}
 	}

@@ -1,11 +1,10 @@
 // Stand-in for Unity IAP's IDs (a product's ids per store).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
 	/// <summary>Store name to store-specific product id.</summary>
-	public partial class IDs : IEnumerable<KeyValuePair<string, string>>
+	public partial class IDs
 	{
 		readonly Dictionary<string, string> byStore = new Dictionary<string, string>();
 
@@ -18,16 +17,6 @@ namespace UnityEngine.Purchasing
 		internal string SpecificIDForStore(string store, string defaultValue)
 		{
 			return byStore.TryGetValue(store, out string id) ? id : defaultValue;
-		}
-
-		public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
-		{
-			return byStore.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return GetEnumerator();
 		}
 	}
 }

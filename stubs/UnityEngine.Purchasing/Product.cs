@@ -8,13 +8,10 @@ namespace UnityEngine.Purchasing
 	{
 		public string id { get; private set; }
 		public string storeSpecificId { get; private set; }
-		public ProductType type { get; private set; }
-
-		public ProductDefinition(string id, string storeSpecificId, ProductType type)
+		internal ProductDefinition(string id, string storeSpecificId)
 		{
 			this.id = id;
 			this.storeSpecificId = storeSpecificId;
-			this.type = type;
 		}
 	}
 
@@ -22,13 +19,13 @@ namespace UnityEngine.Purchasing
 	public partial class Product
 	{
 		public ProductDefinition definition { get; private set; }
-		public bool availableToPurchase { get; internal set; }
+		/// <summary>Every product the store knows can be bought.</summary>
+		public bool availableToPurchase { get { return true; } }
 		public string transactionID { get; internal set; }
 
-		internal Product(ProductDefinition definition, bool availableToPurchase)
+		internal Product(ProductDefinition definition)
 		{
 			this.definition = definition;
-			this.availableToPurchase = availableToPurchase;
 		}
 	}
 
@@ -39,11 +36,6 @@ namespace UnityEngine.Purchasing
 		internal ProductCollection(IEnumerable<Product> products)
 		{
 			this.products = products.ToList();
-		}
-
-		public Product[] all
-		{
-			get { return products.ToArray(); }
 		}
 
 		/// <summary>The product with this id, else with this store-specific id, else null.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP's StandardPurchasingModule and IPurchasingModule (the platform store chooser).
+// Stand-in for Unity IAP's StandardPurchasingModule and IPurchasingModule (the platform store chooser; the game runs as Android, so Google Play).
 using UnityEngine.Purchasing.Extension;
 
 namespace UnityEngine.Purchasing.Extension
@@ -11,31 +11,14 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-	/// <summary>Picks the platform's store: the App Store on iOS/macOS players, Google Play otherwise (the game runs as Android).</summary>
 	public partial class StandardPurchasingModule : IPurchasingModule
 	{
-		static StandardPurchasingModule instance;
+		static readonly StandardPurchasingModule instance = new StandardPurchasingModule();
 
 		public FakeStoreUIMode useFakeStoreUIMode { get; set; }
 
-		/// <summary>The store this module sells through on this platform.</summary>
-		internal string storeName
-		{
-			get
-			{
-				RuntimePlatform p = Application.platform;
-				return p == RuntimePlatform.IPhonePlayer || p == RuntimePlatform.OSXPlayer ? AppleAppStore.Name : GooglePlay.Name;
-			}
-		}
-
-		StandardPurchasingModule()
-		{
-		}
-
 		public static StandardPurchasingModule Instance()
 		{
-			if (instance == null)
-				instance = new StandardPurchasingModule();
 			return instance;
 		}
 	}

@@ -3,27 +3,9 @@ namespace UnityEngine
 {
     public partial class Canvas : Behaviour
     {
-        [SerializeField] private Camera m_Camera;
-        [SerializeField] private int m_SortingOrder;
-        [SerializeField] private bool m_OverrideSorting;
-
-        public Camera worldCamera
-        {
-            get { return m_Camera; }
-            set { m_Camera = value; }
-        }
-
-        public int sortingOrder
-        {
-            get { return m_SortingOrder; }
-            set { m_SortingOrder = value; }
-        }
-
+        public Camera worldCamera;
+        public int sortingOrder;
         /// <summary>On a nested Canvas: its own sorting; also stops the click filter walk up the parents.</summary>
-        public bool overrideSorting
-        {
-            get { return m_OverrideSorting; }
-            set { m_OverrideSorting = value; }
-        }
+        public bool overrideSorting;
     }
 }

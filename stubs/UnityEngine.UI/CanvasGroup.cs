@@ -1,40 +1,8 @@
-// Stand-in for UnityEngine's CanvasGroup: alpha, interactable and blocksRaycasts for everything below it.
+// Stand-in for UnityEngine's CanvasGroup: the alpha of everything below it.
 namespace UnityEngine
 {
-    public partial class CanvasGroup : Behaviour, ICanvasRaycastFilter
+    public partial class CanvasGroup : Behaviour
     {
-        [SerializeField] private float m_Alpha = 1f;
-        [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private bool m_BlocksRaycasts = true;
-        [SerializeField] private bool m_IgnoreParentGroups;
-
-        public float alpha
-        {
-            get { return m_Alpha; }
-            set { m_Alpha = value < 0f ? 0f : (value > 1f ? 1f : value); }
-        }
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        public bool blocksRaycasts
-        {
-            get { return m_BlocksRaycasts; }
-            set { m_BlocksRaycasts = value; }
-        }
-
-        public bool ignoreParentGroups
-        {
-            get { return m_IgnoreParentGroups; }
-            set { m_IgnoreParentGroups = value; }
-        }
-
-        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-        {
-            return blocksRaycasts;
-        }
+        public float alpha = 1f;
     }
 }

@@ -3,15 +3,9 @@ namespace UnityEngine.UI
 {
     public partial class InputField : Selectable
     {
-        [SerializeField] private Text m_TextComponent;
-        [SerializeField] private string m_Text = string.Empty;
-
         /// <summary>The Text that displays the value (a child in the view: `textComponent = @Text:Text`).</summary>
-        public Text textComponent
-        {
-            get { return m_TextComponent; }
-            set { m_TextComponent = value; if (value != null) value.text = m_Text; }
-        }
+        public Text textComponent;
+        [SerializeField] string m_Text = string.Empty;
 
         public string text
         {
@@ -19,7 +13,7 @@ namespace UnityEngine.UI
             set
             {
                 m_Text = value ?? string.Empty;
-                if (m_TextComponent != null) m_TextComponent.text = m_Text;
+                if (textComponent != null) textComponent.text = m_Text;
             }
         }
     }

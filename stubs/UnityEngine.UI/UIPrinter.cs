@@ -1,10 +1,9 @@
 // Stand-in for the screen: prints the visible UI as text (uGUI draws it in Unity; nothing is rendered here).
-using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine.UI
 {
-    public static partial class UIPrinter
+    internal static class UIPrinter
     {
         /// <summary>
         /// One line per visible Text / Image / RawImage under a Canvas, in hierarchy order:
@@ -13,13 +12,10 @@ namespace UnityEngine.UI
         /// enabled, no scale 0 on x or y up the chain, its colour alpha times the CanvasGroup alphas
         /// above it is above 0, and (Text) the text is not empty.
         /// </summary>
-        public static string Print()
+        internal static string Print()
         {
             StringBuilder sb = new StringBuilder();
-            List<GameObject> roots = new List<GameObject>();
-            foreach (GameObject go in GameObject.SceneObjects)
-                if (go != null && go.transform.parent == null) roots.Add(go);
-            foreach (GameObject root in roots) Walk(root.transform, root.name, sb);
+            foreach (GameObject root in GameObject.s_Roots.ToArray()) Walk(root.transform, root.name, sb);
             return sb.ToString();
         }
 
@@ -70,20 +66,12 @@ namespace UnityEngine.UI
 
         static bool Shown(Transform t, float alpha)
         {
-            bool ignoreParentGroups = false;
             for (; t != null; t = t.parent)
             {
                 Vector3 s = t.localScale;
                 if (s.x == 0f || s.y == 0f) return false;
-                if (!ignoreParentGroups)
-                {
-                    foreach (CanvasGroup cg in t.GetComponents<CanvasGroup>())
-                    {
-                        if (!cg.enabled) continue;
-                        alpha *= cg.alpha;
-                        if (cg.ignoreParentGroups) ignoreParentGroups = true;
-                    }
-                }
+                CanvasGroup cg = t.GetComponent<CanvasGroup>();
+                if (cg != null && cg.enabled) alpha *= cg.alpha;
             }
             return alpha > 0.001f;
         }

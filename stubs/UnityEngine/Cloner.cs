@@ -8,70 +8,36 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        sealed class RefEq : IEqualityComparer<Object>
+        /// <summary>Copies original's GameObject into the scene under parent (local values kept); returns the copy of original.</summary>
+        internal static Object Instantiate(Object original, Transform parent)
         {
-            public bool Equals(Object a, Object b) { return ReferenceEquals(a, b); }
-            public int GetHashCode(Object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
-        }
-
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, bool setPose, Vector3 pos, Quaternion rot)
-        {
-            if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcGo = original as GameObject;
             Component srcComp = original as Component;
-            if (srcComp != null) srcGo = srcComp.m_GameObject;
-            if (srcGo == null)
-            {
-                Object copy = original.CloneAsset();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-
-            Dictionary<Object, Object> map = new Dictionary<Object, Object>(new RefEq());
+            GameObject srcGo = srcComp != null ? srcComp.m_GameObject : (GameObject)original;
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<KeyValuePair<Component, Component>> comps = new List<KeyValuePair<Component, Component>>();
             GameObject root = CopyTree(srcGo, null, map, comps);
             foreach (KeyValuePair<Component, Component> p in comps) CopyState(p.Key, p.Value, map);
             root.m_Name = srcGo.m_Name + "(Clone)";
 
-            // into the scene: no lifecycle yet, then parent and pose, then Awake/OnEnable
-            SetAsset(root, false);
+            // into the scene: no lifecycle yet, then parent, then Awake/OnEnable
+            IntoScene(root);
             GameObject.s_Roots.Add(root);
-            Transform rt = root.m_Transform;
-            if (parent != null)
-            {
-                rt.SetParent(parent, false);
-                if (worldStays && !setPose)
-                {
-                    rt.rotation = srcGo.m_Transform.rotation;
-                    rt.position = srcGo.m_Transform.position;
-                }
-            }
-            if (setPose)
-            {
-                rt.rotation = rot;
-                rt.position = pos;
-            }
+            if (parent != null) root.m_Transform.SetParent(parent, false);
             Lifecycle.Refresh(root);
-            if (srcComp != null)
-            {
-                Object mapped;
-                return map.TryGetValue(srcComp, out mapped) ? mapped : null;
-            }
-            return root;
+            return map[original];
         }
 
-        static void SetAsset(GameObject go, bool asset)
+        static void IntoScene(GameObject go)
         {
-            go.m_IsAsset = asset;
-            foreach (Transform ch in go.m_Transform.m_Children) SetAsset(ch.m_GameObject, asset);
+            go.m_IsAsset = false;
+            foreach (Transform ch in go.m_Transform.m_Children) IntoScene(ch.m_GameObject);
         }
 
         static GameObject CopyTree(GameObject src, Transform parentCopy, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> comps)
         {
             GameObject g = new GameObject(src.m_Name, true);
             g.layer = src.layer;
-            g.tag = src.tag;
-            g.isStatic = src.isStatic;
+            g.m_Tag = src.m_Tag;
             g.m_ActiveSelf = src.m_ActiveSelf;
             Transform st = src.m_Transform;
             Transform t = g.m_Transform;
@@ -79,10 +45,9 @@ namespace UnityEngine
             if (srt != null)
             {
                 RectTransform drt = g.MakeRectTransform();
-                drt.m_AnchorMin = srt.m_AnchorMin;
-                drt.m_AnchorMax = srt.m_AnchorMax;
-                drt.m_Pivot = srt.m_Pivot;
-                drt.m_SizeDelta = srt.m_SizeDelta;
+                drt.anchorMin = srt.anchorMin;
+                drt.anchorMax = srt.anchorMax;
+                drt.sizeDelta = srt.sizeDelta;
                 drt.m_AnchoredPosition = srt.m_AnchoredPosition;
                 t = drt;
             }
@@ -114,29 +79,13 @@ namespace UnityEngine
 
         static void CopyState(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            Behaviour sb = src as Behaviour;
-            if (sb != null) ((Behaviour)dst).m_Enabled = sb.m_Enabled;
-            Type type = src.GetType();
-            foreach (FieldInfo f in Serialization.Fields(type))
-            {
-                f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
-            }
-            foreach (PropertyInfo p in Serialization.EngineProperties(type))
-            {
-                try
-                {
-                    p.SetValue(dst, CopyValue(p.GetValue(src), map, 0));
-                }
-                catch (Exception)
-                {
-                    // a property that cannot be read or written here is left as constructed
-                }
-            }
+            if (src is Behaviour sb) ((Behaviour)dst).m_Enabled = sb.m_Enabled;
+            foreach (FieldInfo f in Serialization.Fields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
         }
 
         /// <summary>Copies a serialized value: Object references remapped into the copy (else shared),
         /// arrays, lists and plain serializable objects copied deeply.</summary>
-        internal static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
+        static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
         {
             if (v == null) return null;
             Object o = v as Object;
@@ -162,9 +111,8 @@ namespace UnityEngine
                 foreach (object e in src) copy.Add(CopyValue(e, map, depth + 1));
                 return copy;
             }
-            if (!Serialization.IsSerializableType(t, true)) return v;
-            object inst = Serialization.NewInstance(t);
-            if (inst == null) return v;
+            if (!Serialization.IsSerializableType(t)) return v;
+            object inst = Activator.CreateInstance(t, true);
             foreach (FieldInfo f in Serialization.Fields(t))
             {
                 f.SetValue(inst, CopyValue(f.GetValue(v), map, depth + 1));

@@ -7,20 +7,7 @@ namespace UnityEngine
     /// <summary>The host side of the engine stand-in: Reset, Step/Run frames, feed input, click, show the UI.</summary>
     public static partial class EngineHost
     {
-        static string s_ResourcesPath;
         static string s_DataPath;
-        static bool s_InStep;
-
-        /// <summary>Folder of the views; default AppContext.BaseDirectory/Resources. Setting it empties the load cache.</summary>
-        public static string ResourcesPath
-        {
-            get { return s_ResourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-            set
-            {
-                s_ResourcesPath = value;
-                Resources.ClearCache();
-            }
-        }
 
         /// <summary>Application.dataPath; default env GAME_DATA_PATH, else ./Data.</summary>
         public static string DataPath
@@ -47,7 +34,6 @@ namespace UnityEngine
             Lifecycle.Reset();
             Coroutines.Reset();
             Time.Reset();
-            Screen.Reset();
             Input.Reset();
             Application.Reset();
             Resources.ClearCache();
@@ -59,42 +45,29 @@ namespace UnityEngine
         /// <summary>One frame of dt seconds (see the frame order in the README).</summary>
         public static void Step(float dt)
         {
-            if (s_InStep) throw new InvalidOperationException("EngineHost.Step called from inside a frame");
-            s_InStep = true;
-            try
-            {
-                Input.AdvanceFrame();
-                Time.Advance(dt);
-                Guard(Lifecycle.StartAndUpdate);
-                Guard(() => Coroutines.Resume(false));
-                Guard(PhysicsWorld.Step);
-                Guard(() => DG.Tweening.DOTweenEngine.Step(Time.deltaTime, Time.unscaledDeltaTime));
-                Guard(Lifecycle.LateUpdate);
-                Guard(() => Coroutines.Resume(true));
-                Guard(Lifecycle.ProcessDestroys);
-            }
-            finally
-            {
-                s_InStep = false;
-            }
+            Input.AdvanceFrame();
+            Time.Advance(dt);
+            Guard(Lifecycle.StartAndUpdate);
+            Guard(Coroutines.Resume);
+            Guard(PhysicsWorld.Step);
+            Guard(() => DG.Tweening.DOTweenEngine.Step(Time.deltaTime));
+            Guard(() => Lifecycle.SendAll("LateUpdate"));
+            Guard(Lifecycle.ProcessDestroys);
         }
 
         /// <summary>Frames of dt until seconds have passed (at least one frame when seconds &gt; 0).</summary>
         public static void Run(float seconds, float dt = 1f / 30f)
         {
-            if (dt <= 0f) throw new ArgumentException("dt must be positive");
             int frames = (int)Math.Ceiling(seconds / dt - 1e-4);
             for (int i = 0; i < frames; i++) Step(dt);
         }
 
-        /// <summary>GetKeyDown and GetKey on the next frame, GetKeyUp the frame after.</summary>
+        /// <summary>GetKeyDown on the next frame.</summary>
         public static void Key(KeyCode key) { Input.QueueKey(key); }
 
         /// <summary>Mouse button 0 (a finger) goes down on the next frame and stays down until Release.</summary>
-        public static void Press() { Input.QueueMouse(0, true); }
-        public static void Release() { Input.QueueMouse(0, false); }
-        public static void Press(int button) { Input.QueueMouse(button, true); }
-        public static void Release(int button) { Input.QueueMouse(button, false); }
+        public static void Press() { Input.QueueMouse(true); }
+        public static void Release() { Input.QueueMouse(false); }
 
         /// <summary>"Mouse X"/"Mouse Y" axis values for the following frames until changed.</summary>
         public static void Move(float dx, float dy) { Input.SetAxes(dx, dy); }
@@ -130,7 +103,7 @@ namespace UnityEngine
         /// <summary>The visible UI as text (UnityEngine.UI.UIPrinter.Print()).</summary>
         public static string Show()
         {
-            return UnityEngine.UI.UIPrinter.Print() ?? string.Empty;
+            return UnityEngine.UI.UIPrinter.Print();
         }
 
         static void Guard(Action a)

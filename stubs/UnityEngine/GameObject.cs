@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's GameObject (the Unity engine cannot run here): components, activation, tags and layers, Find.
+// Stand-in for UnityEngine's GameObject (the Unity engine cannot run here): components, activation, layers, Find.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,20 +14,9 @@ namespace UnityEngine
         internal Transform m_Transform;
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
-        int m_Layer;
-        string m_Tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
+        internal string m_Tag = "Untagged";   // set by views; Camera.main looks for "MainCamera"
 
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            if (components != null)
-            {
-                foreach (Type t in components) AddComponent(t);
-            }
-        }
 
         internal GameObject(string name, bool asset)
         {
@@ -43,19 +32,7 @@ namespace UnityEngine
 
         public Transform transform { get { return m_Transform; } }
 
-        public int layer
-        {
-            get { return m_Layer; }
-            set { m_Layer = value; }
-        }
-
-        public string tag
-        {
-            get { return m_Tag; }
-            set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
-        }
-
-        public bool CompareTag(string tag) { return m_Tag == tag; }
+        public int layer { get; set; }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -87,33 +64,20 @@ namespace UnityEngine
             Lifecycle.Refresh(this);
         }
 
-        public bool isStatic { get; set; }
-
-        // ---- components ----
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
         }
 
-        public Component AddComponent(Type componentType)
+        internal Component AddComponent(Type componentType)
         {
-            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
-            {
-                Debug.LogError("AddComponent asking for invalid type " + componentType);
-                return null;
-            }
-            if (componentType == typeof(Transform)) return m_Transform;
-            if (componentType == typeof(RectTransform))
-            {
-                return MakeRectTransform();
-            }
+            if (componentType == typeof(RectTransform)) return MakeRectTransform();
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
             Serialization.InitDefaults(c);
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb != null && !m_IsAsset) Lifecycle.Added(mb);
+            if (mb != null && !m_IsAsset) Lifecycle.Sync(mb);
             return c;
         }
 
@@ -128,12 +92,7 @@ namespace UnityEngine
             rt.m_Parent = old.m_Parent;
             rt.m_Children.AddRange(old.m_Children);
             foreach (Transform ch in rt.m_Children) ch.m_Parent = rt;
-            old.m_Children.Clear();
-            if (old.m_Parent != null)
-            {
-                int i = old.m_Parent.m_Children.IndexOf(old);
-                old.m_Parent.m_Children[i] = rt;
-            }
+            if (old.m_Parent != null) old.m_Parent.m_Children[old.m_Parent.m_Children.IndexOf(old)] = rt;
             rt.m_LocalRotation = old.m_LocalRotation;
             rt.m_LocalScale = old.m_LocalScale;
             rt.SetLocalPositionInternal(old.m_LocalPosition);
@@ -145,95 +104,13 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && c is T) return (T)(object)c;
-            }
-            return default(T);
+            return (T)(object)m_Components.FirstOrDefault(c => !c.m_Destroyed && c is T);
         }
 
-        public Component GetComponent(Type type)
+        /// <summary>Depth first, this object first; active objects only.</summary>
+        public T GetComponentInChildren<T>()
         {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-            }
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (c.m_Destroyed) continue;
-                for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-                {
-                    if (t.Name == type || t.FullName == type) return c;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            GetComponents(list);
-            return list.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && c is T) results.Add((T)(object)c);
-            }
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            }
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-        /// <summary>Depth first, this object first; inactive objects only with includeInactive.</summary>
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            Component c = GetComponentInChildren(typeof(T), includeInactive);
-            return c == null ? default(T) : (T)(object)c;
-        }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            if (!includeInactive && !activeInHierarchy) return null;
-            return FindInChildren(this, type, includeInactive);
-        }
-
-        static Component FindInChildren(GameObject go, Type type, bool includeInactive)
-        {
-            if (!includeInactive && !go.m_ActiveSelf) return null;
-            Component c = go.GetComponent(type);
-            if (c != null) return c;
-            foreach (Transform ch in go.m_Transform.m_Children.ToArray())
-            {
-                c = FindInChildren(ch.m_GameObject, type, includeInactive);
-                if (c != null) return c;
-            }
-            return null;
+            return GetComponentsInChildren<T>().FirstOrDefault();
         }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -241,27 +118,9 @@ namespace UnityEngine
         /// <summary>Depth first, this object first; inactive objects only with includeInactive.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            List<T> list = new List<T>();
-            GetComponentsInChildren(includeInactive, list);
-            return list.ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            if (!includeInactive && !activeInHierarchy) return;
-            CollectInChildren(this, includeInactive, result);
-        }
-
-        public void GetComponentsInChildren<T>(List<T> result) { GetComponentsInChildren(false, result); }
-
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> all = new List<Component>();
-            GetComponentsInChildren(includeInactive, all);
-            return all.FindAll(c => type.IsInstanceOfType(c)).ToArray();
+            List<T> result = new List<T>();
+            if (includeInactive || activeInHierarchy) CollectInChildren(this, includeInactive, result);
+            return result.ToArray();
         }
 
         static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> result)
@@ -277,68 +136,16 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
-
-        public T GetComponentInParent<T>(bool includeInactive)
+        /// <summary>Calls methodName (any visibility, 0 or 1 parameter) on every enabled MonoBehaviour of this active object; no receiver is fine.</summary>
+        internal void SendMessage(string methodName, object value)
         {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            if (!IsLive) return;
+            foreach (Component c in m_Components.ToArray())
             {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
-                T c = t.m_GameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
-                list.AddRange(t.m_GameObject.GetComponents<T>());
-            }
-            return list.ToArray();
-        }
-
-        // ---- messages ----
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-        /// <summary>Calls methodName (any visibility, 0 or 1 parameter) on every enabled MonoBehaviour of this active object.</summary>
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            if (IsLive)
-            {
-                foreach (Component c in m_Components.ToArray())
-                {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb == null || mb.m_Destroyed || !mb.enabled) continue;
-                    if (Lifecycle.SendTo(mb, methodName, value)) received = true;
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb != null && !mb.m_Destroyed && mb.enabled) Lifecycle.Send(mb, methodName, value);
             }
         }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in m_Transform.GetComponentsInChildren<Transform>())
-            {
-                t.m_GameObject.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        // ---- scene queries ----
 
         /// <summary>All live (not destroyed) scene objects, roots first in order, depth first. Prefab assets are not included.</summary>
         internal static IEnumerable<GameObject> SceneObjects
@@ -346,10 +153,7 @@ namespace UnityEngine
             get
             {
                 List<GameObject> all = new List<GameObject>();
-                foreach (GameObject root in s_Roots.ToArray())
-                {
-                    Collect(root, all);
-                }
+                foreach (GameObject root in s_Roots.ToArray()) Collect(root, all);
                 return all;
             }
         }
@@ -358,49 +162,33 @@ namespace UnityEngine
         {
             if (go.m_Destroyed) return;
             all.Add(go);
-            foreach (Transform ch in go.m_Transform.m_Children.ToArray())
-            {
-                Collect(ch.m_GameObject, all);
-            }
+            foreach (Transform ch in go.m_Transform.m_Children.ToArray()) Collect(ch.m_GameObject, all);
         }
 
         /// <summary>The first active scene object of that name, or at that path ("a/b/c"; "/a/b" starts at a root).</summary>
         public static GameObject Find(string name)
         {
-            List<GameObject> found = FindAllActive(name);
-            if (found.Count == 0) return null;
-            // a path that starts at a root wins
-            return found.OrderBy(Depth).First();
+            return FindAllActive(name).OrderBy(Depth).FirstOrDefault();
         }
 
         /// <summary>Active scene objects matching a name or a path ("a/b" matches any b under an a), in hierarchy order.</summary>
         internal static List<GameObject> FindAllActive(string name)
         {
-            List<GameObject> found = new List<GameObject>();
-            if (string.IsNullOrEmpty(name)) return found;
-            if (name.IndexOf('/') < 0)
-            {
-                foreach (GameObject go in SceneObjects)
-                {
-                    if (go.m_Name == name && go.activeInHierarchy) found.Add(go);
-                }
-                return found;
-            }
             bool fromRoot = name.StartsWith("/");
             string[] parts = name.Trim('/').Split('/');
+            List<GameObject> found = new List<GameObject>();
             foreach (GameObject go in SceneObjects)
             {
                 if (!go.activeInHierarchy || go.m_Name != parts[parts.Length - 1]) continue;
                 // walk up matching the path from its end
                 Transform t = go.m_Transform;
                 bool ok = true;
-                for (int i = parts.Length - 2; i >= 0; i--)
+                for (int i = parts.Length - 2; i >= 0 && ok; i--)
                 {
                     t = t.m_Parent;
-                    if (t == null || t.m_GameObject.m_Name != parts[i]) { ok = false; break; }
+                    ok = t != null && t.m_GameObject.m_Name == parts[i];
                 }
-                if (ok && fromRoot && t.m_Parent != null) ok = false;
-                if (ok) found.Add(go);
+                if (ok && !(fromRoot && t.m_Parent != null)) found.Add(go);
             }
             return found;
         }
@@ -411,32 +199,5 @@ namespace UnityEngine
             for (Transform t = go.m_Transform.m_Parent; t != null; t = t.m_Parent) d++;
             return d;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in SceneObjects)
-            {
-                if (go.activeInHierarchy && go.m_Tag == tag) return go;
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in SceneObjects)
-            {
-                if (go.activeInHierarchy && go.m_Tag == tag) list.Add(go);
-            }
-            return list.ToArray();
-        }
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
     }
 }

@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    /// <summary>File format: one entry per line, "i|f|s&lt;TAB&gt;key&lt;TAB&gt;value", with \\, \t, \n, \r escaped.</summary>
+    /// <summary>File format: one entry per line, "i|s&lt;TAB&gt;key&lt;TAB&gt;value", with \\, \t, \n, \r escaped.</summary>
     public static partial class PlayerPrefs
     {
         static string s_FilePath;
@@ -43,16 +43,6 @@ namespace UnityEngine
             return int.TryParse(v.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
         }
 
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            KeyValuePair<char, string> v;
-            if (!Find(key, 'f', out v)) return defaultValue;
-            float r;
-            return float.TryParse(v.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-        }
-
         public static string GetString(string key) { return GetString(key, string.Empty); }
 
         public static string GetString(string key, string defaultValue)
@@ -62,7 +52,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, 's', value ?? string.Empty); }
 
         public static bool HasKey(string key)
@@ -71,22 +60,10 @@ namespace UnityEngine
             return key != null && s_Values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            Load();
-            if (key != null && s_Values.Remove(key)) Write();
-        }
-
         public static void DeleteAll()
         {
             Load();
             s_Values.Clear();
-            Write();
-        }
-
-        public static void Save()
-        {
-            Load();
             Write();
         }
 
@@ -106,7 +83,6 @@ namespace UnityEngine
 
         static void Set(string key, char type, string value)
         {
-            if (key == null) throw new ArgumentNullException("key");
             Load();
             s_Values[key] = new KeyValuePair<char, string>(type, value);
             Write();

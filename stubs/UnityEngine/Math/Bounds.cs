@@ -3,48 +3,19 @@ using System;
 
 namespace UnityEngine
 {
-    [Serializable]
-    public partial struct Bounds : IEquatable<Bounds>
+    public partial struct Bounds
     {
-        Vector3 m_Center;
-        Vector3 m_Extents;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-        public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
+        public Vector3 center { get; set; }
+        public Vector3 extents { get; set; }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-        public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-        public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
-
-        public void SetMinMax(Vector3 min, Vector3 max) { m_Extents = (max - min) * 0.5f; m_Center = min + m_Extents; }
-        public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-        public void Encapsulate(Bounds bounds) { Encapsulate(bounds.center - bounds.extents); Encapsulate(bounds.center + bounds.extents); }
-        public void Expand(float amount) { amount *= 0.5f; m_Extents += new Vector3(amount, amount, amount); }
-        public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 a = min, b = max;
-            return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
-        }
         public bool Intersects(Bounds bounds)
         {
             Vector3 a = min, b = max, c = bounds.min, d = bounds.max;
             return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
-        }
-        public Vector3 ClosestPoint(Vector3 point)
-        {
-            Vector3 a = min, b = max;
-            return new Vector3(Mathf.Clamp(point.x, a.x, b.x), Mathf.Clamp(point.y, a.y, b.y), Mathf.Clamp(point.z, a.z, b.z));
-        }
-        public float SqrDistance(Vector3 point) { return (ClosestPoint(point) - point).sqrMagnitude; }
-
-        public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            Vector3 n;
-            return SegmentBox(ray.origin, ray.direction, float.PositiveInfinity, min, max, out distance, out n);
         }
 
         /// <summary>Slab test of origin + t*dir (0 &lt;= t &lt;= maxT) against an axis-aligned box.
@@ -62,8 +33,7 @@ namespace UnityEngine
                     if (o < lo || o > hi) return false;
                     continue;
                 }
-                float inv = 1f / d;
-                float t1 = (lo - o) * inv, t2 = (hi - o) * inv;
+                float t1 = (lo - o) / d, t2 = (hi - o) / d;
                 float sign = -1f;
                 if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; sign = 1f; }
                 if (t1 > tmin)
@@ -78,12 +48,5 @@ namespace UnityEngine
             tHit = tmin;
             return true;
         }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-        public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
-        public bool Equals(Bounds other) { return center.Equals(other.center) && extents.Equals(other.extents); }
-        public override bool Equals(object other) { return other is Bounds && Equals((Bounds)other); }
-        public override int GetHashCode() { return center.GetHashCode() ^ (extents.GetHashCode() << 2); }
-        public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
     }
 }

@@ -51,18 +51,6 @@ namespace UnityEngine
             return new Bounds(center, e * 2f);
         }
 
-        public Vector3 ClosestPoint(Vector3 p)
-        {
-            if (isSphere)
-            {
-                Vector3 d = p - center;
-                return d.magnitude <= radius ? p : center + d.normalized * radius;
-            }
-            Vector3 l = ToLocal(p);
-            l = new Vector3(Mathf.Clamp(l.x, -half.x, half.x), Mathf.Clamp(l.y, -half.y, half.y), Mathf.Clamp(l.z, -half.z, half.z));
-            return ToWorld(l);
-        }
-
         /// <summary>The point of this shape that leads when it moves along dir: for a box, the centre of the face
         /// whose axis is most aligned with dir (an arrow's tip face); for a sphere, centre + dir * radius.
         /// With no motion, the centre.</summary>
@@ -119,7 +107,7 @@ namespace UnityEngine
             Vector3 h = half + new Vector3(tol, tol, tol);
             float tHit;
             Vector3 n;
-            if (!Bounds.SegmentBox(a, d, 1f, -h, h, out tHit, out n)) return false;
+            if (!Bounds.SegmentBox(a, d, 1f, h * -1f, h, out tHit, out n)) return false;
             t = tHit;
             if (n.sqrMagnitude < 0.5f)
             {

@@ -10,29 +10,26 @@
 //   its last-step position to its current one, in B's own frame (so a moving B counts too).
 //   A collider the segment touches is "in contact"; touching it while not in contact before = Enter.
 //   A contact lasts while the segment still touches it or the two shapes' world bounds overlap.
-//   A body seen for the first time, reparented, or placed through Rigidbody.position/rotation since the
-//   last step is not swept: only what its colliders' centres are inside counts (a teleport).
-// - Collision pairs need a non-kinematic body on one side (a kinematic body gets nothing from static
-//   colliders, as Unity); trigger pairs (either collider isTrigger) only need a body.
-// - A non-kinematic body that moved and entered a static (no Rigidbody) non-trigger collider is stopped
-//   there: its transform is moved back to ContactSkin past the first contact, and colliders entered
-//   further along that segment are not reached this step. Nothing else moves bodies (no gravity/forces).
-// - Messages go through GameObject.SendMessage(..., DontRequireReceiver), in order of entry:
-//   OnCollisionEnter(Collision)/OnCollisionExit(Collision) to the body's object and to the other side's
-//   object (its Rigidbody's object if it has one); OnTriggerEnter/Stay/Exit(Collider) likewise.
-//   contacts[0].point = where the segment entered B, normal = B's face normal there (pointing out of B;
-//   negated for B's own message).
-// - Layers are not filtered (src uses no layer collision matrix).
+//   A body seen for the first time or reparented since the last step is not swept: only what its
+//   colliders' centres are inside counts (a teleport).
+// - Pairs need a non-kinematic body on one side (a kinematic body gets nothing from static colliders, as Unity).
+// - A non-kinematic body that moved and entered a static (no Rigidbody) collider is stopped there: its
+//   transform is moved back to ContactSkin past the first contact, and colliders entered further along
+//   that segment are not reached this step. Nothing else moves bodies (no gravity/forces).
+// - OnCollisionEnter(Collision) goes, in order of entry, to the body's object and to the other side's object
+//   (its Rigidbody's object if it has one). contacts[0].point = where the segment entered B, normal = B's
+//   face normal there (pointing out of B; negated for B's own message). Layers are not filtered.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
-    public static partial class PhysicsWorld
+    internal static class PhysicsWorld
     {
-        /// <summary>How far (world units) past the first static contact a stopped body may reach; colliders
-        /// entered within it (e.g. nested target rings sharing a face) are all hit in the same step.</summary>
-        public static float ContactSkin = 0.05f;
+        // How far (world units) past the first static contact a stopped body may reach; colliders entered
+        // within it (e.g. nested target rings sharing a face) are all hit in the same step.
+        const float ContactSkin = 0.05f;
 
         sealed class BodyState
         {
@@ -44,49 +41,38 @@ namespace UnityEngine
         struct Entry
         {
             public Collider a, b;
-            public Rigidbody body;
             public float t;
             public Vector3 point, normal;
-            public bool trigger;
             public float segLength;
-            public Vector3 move;
+        }
+
+        // Unordered collider pairs.
+        sealed class PairEq : IEqualityComparer<(Collider, Collider)>
+        {
+            public bool Equals((Collider, Collider) p, (Collider, Collider) q)
+            {
+                return ReferenceEquals(p.Item1, q.Item1) && ReferenceEquals(p.Item2, q.Item2) || ReferenceEquals(p.Item1, q.Item2) && ReferenceEquals(p.Item2, q.Item1);
+            }
+
+            public int GetHashCode((Collider, Collider) p) { return p.Item1.GetHashCode() ^ p.Item2.GetHashCode(); }
         }
 
         static readonly Dictionary<Collider, PhysicsShape> s_LastShapes = new Dictionary<Collider, PhysicsShape>();
         static readonly Dictionary<Rigidbody, BodyState> s_Bodies = new Dictionary<Rigidbody, BodyState>();
-        static readonly HashSet<Rigidbody> s_Teleported = new HashSet<Rigidbody>();
-        // Unordered collider pairs in contact, value = true for trigger pairs
-        static Dictionary<PairKey, bool> s_Contacts = new Dictionary<PairKey, bool>();
+        static HashSet<(Collider, Collider)> s_Contacts = new HashSet<(Collider, Collider)>(new PairEq());
         static int s_Step;
 
-        struct PairKey : IEquatable<PairKey>
-        {
-            public readonly Collider x, y;
-            public PairKey(Collider a, Collider b)
-            {
-                if (a.GetInstanceID() <= b.GetInstanceID()) { x = a; y = b; } else { x = b; y = a; }
-            }
-            public bool Equals(PairKey o) { return ReferenceEquals(x, o.x) && ReferenceEquals(y, o.y); }
-            public override bool Equals(object o) { return o is PairKey && Equals((PairKey)o); }
-            public override int GetHashCode() { return x.GetInstanceID() * 7919 ^ y.GetInstanceID(); }
-        }
-
         /// <summary>Forgets all bodies, poses and contacts.</summary>
-        public static void Reset()
+        internal static void Reset()
         {
             s_LastShapes.Clear();
             s_Bodies.Clear();
-            s_Teleported.Clear();
             s_Contacts.Clear();
             s_Step = 0;
         }
 
-        internal static void Teleported(Rigidbody rb) { s_Teleported.Add(rb); }
-
-        static bool IsLive(Object o) { return o != null; }
-
         /// <summary>One physics step (see the file comment).</summary>
-        public static void Step()
+        internal static void Step()
         {
             s_Step++;
             // 1. current shapes of all live colliders, bodies with their colliders
@@ -94,102 +80,73 @@ namespace UnityEngine
             Dictionary<Collider, Rigidbody> owner = new Dictionary<Collider, Rigidbody>();
             List<Collider> colliders = new List<Collider>();
             Dictionary<Rigidbody, List<Collider>> bodies = new Dictionary<Rigidbody, List<Collider>>();
-            List<Rigidbody> bodyOrder = new List<Rigidbody>();
-            foreach (GameObject go in new List<GameObject>(GameObject.SceneObjects))
+            foreach (GameObject go in GameObject.SceneObjects.Where(g => g.activeInHierarchy))
             {
-                if (!IsLive(go) || !go.activeInHierarchy) continue;
-                foreach (Rigidbody rb in go.GetComponents<Rigidbody>())
+                foreach (Component c in go.m_Components)
                 {
-                    if (!IsLive(rb) || !rb.detectCollisions || bodies.ContainsKey(rb)) continue;
-                    bodies[rb] = new List<Collider>();
-                    bodyOrder.Add(rb);
-                }
-                foreach (Collider c in go.GetComponents<Collider>())
-                {
-                    if (!IsLive(c) || !c.enabled) continue;
-                    shapes[c] = c.GetWorldShape();
-                    colliders.Add(c);
+                    if (c is Rigidbody rb && !rb.m_Destroyed) bodies[rb] = new List<Collider>();
+                    if (c is Collider col && !col.m_Destroyed && col.enabled)
+                    {
+                        shapes[col] = col.GetWorldShape();
+                        colliders.Add(col);
+                    }
                 }
             }
             foreach (Collider c in colliders)
             {
                 Rigidbody rb = c.attachedRigidbody;
                 owner[c] = rb;
-                List<Collider> list;
-                if (rb != null && bodies.TryGetValue(rb, out list)) list.Add(c);
+                if (rb != null && bodies.TryGetValue(rb, out List<Collider> list)) list.Add(c);
             }
 
-            Dictionary<PairKey, bool> touched = new Dictionary<PairKey, bool>();
+            HashSet<(Collider, Collider)> touched = new HashSet<(Collider, Collider)>(new PairEq());
             List<Entry> toSend = new List<Entry>();
 
             // 2. sweep each body
-            foreach (Rigidbody rb in bodyOrder)
+            foreach (KeyValuePair<Rigidbody, List<Collider>> body in bodies)
             {
-                List<Collider> own = bodies[rb];
-                BodyState st;
+                Rigidbody rb = body.Key;
+                List<Collider> own = body.Value;
                 Vector3 bodyNow = rb.transform.position;
                 Transform parentNow = rb.transform.parent;
-                // a body seen for the first time, reparented or teleported since the last step is not swept:
+                // a body seen for the first time or reparented since the last step is not swept:
                 // only what it overlaps where it is now counts (as a teleport in Unity)
-                bool swept = s_Bodies.TryGetValue(rb, out st) && st.seenStep == s_Step - 1 && !s_Teleported.Contains(rb)
-                    && ReferenceEquals(st.parent, parentNow);
-                if (st == null)
-                {
-                    st = new BodyState();
-                    s_Bodies[rb] = st;
-                }
+                bool swept = s_Bodies.TryGetValue(rb, out BodyState st) && st.seenStep == s_Step - 1 && ReferenceEquals(st.parent, parentNow);
+                if (st == null) s_Bodies[rb] = st = new BodyState();
                 st.seenStep = s_Step;
                 st.parent = parentNow;
-                if (!swept) st.position = bodyNow;
-                if (own.Count == 0) { st.position = bodyNow; continue; }
+                if (!swept || own.Count == 0) st.position = bodyNow;
+                if (own.Count == 0) continue;
 
                 List<Entry> entries = new List<Entry>();
                 foreach (Collider a in own)
                 {
                     PhysicsShape aNew = shapes[a];
-                    PhysicsShape aOld;
-                    if (!swept || !s_LastShapes.TryGetValue(a, out aOld)) aOld = aNew;
+                    if (!swept || !s_LastShapes.TryGetValue(a, out PhysicsShape aOld)) aOld = aNew;
                     Vector3 move = aNew.center - aOld.center;
                     Vector3 p0 = aOld.LeadingPoint(move), p1 = aNew.LeadingPoint(move);
-                    float segLen = (p1 - p0).magnitude;
                     foreach (Collider b in colliders)
                     {
                         Rigidbody bBody = owner[b];
-                        if (ReferenceEquals(bBody, rb)) continue;
-                        bool trigger = a.isTrigger || b.isTrigger;
-                        if (!trigger)
-                        {
-                            bool dynamicSide = !rb.isKinematic || (bBody != null && !bBody.isKinematic);
-                            if (!dynamicSide) continue;
-                        }
+                        if (ReferenceEquals(bBody, rb) || (rb.isKinematic && (bBody == null || bBody.isKinematic))) continue;
                         PhysicsShape bNew = shapes[b];
-                        PhysicsShape bOld;
-                        if (!swept || !s_LastShapes.TryGetValue(b, out bOld)) bOld = bNew;
+                        if (!swept || !s_LastShapes.TryGetValue(b, out PhysicsShape bOld)) bOld = bNew;
                         Vector3 q0 = bOld.ToLocal(p0), q1 = bNew.ToLocal(p1);
-                        float t;
-                        Vector3 ln;
-                        if (!bNew.SegmentLocal(q0, q1, out t, out ln)) continue;
-                        Entry e = new Entry();
-                        e.a = a; e.b = b; e.body = rb; e.t = t; e.trigger = trigger; e.segLength = segLen; e.move = p1 - p0;
-                        e.point = bNew.ToWorld(q0 + (q1 - q0) * t);
-                        e.normal = bNew.DirToWorld(ln).normalized;
-                        entries.Add(e);
+                        if (!bNew.SegmentLocal(q0, q1, out float t, out Vector3 ln)) continue;
+                        entries.Add(new Entry { a = a, b = b, t = t, segLength = (p1 - p0).magnitude, point = bNew.ToWorld(q0 + (q1 - q0) * t), normal = bNew.DirToWorld(ln).normalized });
                     }
                 }
                 entries.Sort((x, y) => x.t.CompareTo(y.t));
 
-                // stop at the first static solid contact
+                // stop at the first static contact
                 Vector3 moved = bodyNow - st.position;
                 float limit = float.MaxValue;
                 if (swept && !rb.isKinematic && moved.sqrMagnitude > 1E-12f)
                 {
                     foreach (Entry e in entries)
                     {
-                        if (e.trigger || owner[e.b] != null) continue;
-                        PairKey k = new PairKey(e.a, e.b);
-                        if (s_Contacts.ContainsKey(k)) continue; // already resting in it: no new stop
-                        float skin = e.segLength > 1E-6f ? ContactSkin / e.segLength : 1f;
-                        limit = e.t + skin;
+                        if (owner[e.b] != null || s_Contacts.Contains((e.a, e.b))) continue;   // already resting in it: no new stop
+                        limit = e.t + (e.segLength > 1E-6f ? ContactSkin / e.segLength : 1f);
                         if (limit < 1f)
                         {
                             rb.transform.position = st.position + moved * limit;
@@ -198,33 +155,17 @@ namespace UnityEngine
                         break;
                     }
                 }
-                foreach (Entry e in entries)
+                foreach (Entry e in entries.TakeWhile(e => e.t <= limit))
                 {
-                    if (e.t > limit) break;
-                    PairKey k = new PairKey(e.a, e.b);
-                    if (touched.ContainsKey(k)) continue;
-                    touched[k] = e.trigger;
-                    toSend.Add(e);
+                    if (touched.Add((e.a, e.b))) toSend.Add(e);
                 }
                 // contacts already made persist while the two shapes' world bounds still overlap
                 // (so a body resting in, or carried along with, what it hit gets no new Enter)
-                HashSet<Collider> ownSet = new HashSet<Collider>(own);
-                foreach (KeyValuePair<PairKey, bool> kv in s_Contacts)
+                foreach ((Collider x, Collider y) in s_Contacts)
                 {
-                    if (touched.ContainsKey(kv.Key)) continue;
-                    Collider a = ownSet.Contains(kv.Key.x) ? kv.Key.x : (ownSet.Contains(kv.Key.y) ? kv.Key.y : null);
-                    if (a == null) continue;
-                    Collider b = ReferenceEquals(a, kv.Key.x) ? kv.Key.y : kv.Key.x;
-                    PhysicsShape bShape;
-                    if (!shapes.TryGetValue(b, out bShape)) continue;
-                    if (!a.GetWorldShape().GetBounds().Intersects(bShape.GetBounds())) continue;
-                    touched[kv.Key] = kv.Value;
-                    if (kv.Value)
-                    {
-                        Entry e = new Entry();
-                        e.a = a; e.b = b; e.body = rb; e.trigger = true;
-                        toSend.Add(e);
-                    }
+                    Collider a = own.Contains(x) ? x : own.Contains(y) ? y : null;
+                    Collider b = ReferenceEquals(a, x) ? y : x;
+                    if (a != null && shapes.TryGetValue(b, out PhysicsShape bShape) && a.GetWorldShape().GetBounds().Intersects(bShape.GetBounds())) touched.Add((x, y));
                 }
                 st.position = bodyNow;
             }
@@ -233,96 +174,30 @@ namespace UnityEngine
             s_LastShapes.Clear();
             foreach (Collider c in colliders)
             {
-                Rigidbody rb = owner[c];
-                s_LastShapes[c] = (rb != null && bodies.ContainsKey(rb)) ? c.GetWorldShape() : shapes[c];
+                s_LastShapes[c] = owner[c] != null && bodies.ContainsKey(owner[c]) ? c.GetWorldShape() : shapes[c];
             }
-            List<Rigidbody> gone = new List<Rigidbody>();
-            foreach (KeyValuePair<Rigidbody, BodyState> kv in s_Bodies) if (kv.Value.seenStep != s_Step) gone.Add(kv.Key);
-            foreach (Rigidbody rb in gone) s_Bodies.Remove(rb);
-            s_Teleported.Clear();
-
-            Dictionary<PairKey, bool> previous = s_Contacts;
+            foreach (Rigidbody rb in s_Bodies.Keys.Where(k => s_Bodies[k].seenStep != s_Step).ToList()) s_Bodies.Remove(rb);
+            HashSet<(Collider, Collider)> previous = s_Contacts;
             s_Contacts = touched;
 
-            // 4. messages: enter/stay in order of entry, then exits
-            float dt = Time.deltaTime;
-            foreach (Entry e in toSend)
+            // 4. OnCollisionEnter in order of entry
+            foreach (Entry e in toSend.Where(e => !previous.Contains((e.a, e.b))))
             {
-                PairKey k = new PairKey(e.a, e.b);
-                bool wasIn = previous.ContainsKey(k);
-                if (!IsLive(e.a) || !IsLive(e.b)) continue;
-                if (e.trigger)
-                {
-                    string msg = wasIn ? "OnTriggerStay" : "OnTriggerEnter";
-                    SendTrigger(msg, e.a, e.b, owner);
-                }
-                else if (!wasIn)
-                {
-                    // the body's velocity this step (B taken as still)
-                    Vector3 vel = dt > 0f ? e.move / dt : Vector3.zero;
-                    SendCollision("OnCollisionEnter", e, owner, vel);
-                }
-            }
-            foreach (KeyValuePair<PairKey, bool> kv in previous)
-            {
-                if (touched.ContainsKey(kv.Key)) continue;
-                Collider x = kv.Key.x, y = kv.Key.y;
-                if (!IsLive(x) || !IsLive(y) || !x.gameObject.activeInHierarchy || !y.gameObject.activeInHierarchy) continue;
-                Rigidbody ox = x.attachedRigidbody, oy = y.attachedRigidbody;
-                if (kv.Value)
-                {
-                    Dictionary<Collider, Rigidbody> ow = new Dictionary<Collider, Rigidbody>();
-                    ow[x] = ox; ow[y] = oy;
-                    SendTrigger("OnTriggerExit", x, y, ow);
-                }
-                else
-                {
-                    Entry e = new Entry();
-                    e.a = x; e.b = y; e.body = ox;
-                    e.point = y.ClosestPoint(x.bounds.center);
-                    e.normal = Vector3.zero;
-                    Dictionary<Collider, Rigidbody> ow = new Dictionary<Collider, Rigidbody>();
-                    ow[x] = ox; ow[y] = oy;
-                    SendCollision("OnCollisionExit", e, ow, Vector3.zero);
-                }
+                if (e.a == null || e.b == null) continue;
+                GameObject ra = Receiver(e.a, owner), rb = Receiver(e.b, owner);
+                if (ra.activeInHierarchy) ra.SendMessage("OnCollisionEnter", MakeCollision(e.b, owner[e.b], e.point, e.normal));
+                if (e.a != null && e.b != null && rb.activeInHierarchy && !ReferenceEquals(ra, rb)) rb.SendMessage("OnCollisionEnter", MakeCollision(e.a, owner[e.a], e.point, e.normal * -1f));
             }
         }
 
         static GameObject Receiver(Collider c, Dictionary<Collider, Rigidbody> owner)
         {
-            Rigidbody rb;
-            if (owner.TryGetValue(c, out rb) && rb != null) return rb.gameObject;
-            return c.gameObject;
+            return owner[c] != null ? owner[c].gameObject : c.gameObject;
         }
 
-        static void SendTrigger(string msg, Collider a, Collider b, Dictionary<Collider, Rigidbody> owner)
+        static Collision MakeCollision(Collider other, Rigidbody otherBody, Vector3 point, Vector3 normal)
         {
-            GameObject ra = Receiver(a, owner), rb = Receiver(b, owner);
-            if (ra != null && ra.activeInHierarchy) ra.SendMessage(msg, b, SendMessageOptions.DontRequireReceiver);
-            if (IsLive(a) && rb != null && rb.activeInHierarchy && !ReferenceEquals(ra, rb)) rb.SendMessage(msg, a, SendMessageOptions.DontRequireReceiver);
-        }
-
-        static void SendCollision(string msg, Entry e, Dictionary<Collider, Rigidbody> owner, Vector3 relVel)
-        {
-            Rigidbody ownA, ownB;
-            owner.TryGetValue(e.a, out ownA);
-            owner.TryGetValue(e.b, out ownB);
-            // the body's side: it hit B
-            Collision forA = new Collision();
-            forA.m_Collider = e.b;
-            forA.m_Rigidbody = ownB;
-            forA.m_RelativeVelocity = relVel;
-            forA.m_Contacts = new[] { new ContactPoint { m_Point = e.point, m_Normal = e.normal, m_ThisCollider = e.a, m_OtherCollider = e.b } };
-            // B's side: it was hit by A
-            Collision forB = new Collision();
-            forB.m_Collider = e.a;
-            forB.m_Rigidbody = ownA;
-            forB.m_RelativeVelocity = relVel * -1f;
-            forB.m_Contacts = new[] { new ContactPoint { m_Point = e.point, m_Normal = e.normal * -1f, m_ThisCollider = e.b, m_OtherCollider = e.a } };
-
-            GameObject ra = Receiver(e.a, owner), rb = Receiver(e.b, owner);
-            if (ra != null && ra.activeInHierarchy) ra.SendMessage(msg, forA, SendMessageOptions.DontRequireReceiver);
-            if (IsLive(e.a) && IsLive(e.b) && rb != null && rb.activeInHierarchy && !ReferenceEquals(ra, rb)) rb.SendMessage(msg, forB, SendMessageOptions.DontRequireReceiver);
+            return new Collision { m_Collider = other, m_Rigidbody = otherBody, contacts = new[] { new ContactPoint { point = point, normal = normal } } };
         }
     }
 }

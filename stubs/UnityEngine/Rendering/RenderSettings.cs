@@ -4,9 +4,5 @@ namespace UnityEngine
     public static partial class RenderSettings
     {
         public static Color ambientSkyColor = new Color(0.212f, 0.227f, 0.259f, 1f);
-        public static Color ambientLight = new Color(0.212f, 0.227f, 0.259f, 1f);
-        public static Material skybox;
-        public static bool fog;
-        public static Color fogColor = Color.gray;
     }
 }
