@@ -174,6 +174,17 @@ public class DataManager : MonoBehaviour {
         }
     }
 
+    //通过对象池生成关卡靶子，TargetCall设置其数据
+    public void CreateTargets(string str) {
+        mDatas.Clear();
+        string[] datas = str.Split(',');
+        for (int i = 0; i < datas.Length; i++) {
+            string[] targetDatas = datas[i].Split('_');
+            mDatas.Add(targetDatas);
+            PoolManager.Instance.GetPrefab(targetDatas[0] + "_" + DeleteNameNumber(targetDatas[1]), TargetParent, PrefabType.Item, TargetCall, i);
+        }
+    }
+
     /// <summary>
     /// 显示实例化靶子方法回调
     /// </summary>

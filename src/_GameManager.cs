@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -58,8 +57,6 @@ public class _GameManager : MonoBehaviour
     private bool mRewardFlagCleared;
     private bool mZombieDanger;
 
-    private List<GameObject> mStageTargets = new List<GameObject>();
-    private List<string[]> mTargetDatas = new List<string[]>();
     private HashSet<TargetPrefab> mStartedTargets = new HashSet<TargetPrefab>();
 
     /// <summary>
@@ -110,8 +107,7 @@ public class _GameManager : MonoBehaviour
         SetCamerasActive(true);
         if (player != null)
             player.enabled = false;
-        // Targets go back to the pool; the list is rebuilt by the next stage.
-        PoolManager.Instance.RetrunPrefabs(mStageTargets);
+        // DataManager returns the targets to the pool; the list is rebuilt by the next stage.
         TargetList.Clear();
         // The fight HUD is not part of the menu (the tutorial's pass leaves it on).
         if (UIPVEFightPanel._inst)
@@ -202,66 +198,26 @@ public class _GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Places the stage's targets through the pool, reading each record as DataManager.TargetCall
-    /// does: name_x_y_z_sx_sy_sz_score_animationNumber_animationData.
+    /// Places the stage's targets through DataManager. A pooled target already ran its Start, so it
+    /// is stopped before its new pose is set, then registered and played here.
     /// </summary>
     private void CreateTargets(string content)
     {
-        mTargetDatas.Clear();
-        if (string.IsNullOrEmpty(content))
-            return;
-        string[] datas = content.Split(',');
-        for (int i = 0; i < datas.Length; i++)
+        foreach (TargetPrefab tp in mStartedTargets)
+            if (tp)
+                tp.GetComponent<TargetAnimation>().AnimationStop();
+        DataManager._inst.CreateTargets(content);
+        for (int i = 0; i < TargetParent.transform.childCount; i++)
         {
-            if (string.IsNullOrEmpty(datas[i].Trim()))
-                continue;
-            string[] targetDatas = datas[i].Trim().Split('_');
-            targetDatas[1] = DeleteNameNumber(targetDatas[1]);
-            mTargetDatas.Add(targetDatas);
-            PoolManager.Instance.GetPrefab(targetDatas[0] + "_" + targetDatas[1], TargetParent, PrefabType.Item, TargetCall, mTargetDatas.Count - 1);
+            TargetPrefab tp = TargetParent.transform.GetChild(i).GetComponent<TargetPrefab>();
+            if (tp && tp.gameObject.activeSelf && mStartedTargets.Contains(tp) && !TargetList.Contains(tp))
+            {
+                tp.ClearMeshAndCollision(false);
+                TargetList.Add(tp);
+                OneTargetCreate();
+                tp.GetComponent<TargetAnimation>().AnimationPlay();
+            }
         }
-    }
-
-    private void TargetCall(GameObject prefab, params object[] numStack)
-    {
-        string[] targetDatas = mTargetDatas[Convert.ToInt32(numStack[0])];
-        if (prefab == null)
-        {
-            Debug.LogError("target prefab missing: " + targetDatas[0] + "_" + targetDatas[1]);
-            return;
-        }
-        mStageTargets.Add(prefab);
-        prefab.name = targetDatas[0] + "_" + targetDatas[1];
-        TargetPrefab tp = prefab.GetComponent<TargetPrefab>();
-        TargetAnimation ta = prefab.GetComponent<TargetAnimation>();
-        // A pooled target already ran its Start, so it is registered and played here instead.
-        bool reused = mStartedTargets.Contains(tp);
-        if (reused)
-        {
-            ta.AnimationStop();
-            tp.ClearMeshAndCollision(false);
-        }
-        prefab.transform.localEulerAngles = Vector3.zero;
-        prefab.transform.localPosition = new Vector3(float.Parse(targetDatas[2]), float.Parse(targetDatas[3]), float.Parse(targetDatas[4]));
-        prefab.transform.localScale = new Vector3(float.Parse(targetDatas[5]), float.Parse(targetDatas[6]), float.Parse(targetDatas[7]));
-        tp.Score = int.Parse(targetDatas[8]);
-        tp.AnimationNumber = int.Parse(targetDatas[9]);
-        ta.StrDataToTargetAnimation(targetDatas.Length > 10 ? targetDatas[10] : string.Empty);
-        if (TargetRange < prefab.transform.localPosition.z)
-            TargetRange = (int)prefab.transform.localPosition.z;
-        if (reused)
-        {
-            TargetList.Add(tp);
-            OneTargetCreate();
-            ta.AnimationPlay();
-        }
-    }
-
-    string DeleteNameNumber(string _name)
-    {
-        for (int i = 0; i < 50; i++)
-            _name = _name.Replace(" (" + i + ")", string.Empty);
-        return _name;
     }
 
     #endregion
