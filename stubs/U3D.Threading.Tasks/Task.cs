@@ -5,7 +5,7 @@ using UnityEngine;
 namespace U3D.Threading.Tasks
 {
 	/// <summary>
-	/// Work run on the thread pool. A failure is logged and stays in the task: Wait does not throw.
+	/// Work run on a thread of its own (a post that blocks does not hold up the others). A failure is logged and stays in the task: Wait does not throw.
 	/// ContinueInMainThreadWith runs its continuation on the frame loop (first called on the main thread).
 	/// </summary>
 	public partial class Task
@@ -24,7 +24,9 @@ namespace U3D.Threading.Tasks
 
 		public static Task Run(Action action)
 		{
-			return new Task(System.Threading.Tasks.Task.Run(() => Guard(action, "task")));
+			return new Task(System.Threading.Tasks.Task.Factory.StartNew(() => Guard(action, "task"),
+				System.Threading.CancellationToken.None, System.Threading.Tasks.TaskCreationOptions.LongRunning,
+				System.Threading.Tasks.TaskScheduler.Default));
 		}
 
 		public void Wait()
