@@ -181,14 +181,15 @@ public class UIShopPanel : UIBase
 
         transform.SetAsLastSibling();
 
-        // Removes the rows of the previous listing before new ones are added.
-        DataManager._inst.ClearChild(ShopPrefabGrid.gameObject);
-
         NowShopType = shopType;
         IsFormShopAll = FormShopAll;
 
         ShopListPanel.gameObject.SetActive(true);
         ShopAllPanel.gameObject.SetActive(false);
+
+        // Removes the rows of the previous listing before new ones are added (once the list is
+        // shown: the rows of a hidden list are not found).
+        DataManager._inst.ClearChild(ShopPrefabGrid.gameObject);
 
         List<ArcheryData_IAPData> IAPDatas = null;
 

@@ -2,6 +2,7 @@
 // recovery, the daily gift, and purchases from the no-lives and in-fight shops.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -54,6 +55,19 @@ public class ShopLivesTests
         Assert.DoesNotContain("GaWaitingPanel", screen);
         Assert.DoesNotContain("pkUIInComePanel/This_Ga", screen);
         Assert.Equal(2000, PlayerPrefs.GetInt("PlayerMoney", 2000));
+    }
+
+    [Fact]
+    public void ASecondListHoldsOnlyItsOwnProducts()
+    {
+        GameRun.StartToMenu(GameRun.PassedSave());
+        OpenCoinList();
+        GameRun.Click("BtnShopListClose", 1f);
+        GameRun.Click("BtnDiamond", 1f);
+
+        string[] rows = EngineHost.Show().Split('\n').Where(l => l.Contains("ShopPrefabGrid/") && l.Contains("/TxtCost:")).ToArray();
+        Assert.Equal(ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.Dimond).Count, rows.Length);
+        Assert.All(rows, r => Assert.Contains("Diamonds", r));
     }
 
     [Fact]
