@@ -198,26 +198,17 @@ public class _GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Places the stage's targets through DataManager. A pooled target already ran its Start, so it
-    /// is stopped before its new pose is set, then registered and played here.
+    /// Places the stage's targets through DataManager. The targets of earlier stages, back in the
+    /// pool with their parameters, hits and the arrows stuck in them, are destroyed first, so each
+    /// target is a new copy that starts as its stage line says.
     /// </summary>
     private void CreateTargets(string content)
     {
         foreach (TargetPrefab tp in mStartedTargets)
             if (tp)
-                tp.GetComponent<TargetAnimation>().AnimationStop();
+                DestroyImmediate(tp.gameObject);
+        mStartedTargets.Clear();
         DataManager._inst.CreateTargets(content);
-        for (int i = 0; i < TargetParent.transform.childCount; i++)
-        {
-            TargetPrefab tp = TargetParent.transform.GetChild(i).GetComponent<TargetPrefab>();
-            if (tp && tp.gameObject.activeSelf && mStartedTargets.Contains(tp) && !TargetList.Contains(tp))
-            {
-                tp.ClearMeshAndCollision(false);
-                TargetList.Add(tp);
-                OneTargetCreate();
-                tp.GetComponent<TargetAnimation>().AnimationPlay();
-            }
-        }
     }
 
     #endregion

@@ -113,10 +113,10 @@ public class ModesTests
     }
 
     [Fact]
-    public void BeehiveRewardStageUnlocksDailyAndPays()
+    public void BeehiveRewardStagesUnlockDailyAndEachPaysItsOwn()
     {
-        // Stage 32 (10001's second stage) cleared with 32 gold medals, 18 needed.
-        GameRun.StartToMenu(GameRun.ClearedSave(32));
+        // Stage 77 (10002's second stage) cleared with 77 gold medals, 45 needed.
+        GameRun.StartToMenu(GameRun.ClearedSave(77));
         GameRun.Click("10001", 1f);
         Assert.Contains("RewardStage_Txt_BtnDes: \"UNLOCK\"", EngineHost.Show());
         GameRun.Click("RewardStage_BtnSure", 1f);
@@ -133,6 +133,17 @@ public class ModesTests
         AppsFlyer.ClearEvents();
         GameRun.Click("BP_BtnMenu", 1f);
         Assert.Contains(AppsFlyer.Events, e => e.Name == "click MENU in success screen");
+
+        // In the same session, 10002's hives are new: one rope cut pays its own 1 diamond.
+        int diamonds = SaveManager._inst.playerData.PlayerDiamond;
+        GameRun.Click("10002", 1f);
+        GameRun.Click("RewardStage_BtnSure", 1f);
+        GameRun.Click("RewardStage_BtnSure", 5f);
+        Shoot(new Vector3(-6, 4, 40));
+        for (int i = 0; i < 4; i++) Miss();
+        s = RunUntil("BP_Txt_Des: \"YOU GET 1 HONEYCOMBS\"", 6f);
+        Assert.Contains("BP_Txt_Reward: \"1\"", s);
+        Assert.Equal(diamonds + 1, SaveManager._inst.playerData.PlayerDiamond);
     }
 
     [Fact]

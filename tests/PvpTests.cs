@@ -20,7 +20,7 @@ public class PvpTests
     }
 
     [Fact]
-    public void BothSidesShootUntilOutOfArrows()
+    public void BothSidesShootUntilOutOfArrowsAndTheNextMatchStartsClean()
     {
         OpenMatch();
         FighterData me = _GameManager._inst.FighterDataPlayer1, ai = _GameManager._inst.FighterDataPlayer2;
@@ -41,6 +41,11 @@ public class PvpTests
         Assert.Contains("Player2_Score: \"" + ai.AllScore + "\"", screen);
         EngineHost.Run(4f);
         AssertBackInMenu();
+
+        // The next match starts with none of these arrows in its targets.
+        GameRun.Click("BtnFriend", 2f);
+        Assert.Equal(3, _GameManager._inst.TargetList.Count);
+        Assert.Empty(_GameManager._inst.TargetParent.GetComponentsInChildren<Arrow>(true));
     }
 
     [Fact]
