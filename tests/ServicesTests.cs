@@ -17,4 +17,19 @@ public class ServicesTests
         string expected = "BeginGame," + Application.version + ",1,1,0,0," + SaveManager._inst.uid + ",0,1,0,2000,3,,,,,,,,";
         Assert.Equal(expected, StatsEndpoint.WaitForLine(l => l == expected, 10000));
     }
+
+    [Fact]
+    public void ARegistrationIsPostedAndTheNextRunLogsIn()
+    {
+        string save = GameRun.PassedSave();
+        GameRun.Start(save);
+        StatServer.Instance.BeginGame(1);
+        string uid = SaveManager._inst.uid;
+        Assert.NotNull(StatsEndpoint.WaitForLine(l => l.StartsWith("Reg,") && l.Contains("," + uid + ","), 10000));
+
+        GameRun.Start(save);
+        EngineHost.Run(2f);
+        Assert.Equal(uid, SaveManager._inst.uid);
+        Assert.NotNull(StatsEndpoint.WaitForLine(l => l.StartsWith("Login,") && l.Contains("," + uid + ","), 10000));
+    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game's own server client Mobile.GameServer (the server is not rebuilt here): device registration.
+// Stand-in for the game's own server client Mobile.GameServer (the server is not rebuilt here): device registration and login.
 using System;
 
 namespace Mobile
@@ -12,13 +12,16 @@ namespace Mobile
 
 	/// <summary>
 	/// Reg() registers this device: the server makes a new uid and sync token (no commas, as the stats
-	/// line needs), stored through SaveManager.SaveUid / SaveSync, and gameModel holds the session. A
-	/// device registered in an earlier run (SaveManager's uid and sync) resumes that session.
+	/// line needs), stored through SaveManager.SaveUid / SaveSync, and gameModel holds the session;
+	/// it is reported as StatServer.GameReg. A device registered in an earlier run (SaveManager's uid
+	/// and sync) resumes that session, reported once a run as StatServer.GameLogin.
 	/// </summary>
 	public partial class GameServer
 	{
 		static GameServer instance;
 		GameModel model;
+		// The SaveManager of the run the session belongs to.
+		object owner;
 
 		public static GameServer Instance
 		{
@@ -32,12 +35,14 @@ namespace Mobile
 			{
 				dynamic save = Save();
 				string uid = save.uid, sync = save.sync;
-				if (model != null && model.uid != uid)
-					model = null;   // a cleared save drops the session
+				if (model != null && (model.uid != uid || !ReferenceEquals(owner, save)))
+					model = null;   // a cleared save or a new run drops the session
 				if (model == null && !string.IsNullOrEmpty(uid) && !string.IsNullOrEmpty(sync))
 				{
 					model = new GameModel { uid = uid, sync = sync };
+					owner = save;
 					UnityEngine.Debug.Log("GameServer: session resumed uid=" + uid);
+					Stats().GameLogin();
 				}
 				return model;
 			}
@@ -49,13 +54,21 @@ namespace Mobile
 			model = new GameModel { uid = Guid.NewGuid().ToString("N"), sync = Guid.NewGuid().ToString("N") };
 			save.SaveUid(model.uid);
 			save.SaveSync(model.sync);
+			owner = save;
 			UnityEngine.Debug.Log("GameServer: registered device uid=" + model.uid + " sync=" + model.sync);
+			Stats().GameReg();
 		}
 
 		// The game's SaveManager._inst (the Game assembly references this one, so it is found by name).
 		static object Save()
 		{
 			return Type.GetType("SaveManager, Game").GetField("_inst").GetValue(null);
+		}
+
+		// The game's StatServer.Instance.
+		static dynamic Stats()
+		{
+			return Type.GetType("StatServer, Game").GetProperty("Instance").GetValue(null);
 		}
 	}
 }
