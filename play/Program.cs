@@ -67,16 +67,22 @@ public static class Program
                 EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
                 break;
             case "press":
-                EngineHost.Press();
+                EngineHost.Press(w.Length > 1 ? int.Parse(w[1]) : 0);
                 break;
             case "release":
-                EngineHost.Release();
+                EngineHost.Release(w.Length > 1 ? int.Parse(w[1]) : 0);
+                break;
+            case "type":
+                EngineHost.Type(w[1], rest.Substring(w[1].Length).Trim());
                 break;
             case "move":
                 EngineHost.Move(Number(w[1]), Number(w[2]));
                 break;
             case "show":
                 Console.Write(EngineHost.Show());
+                break;
+            case "where":
+                Console.WriteLine(EngineHost.Where(rest));
                 break;
             case "quit":
                 return false;

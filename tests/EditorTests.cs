@@ -1,69 +1,41 @@
 // Stage editor: F12 Load/Save of Data/StageData/<id>.txt, F11 playing from it, F7 track editor.
 using System.IO;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class EditorTests
 {
-    /// <summary>A passed save whose data folder holds StageData/1.txt with stage 1's line (from replaced by to).</summary>
-    private static string SaveWithStage1(out string file, string from = null, string to = null)
+    [Fact]
+    public void AStageTypedLoadedChangedAndSavedInTheEditorPlaysWithF11InTheNextRun()
     {
-        string save = GameRun.PassedSave();
+        // A save with stages 1..2 won whose data folder holds StageData/3.txt with stage 3's line.
+        string save = GameRun.ClearedSave(2);
         string dir = Path.Combine(Path.GetDirectoryName(save), "Data", "StageData");
         Directory.CreateDirectory(dir);
-        file = Path.Combine(dir, "1.txt");
-        string line = ((GameObject)Resources.Load("Prefabs/StageData/pkStage_1")).GetComponent<StageDataPrefab>().DataContent;
-        File.WriteAllText(file, from == null ? line : line.Replace(from, to));
-        return save;
-    }
-
-    private static InputField Field(int i)
-    {
-        return StageEditManager._inst.Input_Text[i].transform.parent.GetComponent<InputField>();
-    }
-
-    [Fact]
-    public void EditorLoadsSavesAndReloadsAStageFile()
-    {
-        string file;
-        GameRun.StartToMenu(SaveWithStage1(out file));
+        string file = Path.Combine(dir, "3.txt");
+        File.WriteAllText(file, ((GameObject)Resources.Load("Prefabs/StageData/pkStage_3")).GetComponent<StageDataPrefab>().DataContent);
+        GameRun.StartToMenu(save);
         EngineHost.Key(KeyCode.F12);
         EngineHost.Run(1f);
 
+        Assert.True(EngineHost.Type("InputID", "3"));
         GameRun.Click("BtnLoad");
-        Assert.Equal("3", Field(2).text);
-        Assert.Equal("-1", Field(8).text);
-        Transform parent = WorldManager._inst.TargetParent.transform;
-        Assert.Equal("Target_6", parent.GetChild(parent.childCount - 1).name);
-
-        Field(2).text = "7";
+        Assert.Contains("InputArrows/Text: \"99\"", EngineHost.Show());
+        Assert.True(EngineHost.Type("InputArrows", "7"));
         GameRun.Click("BtnSave");
         string saved = File.ReadAllText(file);
-        Assert.StartsWith("StageID_1,StageType_1,StageMap_1,ArrowNumber_7,", saved);
-        Assert.Contains("TargetContect_Target_6_0_2_30_1_1_1_0_0_[AnimationNumber:0]", saved);
+        Assert.StartsWith("StageID_3,StageType_3,StageMap_1,ArrowNumber_7,", saved);
+        Assert.Contains("TargetContect_Target_6_-3_2_26.5_1_1_1_0_0_[AnimationNumber:0]", saved);
 
-        Field(2).text = "9";
-        GameRun.Click("BtnLoad");
-        Assert.Equal("7", Field(2).text);
-        Assert.Contains("Txt_Title: \"读取成功\"", EngineHost.Show());
-    }
-
-    [Fact]
-    public void F11PlaysTheStageFromItsFile()
-    {
-        string file;
-        GameRun.StartToMenu(SaveWithStage1(out file, "ArrowNumber_3", "ArrowNumber_5"));
+        GameRun.StartToMenu(save);
         EngineHost.Key(KeyCode.F11);
         EngineHost.Run(0.5f);
-
-        GameRun.PlayStage("BtnMissionParent/1");
-        Assert.Equal(5, _GameManager._inst.NowStageData.ArrowNumber);
-        Assert.Contains("Txt_ArrowNumber: \"5/5\"", EngineHost.Show());
+        GameRun.PlayStage("BtnMissionParent/3");
+        Assert.Equal(7, _GameManager._inst.NowStageData.ArrowNumber);
     }
 
     [Fact]
-    public void F7TrackEditorDrawsATrackAndPlaysIt()
+    public void F7TrackEditorDrawsATrackRemovesItsLastPointAndPlaysIt()
     {
         GameRun.StartToMenu(GameRun.PassedSave());
         EngineHost.Key(KeyCode.F7);
@@ -79,6 +51,13 @@ public class EditorTests
         EngineHost.Release();
         EngineHost.Run(0.1f);
         Assert.Equal(5, editor.MB_LineRenderer.positionCount);
+        string last = editor.MB_LineRenderer.GetPosition(4).ToString();
+        EngineHost.Press(1);
+        EngineHost.Release(1);
+        EngineHost.Run(0.1f);
+        string screen = EngineHost.Show();
+        Assert.Contains("pkTrackEdit/Track/TrueTrack: line 4 (", screen);
+        Assert.DoesNotContain(last, screen);
 
         EngineHost.Key(KeyCode.P);
         EngineHost.Run(0.5f);

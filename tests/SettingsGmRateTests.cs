@@ -73,7 +73,7 @@ public class SettingsGmRateTests
     }
 
     [Fact]
-    public void TheGmPanelDoublesCoinsDiamondsAndLivesUnlocksToStage30AndWipesTheSave()
+    public void TheGmPanelDoublesCoinsDiamondsAndLivesUnlocksToATypedStageAndWipesTheSave()
     {
         string save = GameRun.PassedSave();
         GameRun.StartToMenu(save);
@@ -93,15 +93,16 @@ public class SettingsGmRateTests
             Assert.Contains("Txt_PlayerHP: \"6/3\"", screen);
             Assert.Contains("BtnNoWind/ChooseNoWind: [gm_on]", screen);
             Assert.True(UIManager._inst.GM_NoWind);
+            Assert.True(EngineHost.Type("InputUnlockStage", "12"));
             GameRun.Click("BtnUnlockStage");
             GameRun.Click("BtnGMClose");
 
             GameRun.StartToMenu(save);
             screen = Screen();
             Assert.Contains("Txt_PlayerMoney: \"4000\"", screen);
-            Assert.Contains("BtnMissionParent/29/ImgStar: [star_3]", screen);
-            Assert.Contains("BtnMissionParent/30: [point_now_hard]", screen);
-            Assert.Contains("BtnMissionParent/31/ImgLock: [lock]", screen);
+            Assert.Contains("BtnMissionParent/11/ImgStar: [star_3]", screen);
+            Assert.Contains("BtnMissionParent/12: [point_now_normal]", screen);
+            Assert.Contains("BtnMissionParent/13/ImgLock: [lock]", screen);
 
             GameRun.Click("BtnGM");
             GameRun.Click("BtnRestart");

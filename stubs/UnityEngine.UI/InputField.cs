@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's InputField: holds the text and shows it in its textComponent (no typing here).
+// Stand-in for UnityEngine.UI's InputField: holds the text (typed by the host: EngineHost.Type) and shows it in its textComponent.
 namespace UnityEngine.UI
 {
     public partial class InputField : Selectable

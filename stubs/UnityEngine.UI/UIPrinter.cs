@@ -1,4 +1,4 @@
-// Stand-in for the screen: prints the visible UI as text (uGUI draws it in Unity; nothing is rendered here).
+// Stand-in for the screen: prints the visible UI and lines as text (uGUI and LineRenderer draw them in Unity; nothing is rendered here).
 using System.Text;
 
 namespace UnityEngine.UI
@@ -11,6 +11,7 @@ namespace UnityEngine.UI
         /// Visible: the object is active in the hierarchy, the component enabled, every Canvas above
         /// enabled, no scale 0 on x or y up the chain, its colour alpha times the CanvasGroup alphas
         /// above it is above 0, and (Text) the text is not empty.
+        /// Also each active, enabled LineRenderer: `Root/Obj: line COUNT (x, y, z) (x, y, z) ...`.
         /// </summary>
         internal static string Print()
         {
@@ -34,6 +35,8 @@ namespace UnityEngine.UI
 
         static string LineFor(GameObject go, string path)
         {
+            LineRenderer line = go.GetComponent<LineRenderer>();
+            if (line != null && line.enabled) return path + ": line " + line.positionCount + " " + string.Join(" ", line.positions);
             Graphic g = go.GetComponent<Graphic>();
             if (g == null || !g.enabled) return null;
             if (!UnderEnabledCanvas(go.transform)) return null;

@@ -65,9 +65,9 @@ namespace UnityEngine
         /// <summary>GetKeyDown on the next frame.</summary>
         public static void Key(KeyCode key) { Input.QueueKey(key); }
 
-        /// <summary>Mouse button 0 (a finger) goes down on the next frame and stays down until Release.</summary>
-        public static void Press() { Input.QueueMouse(true); }
-        public static void Release() { Input.QueueMouse(false); }
+        /// <summary>A mouse button (0, a finger, or 1, the right one) goes down on the next frame and stays down until Release.</summary>
+        public static void Press(int button = 0) { Input.QueueMouse(button, true); }
+        public static void Release(int button = 0) { Input.QueueMouse(button, false); }
 
         /// <summary>"Mouse X"/"Mouse Y" axis values for the following frames until changed.</summary>
         public static void Move(float dx, float dy) { Input.SetAxes(dx, dy); }
@@ -79,16 +79,8 @@ namespace UnityEngine
         /// hierarchy order, i.e. the topmost drawn); false when there is none or nothing handled it.</summary>
         public static bool Click(string nameOrPath)
         {
-            System.Collections.Generic.List<GameObject> found = GameObject.FindAllActive(nameOrPath);
-            if (found.Count == 0) return false;
-            GameObject go = found[found.Count - 1];
-            string[] parts = nameOrPath.Trim('/').Split('/');
-            if (parts.Length > 1)
-            {
-                // a full path from a root wins over a partial one
-                GameObject rooted = found.FindLast(g => GameObject.Depth(g) == parts.Length - 1);
-                if (rooted != null) go = rooted;
-            }
+            GameObject go = Find(nameOrPath);
+            if (go == null) return false;
             try
             {
                 return UnityEngine.EventSystems.EventSystem.SimulateClick(go);
@@ -100,10 +92,45 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The visible UI as text (UnityEngine.UI.UIPrinter.Print()).</summary>
+        /// <summary>Types text into the InputField of the object found as Click finds it (replacing its
+        /// value, as typing into a selected field does); false when there is none.</summary>
+        public static bool Type(string nameOrPath, string text)
+        {
+            GameObject go = Find(nameOrPath);
+            UnityEngine.UI.InputField field = go != null ? go.GetComponent<UnityEngine.UI.InputField>() : null;
+            if (field == null) return false;
+            field.text = text;
+            return true;
+        }
+
+        /// <summary>The visible UI and lines as text (UnityEngine.UI.UIPrinter.Print()).</summary>
         public static string Show()
         {
             return UnityEngine.UI.UIPrinter.Print();
+        }
+
+        /// <summary>`NAME-OR-PATH: (x, y, z)`, the world position of the object found as Click finds it; null when there is none.</summary>
+        public static string Where(string nameOrPath)
+        {
+            GameObject go = Find(nameOrPath);
+            return go == null ? null : nameOrPath + ": " + go.transform.position;
+        }
+
+        /// <summary>The active object at that path from a root, or of that name (the last one in
+        /// hierarchy order, i.e. the topmost drawn); null when there is none.</summary>
+        static GameObject Find(string nameOrPath)
+        {
+            System.Collections.Generic.List<GameObject> found = GameObject.FindAllActive(nameOrPath);
+            if (found.Count == 0) return null;
+            GameObject go = found[found.Count - 1];
+            string[] parts = nameOrPath.Trim('/').Split('/');
+            if (parts.Length > 1)
+            {
+                // a full path from a root wins over a partial one
+                GameObject rooted = found.FindLast(g => GameObject.Depth(g) == parts.Length - 1);
+                if (rooted != null) go = rooted;
+            }
+            return go;
         }
 
         static void Guard(Action a)
