@@ -24,9 +24,13 @@ namespace U3D.Threading.Tasks
 
 		public static Task Run(Action action)
 		{
-			return new Task(System.Threading.Tasks.Task.Factory.StartNew(() => Guard(action, "task"),
-				System.Threading.CancellationToken.None, System.Threading.Tasks.TaskCreationOptions.LongRunning,
-				System.Threading.Tasks.TaskScheduler.Default));
+			// A foreground thread: a run (play/) ends only after the posts it started.
+			var done = new System.Threading.Tasks.TaskCompletionSource<bool>();
+			new System.Threading.Thread(() => {
+				try { Guard(action, "task"); done.SetResult(true); }
+				catch (Exception e) { done.SetException(e); }
+			}).Start();
+			return new Task(done.Task);
 		}
 
 		public void Wait()
