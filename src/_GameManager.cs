@@ -199,14 +199,17 @@ public class _GameManager : MonoBehaviour
 
     /// <summary>
     /// Places the stage's targets through DataManager. The targets of earlier stages, back in the
-    /// pool with their parameters, hits and the arrows stuck in them, are destroyed first, so each
-    /// target is a new copy that starts as its stage line says.
+    /// pool with their parameters, hits and the arrows stuck in them, are stopped (with their wait
+    /// timers) and destroyed first, so each target is a new copy that starts as its stage line says.
     /// </summary>
     private void CreateTargets(string content)
     {
         foreach (TargetPrefab tp in mStartedTargets)
             if (tp)
+            {
+                tp.GetComponent<TargetAnimation>().AnimationStop();
                 DestroyImmediate(tp.gameObject);
+            }
         mStartedTargets.Clear();
         DataManager._inst.CreateTargets(content);
     }

@@ -1,5 +1,6 @@
 // Test harness: runs the game in-process on the engine stand-in, as play/ does.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -90,6 +91,17 @@ static class GameRun
         EngineHost.Move(0, 0);
         EngineHost.Release();
         EngineHost.Run(after);
+    }
+
+    /// <summary>The game's log lines while action runs.</summary>
+    public static List<string> Logs(Action action)
+    {
+        List<string> lines = new List<string>();
+        Application.LogCallback add = (text, stack, type) => lines.Add(type + " " + text);
+        Application.logMessageReceived += add;
+        try { action(); }
+        finally { Application.logMessageReceived -= add; }
+        return lines;
     }
 
     private static void ClearStaticEvents(Type type)

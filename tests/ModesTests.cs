@@ -110,6 +110,9 @@ public class ModesTests
         Assert.Contains("Txt_GetScore1: \"OH MY GOD YOU KILLED BENNY\"", EngineHost.Show());
         RunUntil("FailedPanel/FP_BG/TxtFP_Score: \"10\"", 6f);
         Assert.Equal(0, Panel.ResultStar);
+        // Retry: the stage's new targets replace the old ones, whose lie-wait timers are stopped.
+        Assert.DoesNotContain(GameRun.Logs(() => GameRun.Click("BtnFP_Retry", 8f)), l => l.StartsWith("Exception"));
+        Assert.True(_GameManager._inst.OnceGameStart);
     }
 
     [Fact]

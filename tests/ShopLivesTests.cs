@@ -22,17 +22,6 @@ public class ShopLivesTests
         return save;
     }
 
-    /// <summary>The game's log lines while action runs.</summary>
-    private static List<string> Logs(Action action)
-    {
-        List<string> lines = new List<string>();
-        Application.LogCallback add = (text, stack, type) => lines.Add(type + " " + text);
-        Application.logMessageReceived += add;
-        try { action(); }
-        finally { Application.logMessageReceived -= add; }
-        return lines;
-    }
-
     private static void OpenCoinList()
     {
         GameRun.Click("BtnShop", 1f);
@@ -46,7 +35,7 @@ public class ShopLivesTests
         OpenCoinList();
         Assert.Contains("ShopPrefabGrid/Pile of Coins/Pile of Coins/TxtCost: \"$0.99\"", EngineHost.Show());
 
-        List<string> log = Logs(() => GameRun.Click("Pile of Coins", 2f));
+        List<string> log = GameRun.Logs(() => GameRun.Click("Pile of Coins", 2f));
 
         Assert.Contains(log, l => l.Contains("Pile of Coins failed: PaymentDeclined"));
         Assert.Equal(string.Empty, UIShopPanel._inst.NowChooseShopID);
@@ -77,7 +66,7 @@ public class ShopLivesTests
         OpenCoinList();
         GameRun.Click("Stack of Coins", 0.1f);
 
-        List<string> log = Logs(() =>
+        List<string> log = GameRun.Logs(() =>
         {
             Assert.Equal(PurchaseProcessingResult.Complete, FakeStore.CompletePurchase("Stack of Coins"));
             EngineHost.Run(3f);
