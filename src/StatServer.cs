@@ -29,8 +29,6 @@ public class StatServer : MonoBehaviour {
         set { }
     }
 
-    Stream dataStream = null;
-
     /// <summary>
     /// Delay in seconds before heartbeats begin. heartBeatTimer starts at zero, so the first Sync
     /// goes out about 2 s after the first frame and then one follows every 10 s.
@@ -454,6 +452,8 @@ public class StatServer : MonoBehaviour {
         // ContentLength is set from this byte count rather than the string length, because
         // non-ASCII text takes several bytes per character.
         byte[] json = UTF8Encoding.UTF8.GetBytes(data.ToJson());
+        // Each post has its own response stream, so one post's result never stands for another's.
+        Stream dataStream = null;
 
         Task.Run(() => {
             var validTask = Task.Run(() => {
@@ -512,15 +512,15 @@ public class StatServer : MonoBehaviour {
             // Blocking here keeps the main-thread continuation from running until the request
             // attempt has finished.
             validTask.Wait();
-        }).ContinueInMainThreadWith(OnFinishAdConfigDownload);
+        }).ContinueInMainThreadWith(t => OnFinishAdConfigDownload(t, dataStream));
 
     }
 
     public static bool TimeOut = false;
-    public void OnFinishAdConfigDownload(Task t) {
+    public void OnFinishAdConfigDownload(Task t, Stream dataStream) {
 
-        // A caught WebException still leaves the task completed normally, so a null dataStream is
-        // what signals failure.
+        // A caught WebException still leaves the task completed normally, so a null dataStream (this
+        // post's) is what signals failure.
         if (t.IsCompleted && dataStream == null) {
             Debug.Log("StatServer download fail!");
             return;
