@@ -42,6 +42,10 @@ public class DataManager : MonoBehaviour {
     void Start() {
         GameMain.ChangeStateEvent += ChangeStateEvent;
     }
+
+    void OnDestroy() {
+        GameMain.ChangeStateEvent -= ChangeStateEvent;
+    }
     void Update() {
 
     }
@@ -137,7 +141,8 @@ public class DataManager : MonoBehaviour {
     public void DataToGameObject(string str) {
         // Existing targets are destroyed first so that the loaded layout replaces the old one.
         ClearChild(TargetParent);
-        string[] datas = str.Split(',');
+        // A layout saved with no targets is an empty string: it loads no target.
+        string[] datas = str.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < datas.Length; i++) {
             string[] targetDatas = datas[i].Split('_');
             // The name is rebuilt from the first two pieces because the prefab name itself
@@ -177,7 +182,7 @@ public class DataManager : MonoBehaviour {
     //通过对象池生成关卡靶子，TargetCall设置其数据
     public void CreateTargets(string str) {
         mDatas.Clear();
-        string[] datas = str.Split(',');
+        string[] datas = str.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < datas.Length; i++) {
             string[] targetDatas = datas[i].Split('_');
             mDatas.Add(targetDatas);
@@ -257,17 +262,19 @@ public class DataManager : MonoBehaviour {
             Debug.LogError("不存在对应关卡数据:" + MissionName);
             return null;
         }
-        reader = new StreamReader(path, System.Text.Encoding.UTF8);
         string str;
-        // Only the first line of the file is parsed. An empty file returns null.
-        while ((str = reader.ReadLine()) != null) {
-            StageData tmpData = _inst.StrToStageData(str);
+        // Only the first line of the file is parsed. An empty file returns null. The reader is
+        // closed also when that line fails to parse.
+        using (reader = new StreamReader(path, System.Text.Encoding.UTF8)) {
+            while ((str = reader.ReadLine()) != null) {
+                StageData tmpData = _inst.StrToStageData(str);
+                reader.Dispose();
+                reader.Close();
+                return tmpData;
+            }
             reader.Dispose();
             reader.Close();
-            return tmpData;
         }
-        reader.Dispose();
-        reader.Close();
         return null;
     }
 
@@ -284,7 +291,7 @@ public class DataManager : MonoBehaviour {
         writeDic_PVPRankData(7, 400000, 3, 7, "400,000", "800,000");
         writeDic_PVPRankData(8, 500000, 3, 8, "500,000", "1,000,000");
         writeDic_PVPRankData(9, 1000000, 4, 9, "1,000,000", "2,000,000");
-        writeDic_PVPRankData(10, 40000000, 5, 10, "4,000,000", "8,000,000");
+        writeDic_PVPRankData(10, 4000000, 5, 10, "4,000,000", "8,000,000");
     }
     void writeDic_PVPRankData(int rank,int needMoney,int cost,int mapId,string show1,string show2) {
         PVPRankData tmpData = new PVPRankData();
@@ -331,7 +338,9 @@ public class DataManager : MonoBehaviour {
                 break;
             }
         }
-        _tmpGameObject = new GameObject(string.Empty);
+        if (_tmpGameObject == null) {
+            _tmpGameObject = new GameObject(string.Empty);
+        }
         return _tmpGameObject;
     }
 
