@@ -4,6 +4,7 @@ using System;
 using GameFramework;
 using UnityEngine.UI;
 using System.IO;
+using System.Globalization;
 
 
 public class DataManager : MonoBehaviour {
@@ -66,7 +67,7 @@ public class DataManager : MonoBehaviour {
         _tmpData.Star1 = int.Parse(datas[4].Replace("Star1_", string.Empty));
         _tmpData.Star2 = int.Parse(datas[5].Replace("Star2_", string.Empty));
         _tmpData.Star3 = int.Parse(datas[6].Replace("Star3_", string.Empty));
-        _tmpData.WindForce = float.Parse(datas[7].Replace("WindForce_", string.Empty));
+        _tmpData.WindForce = float.Parse(datas[7].Replace("WindForce_", string.Empty), CultureInfo.InvariantCulture);
         _tmpData.WindDirection = int.Parse(datas[8].Replace("WindDirection_", string.Empty));
         _tmpData.TimeLimit = int.Parse(datas[9].Replace("TimeLimit_", string.Empty));
         // Star rewards stay 0 when the coin table has no entry for this stage.
@@ -120,12 +121,12 @@ public class DataManager : MonoBehaviour {
             // targets are joined with ",". DataToGameObject and TargetCall read the same indexes
             // back.
             str = str + DeleteNameNumber(mtransforms[i].gameObject.name);
-            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.x;
-            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.y;
-            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.z;
-            str = str + "_" + mtransforms[i].gameObject.transform.localScale.x;
-            str = str + "_" + mtransforms[i].gameObject.transform.localScale.y;
-            str = str + "_" + mtransforms[i].gameObject.transform.localScale.z;
+            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.x.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.y.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.z.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localScale.x.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localScale.y.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localScale.z.ToString(CultureInfo.InvariantCulture);
             str = str + "_" + mtransforms[i].gameObject.GetComponent<TargetPrefab>().Score;
             str = str + "_" + mtransforms[i].gameObject.GetComponent<TargetPrefab>().AnimationNumber;
             // The animation is stopped before its data is read.
@@ -154,8 +155,8 @@ public class DataManager : MonoBehaviour {
                 GameObject tmpGameObject = Instantiate(itemObject) as GameObject;
                 tmpGameObject.name = objectStr;
                 tmpGameObject.transform.SetParent(TargetParent.transform);
-                tmpGameObject.transform.localPosition = new Vector3(float.Parse(targetDatas[2]), float.Parse(targetDatas[3]), float.Parse(targetDatas[4]));
-                tmpGameObject.transform.localScale = new Vector3(float.Parse(targetDatas[5]), float.Parse(targetDatas[6]), float.Parse(targetDatas[7]));
+                tmpGameObject.transform.localPosition = new Vector3(float.Parse(targetDatas[2], CultureInfo.InvariantCulture), float.Parse(targetDatas[3], CultureInfo.InvariantCulture), float.Parse(targetDatas[4], CultureInfo.InvariantCulture));
+                tmpGameObject.transform.localScale = new Vector3(float.Parse(targetDatas[5], CultureInfo.InvariantCulture), float.Parse(targetDatas[6], CultureInfo.InvariantCulture), float.Parse(targetDatas[7], CultureInfo.InvariantCulture));
                 tmpGameObject.gameObject.GetComponent<TargetPrefab>().Score = int.Parse(targetDatas[8]);
                 tmpGameObject.gameObject.GetComponent<TargetPrefab>().AnimationNumber = int.Parse(targetDatas[9]);
                 tmpGameObject.gameObject.GetComponent<TargetAnimation>().StrDataToTargetAnimation(targetDatas[10]);
@@ -199,8 +200,8 @@ public class DataManager : MonoBehaviour {
         mAllTargets.Add(prefab);
         //定义
         string[] targetDatas = mDatas[intNow];
-        prefab.transform.localPosition = new Vector3(float.Parse(targetDatas[2]), float.Parse(targetDatas[3]), float.Parse(targetDatas[4]));
-        prefab.transform.localScale = new Vector3(float.Parse(targetDatas[5]), float.Parse(targetDatas[6]), float.Parse(targetDatas[7]));
+        prefab.transform.localPosition = new Vector3(float.Parse(targetDatas[2], CultureInfo.InvariantCulture), float.Parse(targetDatas[3], CultureInfo.InvariantCulture), float.Parse(targetDatas[4], CultureInfo.InvariantCulture));
+        prefab.transform.localScale = new Vector3(float.Parse(targetDatas[5], CultureInfo.InvariantCulture), float.Parse(targetDatas[6], CultureInfo.InvariantCulture), float.Parse(targetDatas[7], CultureInfo.InvariantCulture));
         prefab.gameObject.GetComponent<TargetPrefab>().Score = int.Parse(targetDatas[8]);
         prefab.gameObject.GetComponent<TargetPrefab>().AnimationNumber = int.Parse(targetDatas[9]);
         prefab.gameObject.GetComponent<TargetAnimation>().StrDataToTargetAnimation(targetDatas[10]);

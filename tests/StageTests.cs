@@ -1,5 +1,6 @@
 // Playing a stage: stage 1 from the challenge map, three arrows (hit, miss, hit), the result,
 // the coins and lives, the saved stars and the map afterwards.
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -58,5 +59,24 @@ public class StageTests
         Assert.DoesNotContain("pkUIPVEFightPanel", map);
         Assert.False(_GameManager._inst.OnceGameStart);
         Assert.Empty(_GameManager._inst.TargetList);
+    }
+
+    [Fact]
+    public void Stage3_OnADeviceWithADecimalComma_TargetsStandAtTheirDataPositions()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            GameRun.StartToMenu(GameRun.ClearedSave(2));
+            GameRun.PlayStage(MapButtons + "3");
+            // Stage 3's line places its targets at z 26.5 and 36.5.
+            Assert.Equal(26.5f, _GameManager._inst.TargetList[0].transform.localPosition.z);
+            Assert.Equal(36.5f, _GameManager._inst.TargetList[1].transform.localPosition.z);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
