@@ -178,8 +178,13 @@ public class AdsManager : MonoBehaviour {
         // Real-time wait, so the 2 s retry still runs while Time.timeScale is 0.
         yield return new WaitForSecondsRealtime(2);
         
-        // InitAds runs before the counter changes and may itself start the next retry.
+        // InitAds runs before the counter changes and may itself start the next retry. Once the
+        // SDK is initialised the count starts again and no re-initialisation follows.
         InitAds();
+        if (MoPubAndroid.IsSdkInitialized) {
+            failedNumber = 0;
+            yield break;
+        }
         failedNumber++;
         // Every fifth retry re-initialises the SDK and restarts the count. With 2 s waits that is
         // roughly every 10 s while the SDK stays uninitialised.

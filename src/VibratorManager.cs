@@ -14,7 +14,11 @@ public class VibratorManager :Singleton<VibratorManager>
     {
         base.Awake();
         //初始化Vibrator
-        ajoVibrator = new AndroidJavaObject("com.fenrerel.Vibrator.library.Unity2AndriodVibrator");
+        // The Android bridge exists only on Android; the calls below use it only there.
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            ajoVibrator = new AndroidJavaObject("com.fenrerel.Vibrator.library.Unity2AndriodVibrator");
+        }
     }
 
     // Use this for initialization

@@ -27,7 +27,7 @@ namespace U3D
 			if( InnerExceptions.Count == 1 )
 				return InnerExceptions[ 0 ].ToString( ) ;
 
-			return string.Format( "[AggregateException: InnerExceptions={0}]", InnerExceptions ) ; 
+			return string.Format( "[AggregateException: InnerExceptions={0}]", string.Join( ", ", InnerExceptions ) ) ; 
 		}
 
 	}
