@@ -4,6 +4,7 @@ using System;
 using GameFramework;
 using UnityEngine.UI;
 using System.IO;
+using System.Globalization;
 
 
 public class DataManager : MonoBehaviour {
@@ -42,6 +43,10 @@ public class DataManager : MonoBehaviour {
     void Start() {
         GameMain.ChangeStateEvent += ChangeStateEvent;
     }
+
+    void OnDestroy() {
+        GameMain.ChangeStateEvent -= ChangeStateEvent;
+    }
     void Update() {
 
     }
@@ -62,7 +67,7 @@ public class DataManager : MonoBehaviour {
         _tmpData.Star1 = int.Parse(datas[4].Replace("Star1_", string.Empty));
         _tmpData.Star2 = int.Parse(datas[5].Replace("Star2_", string.Empty));
         _tmpData.Star3 = int.Parse(datas[6].Replace("Star3_", string.Empty));
-        _tmpData.WindForce = float.Parse(datas[7].Replace("WindForce_", string.Empty));
+        _tmpData.WindForce = float.Parse(datas[7].Replace("WindForce_", string.Empty), CultureInfo.InvariantCulture);
         _tmpData.WindDirection = int.Parse(datas[8].Replace("WindDirection_", string.Empty));
         _tmpData.TimeLimit = int.Parse(datas[9].Replace("TimeLimit_", string.Empty));
         // Star rewards stay 0 when the coin table has no entry for this stage.
@@ -116,12 +121,12 @@ public class DataManager : MonoBehaviour {
             // targets are joined with ",". DataToGameObject and TargetCall read the same indexes
             // back.
             str = str + DeleteNameNumber(mtransforms[i].gameObject.name);
-            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.x;
-            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.y;
-            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.z;
-            str = str + "_" + mtransforms[i].gameObject.transform.localScale.x;
-            str = str + "_" + mtransforms[i].gameObject.transform.localScale.y;
-            str = str + "_" + mtransforms[i].gameObject.transform.localScale.z;
+            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.x.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.y.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localPosition.z.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localScale.x.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localScale.y.ToString(CultureInfo.InvariantCulture);
+            str = str + "_" + mtransforms[i].gameObject.transform.localScale.z.ToString(CultureInfo.InvariantCulture);
             str = str + "_" + mtransforms[i].gameObject.GetComponent<TargetPrefab>().Score;
             str = str + "_" + mtransforms[i].gameObject.GetComponent<TargetPrefab>().AnimationNumber;
             // The animation is stopped before its data is read.
@@ -137,7 +142,8 @@ public class DataManager : MonoBehaviour {
     public void DataToGameObject(string str) {
         // Existing targets are destroyed first so that the loaded layout replaces the old one.
         ClearChild(TargetParent);
-        string[] datas = str.Split(',');
+        // A layout saved with no targets is an empty string: it loads no target.
+        string[] datas = str.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < datas.Length; i++) {
             string[] targetDatas = datas[i].Split('_');
             // The name is rebuilt from the first two pieces because the prefab name itself
@@ -149,8 +155,8 @@ public class DataManager : MonoBehaviour {
                 GameObject tmpGameObject = Instantiate(itemObject) as GameObject;
                 tmpGameObject.name = objectStr;
                 tmpGameObject.transform.SetParent(TargetParent.transform);
-                tmpGameObject.transform.localPosition = new Vector3(float.Parse(targetDatas[2]), float.Parse(targetDatas[3]), float.Parse(targetDatas[4]));
-                tmpGameObject.transform.localScale = new Vector3(float.Parse(targetDatas[5]), float.Parse(targetDatas[6]), float.Parse(targetDatas[7]));
+                tmpGameObject.transform.localPosition = new Vector3(float.Parse(targetDatas[2], CultureInfo.InvariantCulture), float.Parse(targetDatas[3], CultureInfo.InvariantCulture), float.Parse(targetDatas[4], CultureInfo.InvariantCulture));
+                tmpGameObject.transform.localScale = new Vector3(float.Parse(targetDatas[5], CultureInfo.InvariantCulture), float.Parse(targetDatas[6], CultureInfo.InvariantCulture), float.Parse(targetDatas[7], CultureInfo.InvariantCulture));
                 tmpGameObject.gameObject.GetComponent<TargetPrefab>().Score = int.Parse(targetDatas[8]);
                 tmpGameObject.gameObject.GetComponent<TargetPrefab>().AnimationNumber = int.Parse(targetDatas[9]);
                 tmpGameObject.gameObject.GetComponent<TargetAnimation>().StrDataToTargetAnimation(targetDatas[10]);
@@ -177,7 +183,7 @@ public class DataManager : MonoBehaviour {
     //通过对象池生成关卡靶子，TargetCall设置其数据
     public void CreateTargets(string str) {
         mDatas.Clear();
-        string[] datas = str.Split(',');
+        string[] datas = str.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < datas.Length; i++) {
             string[] targetDatas = datas[i].Split('_');
             mDatas.Add(targetDatas);
@@ -194,8 +200,8 @@ public class DataManager : MonoBehaviour {
         mAllTargets.Add(prefab);
         //定义
         string[] targetDatas = mDatas[intNow];
-        prefab.transform.localPosition = new Vector3(float.Parse(targetDatas[2]), float.Parse(targetDatas[3]), float.Parse(targetDatas[4]));
-        prefab.transform.localScale = new Vector3(float.Parse(targetDatas[5]), float.Parse(targetDatas[6]), float.Parse(targetDatas[7]));
+        prefab.transform.localPosition = new Vector3(float.Parse(targetDatas[2], CultureInfo.InvariantCulture), float.Parse(targetDatas[3], CultureInfo.InvariantCulture), float.Parse(targetDatas[4], CultureInfo.InvariantCulture));
+        prefab.transform.localScale = new Vector3(float.Parse(targetDatas[5], CultureInfo.InvariantCulture), float.Parse(targetDatas[6], CultureInfo.InvariantCulture), float.Parse(targetDatas[7], CultureInfo.InvariantCulture));
         prefab.gameObject.GetComponent<TargetPrefab>().Score = int.Parse(targetDatas[8]);
         prefab.gameObject.GetComponent<TargetPrefab>().AnimationNumber = int.Parse(targetDatas[9]);
         prefab.gameObject.GetComponent<TargetAnimation>().StrDataToTargetAnimation(targetDatas[10]);
@@ -257,17 +263,19 @@ public class DataManager : MonoBehaviour {
             Debug.LogError("不存在对应关卡数据:" + MissionName);
             return null;
         }
-        reader = new StreamReader(path, System.Text.Encoding.UTF8);
         string str;
-        // Only the first line of the file is parsed. An empty file returns null.
-        while ((str = reader.ReadLine()) != null) {
-            StageData tmpData = _inst.StrToStageData(str);
+        // Only the first line of the file is parsed. An empty file returns null. The reader is
+        // closed also when that line fails to parse.
+        using (reader = new StreamReader(path, System.Text.Encoding.UTF8)) {
+            while ((str = reader.ReadLine()) != null) {
+                StageData tmpData = _inst.StrToStageData(str);
+                reader.Dispose();
+                reader.Close();
+                return tmpData;
+            }
             reader.Dispose();
             reader.Close();
-            return tmpData;
         }
-        reader.Dispose();
-        reader.Close();
         return null;
     }
 
@@ -284,7 +292,7 @@ public class DataManager : MonoBehaviour {
         writeDic_PVPRankData(7, 400000, 3, 7, "400,000", "800,000");
         writeDic_PVPRankData(8, 500000, 3, 8, "500,000", "1,000,000");
         writeDic_PVPRankData(9, 1000000, 4, 9, "1,000,000", "2,000,000");
-        writeDic_PVPRankData(10, 40000000, 5, 10, "4,000,000", "8,000,000");
+        writeDic_PVPRankData(10, 4000000, 5, 10, "4,000,000", "8,000,000");
     }
     void writeDic_PVPRankData(int rank,int needMoney,int cost,int mapId,string show1,string show2) {
         PVPRankData tmpData = new PVPRankData();
@@ -331,7 +339,9 @@ public class DataManager : MonoBehaviour {
                 break;
             }
         }
-        _tmpGameObject = new GameObject(string.Empty);
+        if (_tmpGameObject == null) {
+            _tmpGameObject = new GameObject(string.Empty);
+        }
         return _tmpGameObject;
     }
 
