@@ -413,9 +413,9 @@ public class UIShopPanel : UIBase
 
         if (StatServer.Instance)
         {
-            // The price is scaled by 100 for the stat server, so 2 becomes 200. int.Parse needs
-            // the product to print as a whole number.
-            StatServer.Instance.PaySucc(int.Parse((prefab.Cost * 100).ToString()), prefab.ID, transactionID);
+            // The price is scaled by 100 for the stat server, so 2 becomes 200. It is rounded to
+            // whole cents, since a float price such as 4.99 comes to 498.99997.
+            StatServer.Instance.PaySucc((int)Math.Round(prefab.Cost * 100), prefab.ID, transactionID);
 
             Debug.Log("AppsFlyer.IAP_BuySuccess:" + prefab.ID);
 

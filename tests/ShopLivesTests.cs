@@ -62,17 +62,29 @@ public class ShopLivesTests
     [Fact]
     public void APurchaseATestPaysIsGrantedOnce()
     {
-        GameRun.StartToMenu(GameRun.PassedSave());
-        OpenCoinList();
-        GameRun.Click("Stack of Coins", 0.1f);
-
-        List<string> log = GameRun.Logs(() =>
+        // A price whose cents, as a float, do not come out whole (4.99f * 100 is 498.99997).
+        ArcheryData_IAPData stack = ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.Gold).Find(d => d.name == "Stack of Coins");
+        float price = stack.price;
+        stack.price = 4.99f;
+        List<string> log;
+        try
         {
-            Assert.Equal(PurchaseProcessingResult.Complete, FakeStore.CompletePurchase("Stack of Coins"));
-            EngineHost.Run(3f);
-        });
+            GameRun.StartToMenu(GameRun.PassedSave());
+            OpenCoinList();
+            GameRun.Click("Stack of Coins", 0.1f);
 
-        Assert.Single(log, l => l.Contains("PaySucc:299"));
+            log = GameRun.Logs(() =>
+            {
+                Assert.Equal(PurchaseProcessingResult.Complete, FakeStore.CompletePurchase("Stack of Coins"));
+                EngineHost.Run(3f);
+            });
+        }
+        finally
+        {
+            stack.price = price;
+        }
+
+        Assert.Single(log, l => l.Contains("PaySucc:499"));
         Assert.DoesNotContain(log, l => l.Contains("PaymentDeclined"));
         string screen = EngineHost.Show();
         Assert.Contains("pkUIInComePanel/This_Ga/ImgBG/Txt_Number: \"3600\"", screen);
