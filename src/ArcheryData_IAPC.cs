@@ -17,7 +17,6 @@ public static class ArcheryData_IAPC
 
     static ArcheryData_IAPC()
     {
-        // Prices must print as whole cents once multiplied by 100 as floats (4.99f does not).
         AddArcheryData(ShopType.Gold, "Pile of Coins", 0.99f, 1000, 1000, 0, 1);
         AddArcheryData(ShopType.Gold, "Stack of Coins", 2.99f, 3600, 3000, 20, 2);
         AddArcheryData(ShopType.Gold, "Bag of Coins", 9.99f, 14000, 10000, 40, 3);
