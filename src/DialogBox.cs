@@ -91,12 +91,12 @@ public class DialogBox : MonoBehaviour
         }
 
 
-        // The callback must be set. The dialog is hidden only after it returns, so a callback that
-        // reopens the dialog has it hidden again straight away.
-        _dialogBoxData._DiologBoxChoose(btnIndex);
-
-
+        // The dialog is hidden before the callback runs, so a callback may reopen it with
+        // SetDialogBox. The callback must be set.
         gameObject.SetActive(false);
+
+
+        _dialogBoxData._DiologBoxChoose(btnIndex);
     }
 
 
