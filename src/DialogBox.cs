@@ -11,6 +11,18 @@ public class DialogBox : MonoBehaviour
     public Button Btn_Close = null;
     public DialogBoxData _dialogBoxData = null;
 
+    // The two-button layout as the view sets it, put back when B has text again.
+    private Vector3 TitlePos;
+    private Vector3 BtnAPos;
+    private Vector2 BtnASize;
+
+    void Awake()
+    {
+        TitlePos = Txt_Title.transform.localPosition;
+        BtnAPos = Btn_A.transform.localPosition;
+        BtnASize = Btn_A.GetComponent<RectTransform>().sizeDelta;
+    }
+
     void Start()
     {
         // All three buttons share one handler, which tells them apart by the GameObject that was
@@ -51,6 +63,11 @@ public class DialogBox : MonoBehaviour
         {
             Btn_B.transform.Find("Txt_BtnB").GetComponent<Text>().text = _dialogBoxData.btnB_text;
             Btn_B.transform.Find("Txt_BtnB").GetComponent<Text>().gameObject.SetActive(true);
+            // Undoes a one-button layout left by an earlier call.
+            Btn_B.gameObject.SetActive(true);
+            Txt_Title.transform.localPosition = TitlePos;
+            Btn_A.transform.localPosition = BtnAPos;
+            Btn_A.GetComponent<RectTransform>().sizeDelta = BtnASize;
         }
         else
         {
