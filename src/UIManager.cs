@@ -187,13 +187,15 @@ public class UIManager : MonoBehaviour {
         if (_GameManager._inst.OnceGameStart == false) {
 			return;
 		}
+        // A fade still running is completed first, so the arrow it paused resumes, and
+        // back-to-back hits restart the fade rather than stack.
+        ImgFlash.DOKill(true);
 		ImgFlash.color = new Color (1, 1, 1, 0.35f);
 		ImgFlash.gameObject.SetActive (true);
 		arrow.SetPause (true);
 
-        ImgFlash.DOKill();
         // The arrow stays paused for about 80ms (30ms delay + 50ms fade), which makes a short
-        // hit-stop; DOKill first so back-to-back hits restart the fade rather than stack.
+        // hit-stop.
         ImgFlash.DOColor(new Color(ImgFlash.color.r, ImgFlash.color.g, ImgFlash.color.b, 0), 0.05f).SetDelay(0.03f).SetEase(Ease.Linear).OnComplete(()
                         => {
             arrow.SetPause(false);
