@@ -270,7 +270,7 @@ public class UIPVPFightPanel : MonoBehaviour
 
 		ShowMessage();
 
-		Txt_GetScore1.text = score == 0 ? "Miss" : score.ToString();
+		Txt_GetScore1.text = score == 0 ? StrUtil.GetText("Miss") : score.ToString();
 		Img_GetScoreBG1.gameObject.SetActive(true);
 		Txt_GetScore1.gameObject.SetActive(true);
 		// The background comes in from 400 left of its rest position in 0.5 s, waits 0.5 s, slides
