@@ -723,11 +723,12 @@ public class UIChallengePanel : UIBase {
                 des = StrUtil.GetText("shoot the bad guy");
                 break;
             case StageType.蜂巢模式_6:
-                // A honeycomb-type stage uses the reward panel instead and returns early, so its
-                // prefab is never handed back to the pool here.
+                // A honeycomb-type stage uses the reward panel instead and returns early, handing
+                // its prefab back to the pool first.
                 NormalStageGa.gameObject.SetActive(false);
                 RewardStageGa.gameObject.SetActive(true);
                 OpenRewardStageDataPanel(_GameManager._inst.NowStageData.StageID);
+                PoolManager.Instance.RetrunPrefab(ga);
                 return;
         }
         Ga_Hard.transform.parent.Find("Txt_Message").GetComponent<Text>().text = des;
