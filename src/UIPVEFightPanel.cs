@@ -1162,7 +1162,7 @@ public class UIPVEFightPanel : MonoBehaviour {
         FP_GaStar3.transform.localPosition = new Vector3(FP_GaStar3.transform.localPosition.x, -20, FP_GaStar3.transform.localPosition.z);
 
 
-        FP_BG.transform.localScale = new Vector3(1, 1, 1);
+        FP_BG.transform.localScale = new Vector3(1, 0, 1);
         FP_BG.transform.DOKill();
         FP_BG.transform.DOScaleY(1, 0.5f);
 
