@@ -509,8 +509,15 @@ public class UIShopPanel : UIBase
     private void OnEnable()
     {
         // Atlases are loaded on demand from Resources/SpriteAtlas/<tag> when Unity asks for a
-        // late-bound atlas.
+        // late-bound atlas. The handler stays while the panel is pooled and is added once however
+        // often the panel is enabled.
+        SpriteAtlasManager.atlasRequested -= RequestAtlas;
         SpriteAtlasManager.atlasRequested += RequestAtlas;
+    }
+
+    private void OnDestroy()
+    {
+        SpriteAtlasManager.atlasRequested -= RequestAtlas;
     }
 
     void RequestAtlas(string tag, System.Action<SpriteAtlas> callback)
