@@ -155,6 +155,13 @@ public class RawImageFor3DBow : MonoBehaviour
         GetComponent<RawImage>().texture = tempRenderTexture;
     }
 
+    void OnDestroy()
+    {
+        // Awake and Start each subscribed, so both are removed.
+        GameMain.ChangeStateEvent -= ChangeStateEvent;
+        GameMain.ChangeStateEvent -= ChangeStateEvent;
+    }
+
     // Update is called once per frame
     void Update()
     {
