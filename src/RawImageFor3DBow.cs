@@ -13,6 +13,7 @@ public class RawImageFor3DBow : MonoBehaviour
 
     private GameObject Ga_Bow = null;
     private List<GameObject> mShowEquipments = new List<GameObject>();
+    private RenderTexture mRenderTexture = null;
 
     void Awake()
     {
@@ -150,16 +151,18 @@ public class RawImageFor3DBow : MonoBehaviour
         GameMain.ChangeStateEvent += ChangeStateEvent;
         // The camera renders into a screen-sized texture that the RawImage then displays, which is
         // how the 3D model appears inside the UI.
-        RenderTexture tempRenderTexture = new RenderTexture(Screen.width, Screen.height, 24);
-        CameraFor3DBow.targetTexture = tempRenderTexture;
-        GetComponent<RawImage>().texture = tempRenderTexture;
+        mRenderTexture = new RenderTexture(Screen.width, Screen.height, 24);
+        CameraFor3DBow.targetTexture = mRenderTexture;
+        GetComponent<RawImage>().texture = mRenderTexture;
     }
 
     void OnDestroy()
     {
-        // Awake and Start each subscribed, so both are removed.
+        // Awake and Start each subscribed, so both are removed; destroying the texture frees its
+        // GPU memory.
         GameMain.ChangeStateEvent -= ChangeStateEvent;
         GameMain.ChangeStateEvent -= ChangeStateEvent;
+        Destroy(mRenderTexture);
     }
 
     // Update is called once per frame
