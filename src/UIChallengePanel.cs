@@ -522,7 +522,7 @@ public class UIChallengePanel : UIBase {
                 {
                     AudioManager._inst.CreateAudio(AudioEnum.按钮音效1);
                     ShowMissionDataPanel.gameObject.SetActive(false);
-                    // Writes -1 to the saved HP before play starts.
+                    // Spends one HP before play starts (the NowHP setter adds).
                     SaveManager._inst.playerData.NowHP = -1;
 
                     UIMainMenuPanel._inst.WhitePanel.gameObject.SetActive(true);

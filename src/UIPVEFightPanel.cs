@@ -1122,7 +1122,7 @@ public class UIPVEFightPanel : MonoBehaviour {
 
         TxtSP_Score.text = NowPoint.ToString();
         TxtSP_Money.text = NewGetCoin.ToString();
-        // A win sets HP to exactly 1 and pays the base coins immediately. The double-reward video
+        // A win gives one HP back (the NowHP setter adds) and pays the base coins immediately. The double-reward video
         // later adds NewGetCoin once more.
         SaveManager._inst.playerData.NowHP = 1;
         SaveManager._inst.ChallengeMissionDataChange(UIChallengePanel._inst.NowChooseMission, ResultStar);
