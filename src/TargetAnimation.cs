@@ -697,12 +697,14 @@ public class TargetAnimation : MonoBehaviour
             case Animation_Move.待机:
                 // The empty "wait" object acts as a timer. Its 10-unit move means nothing; only
                 // its duration, StandWaitTime, matters. Keeping it in Ga_Wait lets AnimalDead and
-                // AnimationStop kill the pending callback.
+                // AnimationStop kill the pending callback. The callback destroys this object, not
+                // Ga_Wait, which the rotate channel's own timer may hold by then.
                 Ga_Wait = new GameObject("wait");
+                GameObject t_wait = Ga_Wait;
                 Ga_Wait.transform.DOLocalMoveX(Ga_Wait.transform.localPosition.x + 10, StandWaitTime).SetEase(Ease.Linear).OnComplete(
                 () =>
                 {
-                    Destroy(Ga_Wait);
+                    Destroy(t_wait);
                     OnceAniNumber--;
                     CheckOnceAniFinish();
                 });
@@ -829,16 +831,26 @@ public class TargetAnimation : MonoBehaviour
                 transform.DOLocalRotate(new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, RockAngle), (RockTime)).SetEase(Ease.OutSine).OnComplete(
                  () =>
                  {
-                     transform.DOKill(false);
+                     if (AnimationList_Move[NowAnimationNumber] == Animation_Move.不移动)
+                     {
+                         transform.DOKill(false);
+                     }
                      // Each quarter-swing kills the previous tween first, so only one rotation
-                     // drives the transform at a time.
+                     // drives the transform at a time. A step that also moves keeps its move
+                     // tween, whose end reports the move channel.
                      transform.DOLocalRotate(new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, 0), (RockTime)).SetEase(Ease.InSine).OnComplete(
                        () =>
                        {
-                           transform.DOKill(false);
-                           transform.DOLocalRotate(new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, -RockAngle), (RockTime)).SetEase(Ease.OutSine).OnComplete(() =>
+                           if (AnimationList_Move[NowAnimationNumber] == Animation_Move.不移动)
                            {
                                transform.DOKill(false);
+                           }
+                           transform.DOLocalRotate(new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, -RockAngle), (RockTime)).SetEase(Ease.OutSine).OnComplete(() =>
+                           {
+                               if (AnimationList_Move[NowAnimationNumber] == Animation_Move.不移动)
+                               {
+                                   transform.DOKill(false);
+                               }
                                transform.DOLocalRotate(new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, 0), (RockTime)).SetEase(Ease.InSine).OnComplete(
                                () =>
                                {
@@ -860,14 +872,23 @@ public class TargetAnimation : MonoBehaviour
                 transform.DOLocalRotate(new Vector3(RockAngle, transform.localEulerAngles.y, transform.localEulerAngles.z), (RockTime)).SetEase(Ease.OutSine).OnComplete(
                   () =>
                   {
-                      transform.DOKill(false);
+                      if (AnimationList_Move[NowAnimationNumber] == Animation_Move.不移动)
+                      {
+                          transform.DOKill(false);
+                      }
                       transform.DOLocalRotate(new Vector3(0, transform.localEulerAngles.y, transform.localEulerAngles.z), (RockTime)).SetEase(Ease.InSine).OnComplete(
                         () =>
                         {
-                            transform.DOKill(false);
-                            transform.DOLocalRotate(new Vector3(-RockAngle, transform.localEulerAngles.y, transform.localEulerAngles.z), (RockTime)).SetEase(Ease.OutSine).OnComplete(() =>
+                            if (AnimationList_Move[NowAnimationNumber] == Animation_Move.不移动)
                             {
                                 transform.DOKill(false);
+                            }
+                            transform.DOLocalRotate(new Vector3(-RockAngle, transform.localEulerAngles.y, transform.localEulerAngles.z), (RockTime)).SetEase(Ease.OutSine).OnComplete(() =>
+                            {
+                                if (AnimationList_Move[NowAnimationNumber] == Animation_Move.不移动)
+                                {
+                                    transform.DOKill(false);
+                                }
                                 transform.DOLocalRotate(new Vector3(0, transform.localEulerAngles.y, transform.localEulerAngles.z), (RockTime)).SetEase(Ease.InSine).OnComplete(
                                 () =>
                                 {

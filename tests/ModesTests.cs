@@ -1,5 +1,6 @@
 // Each stage mode plays to its result; the fight panel's pause, continue, double money, next and retry.
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,19 @@ public class ModesTests
     {
         GameRun.StartToMenu(GameRun.ClearedSave(stage - 1));
         GameRun.PlayStage(stage.ToString());
+    }
+
+    // Stage 1 played (F11) from its data file holding this line.
+    static void PlayLine(string line)
+    {
+        string save = GameRun.PassedSave();
+        string dir = Path.Combine(Path.GetDirectoryName(save), "Data", "StageData");
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "1.txt"), line);
+        GameRun.StartToMenu(save);
+        EngineHost.Key(KeyCode.F11);
+        EngineHost.Run(0.5f);
+        GameRun.PlayStage("1");
     }
 
     // Draws, aims the straight shot at a world point, waits for ready, lets go and waits.
@@ -189,5 +203,19 @@ public class ModesTests
         Assert.Equal(money + coin, SaveManager._inst.playerData.PlayerMoney);
         GameRun.Click("BtnSP_Next", 2f);
         Assert.Contains("SMD_TxtTitle: \"LEVEL2\"", EngineHost.Show());
+    }
+
+    [Fact]
+    public void AStepWhoseSwingOrLieWaitRunsBesideItsMoveGoesOnToTheNextStep()
+    {
+        // First steps: move 2 on x while swinging; wait 0.5 s while lying down for 1.5 s. Second steps: move 2 on x.
+        PlayLine("StageID_1,StageType_1,StageMap_1,ArrowNumber_3,Star1_8,Star2_16,Star3_24,WindForce_0,WindDirection_0,TimeLimit_-1,TargetContect_"
+            + "Target_6_-3_2_30_1_1_1_0_0_[AnimationNumber:2] [AnimationListMove0:1] [AnimationListRotate0:9] [AnimationListMove1:1] [AnimationListRotate1:0] [MoveDistance:2] [MoveTime:1] [RockAngle:10] [RockTime:0.125],"
+            + "Target_6_3_2_30_1_1_1_0_0_[AnimationNumber:2] [AnimationListMove0:5] [AnimationListRotate0:6] [AnimationListMove1:1] [AnimationListRotate1:0] [MoveDistance:2] [MoveTime:1] [StandWaitTime:0.5] [LieTime:0.25] [LieWaitTime:1]");
+        EngineHost.Run(1f);
+        Assert.Equal(1, Target(0).GetComponent<TargetAnimation>().NowAnimationNumber);
+        Assert.Equal(1f, Target(0).transform.localPosition.x, 1);
+        Assert.Equal(1, Target(1).GetComponent<TargetAnimation>().NowAnimationNumber);
+        Assert.Equal(5f, Target(1).transform.localPosition.x, 1);
     }
 }
