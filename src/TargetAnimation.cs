@@ -566,6 +566,14 @@ public class TargetAnimation : MonoBehaviour
 
             UpdateRotateSpeed = Vector3.zero;
 
+            // A target that follows a track goes back under TargetParent, where its initial pose was
+            // saved, and finds its track again at the next play.
+            if (MB_LineRenderer != null)
+            {
+                transform.SetParent(_GameManager._inst.TargetParent.transform);
+                MB_LineRenderer = null;
+            }
+
             transform.localPosition = Initial_Pos;
             transform.localEulerAngles = Initial_Rot;
         }
@@ -1116,8 +1124,8 @@ public class TargetAnimation : MonoBehaviour
     /// </summary>
     private void GotoTrack()
     {
-        // The track is resolved only once. After that, MB_LineRenderer stays set and later calls
-        // do nothing, while TargetMove keeps looping by itself.
+        // The track is resolved once a play. After that, MB_LineRenderer stays set and later calls
+        // do nothing, while TargetMove keeps looping by itself, until AnimationStop clears it.
         if (MB_LineRenderer == null)
         {
             // The track owner is another TargetPrefab under TargetParent that carries the same

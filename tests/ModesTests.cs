@@ -218,4 +218,19 @@ public class ModesTests
         Assert.Equal(1, Target(1).GetComponent<TargetAnimation>().NowAnimationNumber);
         Assert.Equal(5f, Target(1).transform.localPosition.x, 1);
     }
+
+    [Fact]
+    public void AnAnimalOnATrackRunsItAgainAfterTheContinueVideo()
+    {
+        PlayLine("StageID_1,StageType_4,StageMap_1,ArrowNumber_1,Star1_10,Star2_20,Star3_30,WindForce_0,WindDirection_0,TimeLimit_-1,TargetContect_"
+            + "Track_1_0_0_25_1_1_1_0_5_[AnimationNumber:0],Target_23_0_0_25_1_1_1_0_5_[AnimationNumber:1] [AnimationListMove0:6] [AnimationListRotate0:0]");
+        TargetPrefab rabbit = Target(1);
+        Miss();
+        RunUntil("Txt_Number: \"+3\"", 2f);
+        // The video relives the animals: stopped, they play their steps again from the start.
+        GameRun.Click("BtnWV", 5f);
+        Vector3 at = rabbit.transform.position;
+        EngineHost.Run(0.5f);
+        Assert.NotEqual(at, rabbit.transform.position);
+    }
 }
