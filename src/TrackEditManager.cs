@@ -89,7 +89,13 @@ public class TrackEditManager : MonoBehaviour {
 		// Esc取消
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 			MB_Track = GameObject.Find ("Track").gameObject;
+			// The playback along the line stops with it (P plays the next line).
+			Target.transform.DOKill (false);
 			// 不是把场景里物体一起删掉，只是取消了关联
+			// The line leaves Track, so the next press starts a new line instead of finding it there.
+			if (MB_LineRenderer != null) {
+				MB_LineRenderer.transform.SetParent (MB_Track.transform.parent);
+			}
 			MB_LineRenderer = null;
 			MB_TrueTrack = null;
 		}

@@ -68,5 +68,19 @@ public class EditorTests
         moving = editor.Target.transform.localPosition;
         EngineHost.Run(0.5f);
         Assert.Equal(moving, editor.Target.transform.localPosition);
+
+        // Esc while it plays lets the line go: the target stops and the next press starts a new line.
+        EngineHost.Key(KeyCode.P);
+        EngineHost.Run(0.2f);
+        LineRenderer first = editor.MB_LineRenderer;
+        Assert.DoesNotContain(GameRun.Logs(() => { EngineHost.Key(KeyCode.Escape); EngineHost.Run(1f); }), l => l.StartsWith("Exception"));
+        EngineHost.Press();
+        EngineHost.MouseAt(300, 900);
+        EngineHost.Run(0.1f);
+        EngineHost.Release();
+        EngineHost.Run(0.1f);
+        Assert.NotSame(first, editor.MB_LineRenderer);
+        Assert.Equal(1, editor.MB_LineRenderer.positionCount);
+        Assert.Equal(4, first.positionCount);
     }
 }
