@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -120,7 +121,8 @@ public class StageEditManager : MonoBehaviour
     {
         string content = string.Empty;
         // Comma-separated "Name_value" pairs. TargetContect comes last so its own content is not
-        // cut by the earlier separators.
+        // cut by the earlier separators. The wind force is written with a "." whatever the culture,
+        // as the stage lines are.
         content += "StageID_" + stageData.StageID + ",";
         content += "StageType_" + (int)stageData.StageType + ",";
         content += "StageMap_" + stageData.StageMap + ",";
@@ -128,7 +130,7 @@ public class StageEditManager : MonoBehaviour
         content += "Star1_" + stageData.Star1 + ",";
         content += "Star2_" + stageData.Star2 + ",";
         content += "Star3_" + stageData.Star3 + ",";
-        content += "WindForce_" + stageData.WindForce + ",";
+        content += "WindForce_" + stageData.WindForce.ToString(CultureInfo.InvariantCulture) + ",";
         content += "WindDirection_" + stageData.WindDirection + ",";
         content += "TimeLimit_" + stageData.TimeLimit + ",";
         content += "TargetContect_" + stageData.TargetContect;
@@ -198,6 +200,7 @@ public class StageEditManager : MonoBehaviour
                 ShowMessage("读取成功");
 
                 StageData stageData = DataManager._inst.StrToStageData(content);
+                _GameManager._inst.NowStageData = stageData;
 
                 Input_Text[0].transform.parent.GetComponent<InputField>().text = stageData.StageID.ToString();
                 // The stage type is shown as its integer so the Save button can int.Parse it back.
@@ -211,6 +214,7 @@ public class StageEditManager : MonoBehaviour
                 Input_Text[8].transform.parent.GetComponent<InputField>().text = stageData.TimeLimit.ToString();
                 Input_Text[9].transform.parent.GetComponent<InputField>().text = stageData.StageMap.ToString();
                 DataManager._inst.DataToGameObject(stageData.TargetContect);
+                WorldManager._inst.SetWorldMap(stageData.StageMap);
             }
             reader.Dispose();
             reader.Close();

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using System;
+using System.Globalization;
 
 public class TargetAnimation : MonoBehaviour
 {
@@ -113,7 +114,7 @@ public class TargetAnimation : MonoBehaviour
     {
         name = name.Replace("(", string.Empty).Replace(")", string.Empty);//去掉左右括号修复bug。
         string[] temp = name.Split(',');
-        return new Vector3(float.Parse(temp[0]), float.Parse(temp[1]), float.Parse(temp[2]));
+        return new Vector3(float.Parse(temp[0], CultureInfo.InvariantCulture), float.Parse(temp[1], CultureInfo.InvariantCulture), float.Parse(temp[2], CultureInfo.InvariantCulture));
     }
 
     public string TargetAnimationToStrData()
@@ -124,7 +125,7 @@ public class TargetAnimation : MonoBehaviour
 
         // Each index writes a move and a rotate entry, so both lists must be at least as long as
         // AnimationList_Move. The count written first is the field AnimationNumber, not the list
-        // length.
+        // length. Fractions are written with a "." whatever the culture, as the stage lines are.
         for (int i = 0; i < AnimationList_Move.Count; i++)
         {
             t_str += string.Format(" [{0}:{1}]", "AnimationListMove" + i, (int)AnimationList_Move[i]);
@@ -139,50 +140,50 @@ public class TargetAnimation : MonoBehaviour
 
         t_str += string.Format(" [{0}:{1}]", "IsOverTurn", IsOverTurn);
 
-        t_str += string.Format(" [{0}:{1}]", "CommonParameterA", CommonParameterA);
-        t_str += string.Format(" [{0}:{1}]", "CommonParameterB", CommonParameterB);
-        t_str += string.Format(" [{0}:{1}]", "CommonParameterC", CommonParameterC);
-        t_str += string.Format(" [{0}:{1}]", "CommonParameterD", CommonParameterD);
-        t_str += string.Format(" [{0}:{1}]", "CommonParameterE", CommonParameterE);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "CommonParameterA", CommonParameterA);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "CommonParameterB", CommonParameterB);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "CommonParameterC", CommonParameterC);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "CommonParameterD", CommonParameterD);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "CommonParameterE", CommonParameterE);
 
 
-        t_str += string.Format(" [{0}:{1}]", "MoveDistance", MoveDistance);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "MoveDistance", MoveDistance);
 
-        t_str += string.Format(" [{0}:{1}]", "MoveTime", MoveTime);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "MoveTime", MoveTime);
 
-        t_str += string.Format(" [{0}:{1}]", "MoveSpeed", MoveSpeed);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "MoveSpeed", MoveSpeed);
 
-        t_str += string.Format(" [{0}:{1}]", "RollSpeed", RollSpeed);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "RollSpeed", RollSpeed);
 
-        t_str += string.Format(" [{0}:{1}]", "RotateSpeed", RotateSpeed);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "RotateSpeed", RotateSpeed);
 
-        t_str += string.Format(" [{0}:{1}]", "RotateAngle", RotateAngle);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "RotateAngle", RotateAngle);
 
-        t_str += string.Format(" [{0}:{1}]", "RotateTime", RotateTime);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "RotateTime", RotateTime);
 
-        t_str += string.Format(" [{0}:{1}]", "OverTurnTime", OverTurnTime);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "OverTurnTime", OverTurnTime);
 
-        t_str += string.Format(" [{0}:{1}]", "StandWaitTime", StandWaitTime);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "StandWaitTime", StandWaitTime);
 
-        t_str += string.Format(" [{0}:{1}]", "LieWaitTime", LieWaitTime);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "LieWaitTime", LieWaitTime);
 
-        t_str += string.Format(" [{0}:{1}]", "LieTime", LieTime);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "LieTime", LieTime);
 
-        t_str += string.Format(" [{0}:{1}]", "RockAngle", RockAngle);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "RockAngle", RockAngle);
 
-        t_str += string.Format(" [{0}:{1}]", "RockTime", RockTime);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "RockTime", RockTime);
 
         t_str += string.Format(" [{0}:{1}]", "RockNumber", RockNumber);
 
-        t_str += string.Format(" [{0}:{1}]", "JumpDistance", JumpDistance);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "JumpDistance", JumpDistance);
 
-        t_str += string.Format(" [{0}:{1}]", "JumpTime", JumpTime);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "JumpTime", JumpTime);
 
-        t_str += string.Format(" [{0}:{1}]", "JumpHeight", JumpHeight);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "JumpHeight", JumpHeight);
 
         t_str += string.Format(" [{0}:{1}]", "JumpNumber", JumpNumber);
 
-        t_str += string.Format(" [{0}:{1}]", "BabyOutsideScale", BabyOutsideScale);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "BabyOutsideScale", BabyOutsideScale);
 
         t_str += string.Format(" [{0}:{1}]", "BabyOutsideScore", BabyOutsideScore);
 
@@ -190,9 +191,9 @@ public class TargetAnimation : MonoBehaviour
 
         t_str += string.Format(" [{0}:{1}]", "BabyOnceLayerScore", BabyOnceLayerScore);
 
-        t_str += string.Format(" [{0}:{1}]", "BabyOnceLayerScale", BabyOnceLayerScale);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "BabyOnceLayerScale", BabyOnceLayerScale);
 
-        t_str += string.Format(" [{0}:{1}]", "ZombieRandomX", ZombieRandomX);
+        t_str += string.Format(CultureInfo.InvariantCulture, " [{0}:{1}]", "ZombieRandomX", ZombieRandomX);
 
         UnityEngine.Debug.LogError(string.Empty);
 
@@ -260,6 +261,7 @@ public class TargetAnimation : MonoBehaviour
     /// <summary>
     /// The input format is what TargetAnimationToStrData writes: space-separated "[Key:Value]"
     /// items. A value must hold no space or colon, and a repeated key makes Dictionary.Add throw.
+    /// Fractions are read, as written, with a "." whatever the culture.
     /// </summary>
     public void StrDataToTargetAnimation(string str)
     {
@@ -323,7 +325,7 @@ public class TargetAnimation : MonoBehaviour
         }
         if (t_DicStr.ContainsKey("Mass"))
         {
-            Mass = float.Parse(t_DicStr["Mass"]);
+            Mass = float.Parse(t_DicStr["Mass"], CultureInfo.InvariantCulture);
         }
         // Physics_Rot and Physics_Sca are applied straight to the transform rather than stored,
         // and they are read but never written by the save method.
@@ -339,84 +341,84 @@ public class TargetAnimation : MonoBehaviour
 
         if (t_DicStr.ContainsKey("CommonParameterA"))
         {
-            CommonParameterA = float.Parse(t_DicStr["CommonParameterA"]);
+            CommonParameterA = float.Parse(t_DicStr["CommonParameterA"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("CommonParameterB"))
         {
-            CommonParameterB = float.Parse(t_DicStr["CommonParameterB"]);
+            CommonParameterB = float.Parse(t_DicStr["CommonParameterB"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("CommonParameterC"))
         {
-            CommonParameterC = float.Parse(t_DicStr["CommonParameterC"]);
+            CommonParameterC = float.Parse(t_DicStr["CommonParameterC"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("CommonParameterD"))
         {
-            CommonParameterD = float.Parse(t_DicStr["CommonParameterD"]);
+            CommonParameterD = float.Parse(t_DicStr["CommonParameterD"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("CommonParameterE"))
         {
-            CommonParameterE = float.Parse(t_DicStr["CommonParameterE"]);
+            CommonParameterE = float.Parse(t_DicStr["CommonParameterE"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("MoveDistance"))
         {
-            MoveDistance = float.Parse(t_DicStr["MoveDistance"]);
+            MoveDistance = float.Parse(t_DicStr["MoveDistance"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("MoveTime"))
         {
-            MoveTime = float.Parse(t_DicStr["MoveTime"]);
+            MoveTime = float.Parse(t_DicStr["MoveTime"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("MoveSpeed"))
         {
-            MoveSpeed = float.Parse(t_DicStr["MoveSpeed"]);
+            MoveSpeed = float.Parse(t_DicStr["MoveSpeed"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("RollSpeed"))
         {
-            RollSpeed = float.Parse(t_DicStr["RollSpeed"]);
+            RollSpeed = float.Parse(t_DicStr["RollSpeed"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("RotateSpeed"))
         {
-            RotateSpeed = float.Parse(t_DicStr["RotateSpeed"]);
+            RotateSpeed = float.Parse(t_DicStr["RotateSpeed"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("RotateAngle"))
         {
-            RotateAngle = float.Parse(t_DicStr["RotateAngle"]);
+            RotateAngle = float.Parse(t_DicStr["RotateAngle"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("RotateTime"))
         {
-            RotateTime = float.Parse(t_DicStr["RotateTime"]);
+            RotateTime = float.Parse(t_DicStr["RotateTime"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("OverTurnTime"))
         {
-            OverTurnTime = float.Parse(t_DicStr["OverTurnTime"]);
+            OverTurnTime = float.Parse(t_DicStr["OverTurnTime"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("StandWaitTime"))
         {
-            StandWaitTime = float.Parse(t_DicStr["StandWaitTime"]);
+            StandWaitTime = float.Parse(t_DicStr["StandWaitTime"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("LieWaitTime"))
         {
-            LieWaitTime = float.Parse(t_DicStr["LieWaitTime"]);
+            LieWaitTime = float.Parse(t_DicStr["LieWaitTime"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("LieTime"))
         {
-            LieTime = float.Parse(t_DicStr["LieTime"]);
+            LieTime = float.Parse(t_DicStr["LieTime"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("RockAngle"))
         {
-            RockAngle = float.Parse(t_DicStr["RockAngle"]);
+            RockAngle = float.Parse(t_DicStr["RockAngle"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("RockTime"))
         {
-            RockTime = float.Parse(t_DicStr["RockTime"]);
+            RockTime = float.Parse(t_DicStr["RockTime"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("RockNumber"))
         {
@@ -424,15 +426,15 @@ public class TargetAnimation : MonoBehaviour
         }
         if (t_DicStr.ContainsKey("JumpDistance"))
         {
-            JumpDistance = float.Parse(t_DicStr["JumpDistance"]);
+            JumpDistance = float.Parse(t_DicStr["JumpDistance"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("JumpTime"))
         {
-            JumpTime = float.Parse(t_DicStr["JumpTime"]);
+            JumpTime = float.Parse(t_DicStr["JumpTime"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("JumpHeight"))
         {
-            JumpHeight = float.Parse(t_DicStr["JumpHeight"]);
+            JumpHeight = float.Parse(t_DicStr["JumpHeight"], CultureInfo.InvariantCulture);
         }
         if (t_DicStr.ContainsKey("JumpNumber"))
         {
@@ -441,7 +443,7 @@ public class TargetAnimation : MonoBehaviour
 
         if (t_DicStr.ContainsKey("BabyOutsideScale"))
         {
-            BabyOutsideScale = float.Parse(t_DicStr["BabyOutsideScale"]);
+            BabyOutsideScale = float.Parse(t_DicStr["BabyOutsideScale"], CultureInfo.InvariantCulture);
             // Scale and score are pushed to the live object only for baby targets. For other
             // targets the value is just stored.
             if (GetComponent<TargetPrefab>().SetBaby)
@@ -471,12 +473,12 @@ public class TargetAnimation : MonoBehaviour
 
         if (t_DicStr.ContainsKey("BabyOnceLayerScale"))
         {
-            BabyOnceLayerScale = float.Parse(t_DicStr["BabyOnceLayerScale"]);
+            BabyOnceLayerScale = float.Parse(t_DicStr["BabyOnceLayerScale"], CultureInfo.InvariantCulture);
         }
 
         if (t_DicStr.ContainsKey("ZombieRandomX"))
         {
-            ZombieRandomX = float.Parse(t_DicStr["ZombieRandomX"]);
+            ZombieRandomX = float.Parse(t_DicStr["ZombieRandomX"], CultureInfo.InvariantCulture);
         }
 
         // Outside edit mode, the pose after loading becomes the reset pose. In edit mode it is

@@ -1,4 +1,5 @@
 // Stage editor: F12 Load/Save of Data/StageData/<id>.txt, F11 playing from it, F7 track editor.
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -32,6 +33,40 @@ public class EditorTests
         EngineHost.Run(0.5f);
         GameRun.PlayStage("BtnMissionParent/3");
         Assert.Equal(7, _GameManager._inst.NowStageData.ArrowNumber);
+    }
+
+    [Fact]
+    public void AStageLoadedInTheEditorShowsItsMapAndASaveUnderACommaCultureKeepsTheRecordsNumbers()
+    {
+        // Stage 9's line (zombies walking at MoveSpeed 2.075) on map 2, in StageData/9.txt.
+        string save = GameRun.PassedSave();
+        string dir = Path.Combine(Path.GetDirectoryName(save), "Data", "StageData");
+        Directory.CreateDirectory(dir);
+        string file = Path.Combine(dir, "9.txt");
+        File.WriteAllText(file, ((GameObject)Resources.Load("Prefabs/StageData/pkStage_9")).GetComponent<StageDataPrefab>().DataContent.Replace("StageMap_1", "StageMap_2"));
+        GameRun.StartToMenu(save);
+        EngineHost.Key(KeyCode.F12);
+        EngineHost.Run(1f);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.True(EngineHost.Type("InputID", "9"));
+            GameRun.Click("BtnLoad");
+            Assert.Equal(2, WorldManager._inst.NowWorldMapID);
+            Assert.Equal("pkSWorld2", WorldManager._inst.NowWorldMap.name);
+            Assert.Equal(9, _GameManager._inst.NowStageData.StageID);
+
+            Assert.True(EngineHost.Type("InputWindForce", "0,5"));
+            GameRun.Click("BtnSave");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        string saved = File.ReadAllText(file);
+        Assert.Contains(",WindForce_0.5,WindDirection_0,", saved);
+        Assert.Contains(" [MoveSpeed:2.075] ", saved);
     }
 
     [Fact]
