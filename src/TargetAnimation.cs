@@ -211,6 +211,7 @@ public class TargetAnimation : MonoBehaviour
         if (Ga_Wait != null)
         {
             Ga_Wait.transform.DOKill(false);
+            Destroy(Ga_Wait);
         }
 
 
@@ -564,6 +565,7 @@ public class TargetAnimation : MonoBehaviour
             if (Ga_Wait != null)
             {
                 Ga_Wait.transform.DOKill(false);
+                Destroy(Ga_Wait);
             }
 
             UpdateRotateSpeed = Vector3.zero;
@@ -985,9 +987,10 @@ public class TargetAnimation : MonoBehaviour
 
 
                     // Without IsLoop the sequence stops here. Only the index and direction are
-                    // updated, and no further step starts.
+                    // updated, no further step starts, and a spin of the last step stops.
                     if (IsLoop == false)
                     {
+                        UpdateRotateSpeed = Vector3.zero;
                         return;
                     }
                 }
@@ -1001,6 +1004,7 @@ public class TargetAnimation : MonoBehaviour
 
                         if (IsLoop == false)
                         {
+                            UpdateRotateSpeed = Vector3.zero;
                             return;
                         }
                     }
