@@ -1181,7 +1181,8 @@ public class TargetAnimation : MonoBehaviour
             if (number + 1 >= MB_LineRenderer.positionCount)
             {
                 // At the last point, a closed track runs straight back to point 0 and starts over.
-                // With TrackGoBack the target retraces the points in reverse instead.
+                // With TrackGoBack the target retraces the points in reverse instead (a one-point
+                // track has none to retrace, so the target stays on it).
                 if (MB_TrueTrack.TrackGoBack == false)
                 {
                     transform.DOKill(false);
@@ -1198,7 +1199,7 @@ public class TargetAnimation : MonoBehaviour
                             TargetMove();
                         });
                 }
-                else
+                else if (number > 0)
                 {
                     GoBack = true;
                     TargetMove();

@@ -142,9 +142,9 @@ public class TrackEditManager : MonoBehaviour {
 							});
 				}
 				// 如果回头则GoBack设为true
-				else {
+				else if (number > 0) {
 					// Ping-pong track: switch direction and step back from the last point instead
-					// of closing the loop.
+					// of closing the loop. A one-point line has none to step back to.
 					GoBack = true;
 					TargetMove ();
 				}
