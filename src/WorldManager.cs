@@ -50,11 +50,16 @@ public class WorldManager : MonoBehaviour {
 
 		BasicWorldColor = new Color(0, 0, 0, 0);
 
-		// Subscribes to a static event without unsubscribing, so the event keeps a reference to
+		// Subscribes to a static event; OnDestroy unsubscribes, so the event keeps no reference to
 		// this instance after it is destroyed.
 		GameMain.ChangeStateEvent += this.ChangeStateEvent;
 
 		TargetParent = GameObject.Find("TargetParent").transform.gameObject;
+	}
+
+	void OnDestroy()
+	{
+		GameMain.ChangeStateEvent -= this.ChangeStateEvent;
 	}
 
 	/// <summary>
