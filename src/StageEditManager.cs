@@ -194,30 +194,36 @@ public class StageEditManager : MonoBehaviour
             reader = new StreamReader(path, Encoding.UTF8);
             string content;
             // Each line is read as one stage. If a file has several lines, the fields show the
-            // last one.
-            while ((content = reader.ReadLine()) != null)
+            // last one. The reader is closed even when a line fails to parse.
+            try
             {
-                ShowMessage("读取成功");
+                while ((content = reader.ReadLine()) != null)
+                {
+                    ShowMessage("读取成功");
 
-                StageData stageData = DataManager._inst.StrToStageData(content);
-                _GameManager._inst.NowStageData = stageData;
+                    StageData stageData = DataManager._inst.StrToStageData(content);
+                    _GameManager._inst.NowStageData = stageData;
 
-                Input_Text[0].transform.parent.GetComponent<InputField>().text = stageData.StageID.ToString();
-                // The stage type is shown as its integer so the Save button can int.Parse it back.
-                Input_Text[1].transform.parent.GetComponent<InputField>().text = ((int)stageData.StageType).ToString();
-                Input_Text[2].transform.parent.GetComponent<InputField>().text = stageData.ArrowNumber.ToString();
-                Input_Text[3].transform.parent.GetComponent<InputField>().text = stageData.Star1.ToString();
-                Input_Text[4].transform.parent.GetComponent<InputField>().text = stageData.Star2.ToString();
-                Input_Text[5].transform.parent.GetComponent<InputField>().text = stageData.Star3.ToString();
-                Input_Text[6].transform.parent.GetComponent<InputField>().text = stageData.WindForce.ToString();
-                Input_Text[7].transform.parent.GetComponent<InputField>().text = stageData.WindDirection.ToString();
-                Input_Text[8].transform.parent.GetComponent<InputField>().text = stageData.TimeLimit.ToString();
-                Input_Text[9].transform.parent.GetComponent<InputField>().text = stageData.StageMap.ToString();
-                DataManager._inst.DataToGameObject(stageData.TargetContect);
-                WorldManager._inst.SetWorldMap(stageData.StageMap);
+                    Input_Text[0].transform.parent.GetComponent<InputField>().text = stageData.StageID.ToString();
+                    // The stage type is shown as its integer so the Save button can int.Parse it back.
+                    Input_Text[1].transform.parent.GetComponent<InputField>().text = ((int)stageData.StageType).ToString();
+                    Input_Text[2].transform.parent.GetComponent<InputField>().text = stageData.ArrowNumber.ToString();
+                    Input_Text[3].transform.parent.GetComponent<InputField>().text = stageData.Star1.ToString();
+                    Input_Text[4].transform.parent.GetComponent<InputField>().text = stageData.Star2.ToString();
+                    Input_Text[5].transform.parent.GetComponent<InputField>().text = stageData.Star3.ToString();
+                    Input_Text[6].transform.parent.GetComponent<InputField>().text = stageData.WindForce.ToString();
+                    Input_Text[7].transform.parent.GetComponent<InputField>().text = stageData.WindDirection.ToString();
+                    Input_Text[8].transform.parent.GetComponent<InputField>().text = stageData.TimeLimit.ToString();
+                    Input_Text[9].transform.parent.GetComponent<InputField>().text = stageData.StageMap.ToString();
+                    DataManager._inst.DataToGameObject(stageData.TargetContect);
+                    WorldManager._inst.SetWorldMap(stageData.StageMap);
+                }
             }
-            reader.Dispose();
-            reader.Close();
+            finally
+            {
+                reader.Dispose();
+                reader.Close();
+            }
         }
         else
         {
