@@ -1,5 +1,6 @@
 using GameFramework;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using DG.Tweening;
 
@@ -26,8 +27,8 @@ public class TargetPrefab : MonoBehaviour
     void Start()
     {
         Shooted = false;
-        // Replace returns a new string and the result is discarded, so the name is left as it was.
-        name.Replace(" (*)", string.Empty);
+        // A duplicate's " (n)" suffix is dropped, so the name-based sound and chip lookups find it.
+        name = Regex.Replace(name, @" \(.*\)", string.Empty);
         // Every target registers itself with the game manager on Start and is counted as created,
         // so the manager must already exist.
         _GameManager._inst.TargetList.Add(this);
@@ -72,8 +73,8 @@ public class TargetPrefab : MonoBehaviour
     /// </summary>
     public void SetAudio()
     {
-        // Sound is chosen by exact object name, so a renamed or suffixed instance plays no sound
-        // at all.
+        // Sound is chosen by exact object name (Start drops a duplicate's suffix), so a renamed
+        // instance plays no sound at all.
         if (transform.name.Equals("Target_21"))
         {
             AudioManager._inst.CreateAudio(AudioEnum.射中犀牛音效);
