@@ -40,4 +40,10 @@ public class ArrowLine : MonoBehaviour {
             TriggerList.Add(other.gameObject);
         }
     }
+
+    // A collider that leaves while the object stays still leaves the list too.
+    void OnTriggerExit(Collider other)
+    {
+        TriggerList.Remove(other.gameObject);
+    }
 }
