@@ -1,4 +1,5 @@
 // Stage editor: F12 Load/Save of Data/StageData/<id>.txt, F11 playing from it, F7 track editor.
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,40 @@ public class EditorTests
     }
 
     [Fact]
+    public void AStageLoadedInTheEditorShowsItsMapAndASaveUnderACommaCultureKeepsTheRecordsNumbers()
+    {
+        // Stage 9's line (zombies walking at MoveSpeed 2.075) on map 2, in StageData/9.txt.
+        string save = GameRun.PassedSave();
+        string dir = Path.Combine(Path.GetDirectoryName(save), "Data", "StageData");
+        Directory.CreateDirectory(dir);
+        string file = Path.Combine(dir, "9.txt");
+        File.WriteAllText(file, ((GameObject)Resources.Load("Prefabs/StageData/pkStage_9")).GetComponent<StageDataPrefab>().DataContent.Replace("StageMap_1", "StageMap_2"));
+        GameRun.StartToMenu(save);
+        EngineHost.Key(KeyCode.F12);
+        EngineHost.Run(1f);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.True(EngineHost.Type("InputID", "9"));
+            GameRun.Click("BtnLoad");
+            Assert.Equal(2, WorldManager._inst.NowWorldMapID);
+            Assert.Equal("pkSWorld2", WorldManager._inst.NowWorldMap.name);
+            Assert.Equal(9, _GameManager._inst.NowStageData.StageID);
+
+            Assert.True(EngineHost.Type("InputWindForce", "0,5"));
+            GameRun.Click("BtnSave");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        string saved = File.ReadAllText(file);
+        Assert.Contains(",WindForce_0.5,WindDirection_0,", saved);
+        Assert.Contains(" [MoveSpeed:2.075] ", saved);
+    }
+
+    [Fact]
     public void F7TrackEditorDrawsATrackRemovesItsLastPointAndPlaysIt()
     {
         GameRun.StartToMenu(GameRun.PassedSave());
@@ -68,5 +103,19 @@ public class EditorTests
         moving = editor.Target.transform.localPosition;
         EngineHost.Run(0.5f);
         Assert.Equal(moving, editor.Target.transform.localPosition);
+
+        // Esc while it plays lets the line go: the target stops and the next press starts a new line.
+        EngineHost.Key(KeyCode.P);
+        EngineHost.Run(0.2f);
+        LineRenderer first = editor.MB_LineRenderer;
+        Assert.DoesNotContain(GameRun.Logs(() => { EngineHost.Key(KeyCode.Escape); EngineHost.Run(1f); }), l => l.StartsWith("Exception"));
+        EngineHost.Press();
+        EngineHost.MouseAt(300, 900);
+        EngineHost.Run(0.1f);
+        EngineHost.Release();
+        EngineHost.Run(0.1f);
+        Assert.NotSame(first, editor.MB_LineRenderer);
+        Assert.Equal(1, editor.MB_LineRenderer.positionCount);
+        Assert.Equal(4, first.positionCount);
     }
 }
