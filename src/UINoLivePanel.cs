@@ -159,19 +159,19 @@ public class UINoLivePanel : MonoBehaviour
     {
         IAPDataPrefab BuyData = new IAPDataPrefab();
         ArcheryData_IAPData ArcheryData = null;
-        List<ArcheryData_IAPData> List = null;
+        List<ArcheryData_IAPData> packList = null;
         // ArcheryData is always null at this point. Search order is Gold, Dimond, Life, then ADS,
         // and the first name match wins, so a name shared between lists resolves to the earlier
         // list.
         if (ArcheryData == null)
         {
-            List = ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.Gold);
-            for (int i = 0; i < List.Count; i++)
+            packList = ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.Gold);
+            for (int i = 0; i < packList.Count; i++)
             {
-                if (List[i].name.Equals(NowChooseShopID))
+                if (packList[i].name.Equals(NowChooseShopID))
                 {
                     BuyData.shopType = ShopType.金币;
-                    ArcheryData = List[i];
+                    ArcheryData = packList[i];
                     break;
                 }
             }
@@ -179,39 +179,39 @@ public class UINoLivePanel : MonoBehaviour
 
         if (ArcheryData == null)
         {
-            List = ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.Dimond);
-            for (int i = 0; i < List.Count; i++)
+            packList = ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.Dimond);
+            for (int i = 0; i < packList.Count; i++)
             {
-                if (List[i].name.Equals(NowChooseShopID))
+                if (packList[i].name.Equals(NowChooseShopID))
                 {
                     BuyData.shopType = ShopType.钻石;
-                    ArcheryData = List[i];
+                    ArcheryData = packList[i];
                     break;
                 }
             }
         }
         if (ArcheryData == null)
         {
-            List = ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.Life);
-            for (int i = 0; i < List.Count; i++)
+            packList = ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.Life);
+            for (int i = 0; i < packList.Count; i++)
             {
-                if (List[i].name.Equals(NowChooseShopID))
+                if (packList[i].name.Equals(NowChooseShopID))
                 {
                     BuyData.shopType = ShopType.体力;
-                    ArcheryData = List[i];
+                    ArcheryData = packList[i];
                     break;
                 }
             }
         }
         if (ArcheryData == null)
         {
-            List = ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.ADS);
-            for (int i = 0; i < List.Count; i++)
+            packList = ArcheryData_IAPC.GetArcheriesByType(ArcheryData_IAPC.ShopType.ADS);
+            for (int i = 0; i < packList.Count; i++)
             {
-                if (List[i].name.Equals(NowChooseShopID))
+                if (packList[i].name.Equals(NowChooseShopID))
                 {
                     BuyData.shopType = ShopType.去广告;
-                    ArcheryData = List[i];
+                    ArcheryData = packList[i];
                     break;
                 }
             }
@@ -234,20 +234,20 @@ public class UINoLivePanel : MonoBehaviour
 
         if (BuyData.shopType == ShopType.金币)
         {
-            SaveManager._inst.SetPlayerMoney(SaveManager._inst.playerData.PlayerMoney + (int)BuyData.InCome);
-            UIInComePanel._inst.ShowInComePanel((int)BuyData.InCome, ShopType.金币, BuyData.IconID);
+            SaveManager._inst.SetPlayerMoney(SaveManager._inst.playerData.PlayerMoney + BuyData.InCome);
+            UIInComePanel._inst.ShowInComePanel(BuyData.InCome, ShopType.金币, BuyData.IconID);
         }
         else if (BuyData.shopType == ShopType.钻石)
         {
-            SaveManager._inst.SetPlayerDiamond(SaveManager._inst.playerData.PlayerDiamond + (int)BuyData.InCome);
-            UIInComePanel._inst.ShowInComePanel((int)BuyData.InCome, ShopType.钻石, BuyData.IconID);
+            SaveManager._inst.SetPlayerDiamond(SaveManager._inst.playerData.PlayerDiamond + BuyData.InCome);
+            UIInComePanel._inst.ShowInComePanel(BuyData.InCome, ShopType.钻石, BuyData.IconID);
         }
         else if (BuyData.shopType == ShopType.体力)
         {
-            // Lives are set to the pack amount, not added to it. A pack of 5 bought with 2 lives
-            // left gives 5.
-            SaveManager._inst.playerData.NowHP = (int)BuyData.InCome;
-            UIInComePanel._inst.ShowInComePanel((int)BuyData.InCome, ShopType.体力, BuyData.IconID);
+            // The NowHP setter adds, so the pack amount is added to the current lives. A pack of 5
+            // bought with 2 lives left gives 7.
+            SaveManager._inst.playerData.NowHP = BuyData.InCome;
+            UIInComePanel._inst.ShowInComePanel(BuyData.InCome, ShopType.体力, BuyData.IconID);
         }
         else if (BuyData.shopType == ShopType.去广告)
         {

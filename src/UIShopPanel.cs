@@ -428,18 +428,18 @@ public class UIShopPanel : UIBase
 
         if (prefab.shopType == ShopType.金币)
         {
-            SaveManager._inst.SetPlayerMoney(SaveManager._inst.playerData.PlayerMoney + (int)prefab.InCome);
-            UIInComePanel._inst.ShowInComePanel((int)prefab.InCome, ShopType.金币, prefab.IconID);
+            SaveManager._inst.SetPlayerMoney(SaveManager._inst.playerData.PlayerMoney + prefab.InCome);
+            UIInComePanel._inst.ShowInComePanel(prefab.InCome, ShopType.金币, prefab.IconID);
         }
         else if (prefab.shopType == ShopType.钻石)
         {
-            SaveManager._inst.SetPlayerDiamond(SaveManager._inst.playerData.PlayerDiamond + (int)prefab.InCome);
-            UIInComePanel._inst.ShowInComePanel((int)prefab.InCome, ShopType.钻石, prefab.IconID);
+            SaveManager._inst.SetPlayerDiamond(SaveManager._inst.playerData.PlayerDiamond + prefab.InCome);
+            UIInComePanel._inst.ShowInComePanel(prefab.InCome, ShopType.钻石, prefab.IconID);
         }
         else if (prefab.shopType == ShopType.体力)
         {
-            SaveManager._inst.playerData.NowHP = (int)prefab.InCome;
-            UIInComePanel._inst.ShowInComePanel((int)prefab.InCome, ShopType.体力, prefab.IconID);
+            SaveManager._inst.playerData.NowHP = prefab.InCome;
+            UIInComePanel._inst.ShowInComePanel(prefab.InCome, ShopType.体力, prefab.IconID);
         }
         else if (prefab.shopType == ShopType.去广告)
         {
