@@ -451,18 +451,18 @@ public class Arrow : MonoBehaviour {
         {
             if (CollisionGaList[i].transform.parent.parent.parent.gameObject != null && CollisionGaList[i].transform.parent.parent.parent.gameObject == targetPrefab.gameObject)
             {
-                int f = int.Parse(CollisionGaList[i].transform.parent.name);
-                if (newAnimalScore < f)
+                int score = int.Parse(CollisionGaList[i].transform.parent.name);
+                if (newAnimalScore < score)
                 {
-                    newAnimalScore = f;
+                    newAnimalScore = score;
                 }
             }
             if (CollisionGaList[i].transform.parent.parent.gameObject != null && CollisionGaList[i].transform.parent.parent.gameObject == targetPrefab.gameObject)
             {
-                int f = int.Parse(CollisionGaList[i].transform.parent.name);
-                if (newAnimalScore < f)
+                int score = int.Parse(CollisionGaList[i].transform.parent.name);
+                if (newAnimalScore < score)
                 {
-                    newAnimalScore = f;
+                    newAnimalScore = score;
                 }
             }
         }
@@ -532,10 +532,10 @@ public class Arrow : MonoBehaviour {
                 {
                     ScoringRing = true;
                     // Ring colliders must be named with their integer score, or int.Parse throws.
-                    int f = int.Parse(CollisionGaList[i].name);
-                    if (ScoringRingScore < f)
+                    int score = int.Parse(CollisionGaList[i].name);
+                    if (ScoringRingScore < score)
                     {
-                        ScoringRingScore = f;
+                        ScoringRingScore = score;
                     }
                 }
                 else if (itemNotInList)

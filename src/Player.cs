@@ -306,9 +306,9 @@ public class Player : MonoBehaviour
                         Ga_Bow.transform.DOKill();
                         Ga_Bow.transform.localScale = Vector3.one;
                         // Draw time scales with 3 minus draw speed: at speed 1 it is twice
-                        // OpenBowTime and at speed 2 it equals OpenBowTime. This first Z tween is
-                        // killed right away by the DOLocalMove that follows on the same transform,
-                        // because DOTween resolves the conflict in favour of the later tween.
+                        // OpenBowTime and at speed 2 it equals OpenBowTime. This first Z tween runs
+                        // alongside the DOLocalMove that follows on the same transform, which writes
+                        // the position last each frame; it only fires its OnComplete at 70% of the draw.
                         Ga_Bow.transform.DOLocalMoveZ(1.001f, ConfigureManager._inst.OpenBowTime * 0.7f * (3 - DataManager._inst.GetDrawSpeed()))
                         .SetEase(Ease.Linear).OnComplete(() =>
                         {
@@ -324,11 +324,11 @@ public class Player : MonoBehaviour
                         {
                             // An empty object scaled over 0.05 s acts as a short delay; the arrow
                             // is reparented to the bow and Aim starts only after it ends.
-                            GameObject ga_0 = new GameObject(string.Empty);
-                            ga_0.transform.localScale = Vector3.zero;
-                            ga_0.transform.DOScaleX(1, 0.05f).OnComplete(() =>
+                            GameObject ga_Wait = new GameObject(string.Empty);
+                            ga_Wait.transform.localScale = Vector3.zero;
+                            ga_Wait.transform.DOScaleX(1, 0.05f).OnComplete(() =>
                             {
-                                Destroy(ga_0);
+                                Destroy(ga_Wait);
                                 NowArrow.transform.SetParent(Ga_Bow.transform);
                                 Debug.Log("  NowArrow.transform:" + NowArrow.transform.localPosition);
                                 CurPlayerState = PlayerState.Aim;
@@ -387,9 +387,9 @@ public class Player : MonoBehaviour
 
         // Sensor width shrinks linearly with draw progress, from 36 at rest down to
         // GetMagnifierDistance when fully drawn.
-        float A1 = (36) - ((4.138f - Ga_Bow.transform.localPosition.z) / (4.138f - 2.04f))
+        float sensorWidth = (36) - ((4.138f - Ga_Bow.transform.localPosition.z) / (4.138f - 2.04f))
             * (36 - DataManager._inst.GetMagnifierDistance());
-        WorldCamera.sensorSize = new Vector2(A1, WorldCamera.sensorSize.y);
+        WorldCamera.sensorSize = new Vector2(sensorWidth, WorldCamera.sensorSize.y);
 
         if (CurPlayerState == PlayerState.Stay)
         {
@@ -562,8 +562,7 @@ public class Player : MonoBehaviour
         }
         // Lens shift is scaled by 10000 and truncated to an int before the quadratic, so 0.12345
         // becomes 1234.
-        float x_0 = XInYOut(abc, (int)(shift.x * 10000));
-        return x_0;
+        return XInYOut(abc, (int)(shift.x * 10000));
     }
 
     float GetY(float a = 0)

@@ -194,33 +194,33 @@ public class WorldManager : MonoBehaviour {
 		} 
 		// 玩家
 		GameObject player = _GameManager._inst.player.gameObject;
-		MeshRenderer[] meshRenderers1 = player.GetComponentsInChildren<MeshRenderer>(); 
-		for (int i = 0; i < meshRenderers1.Length; i++) {
+		MeshRenderer[] playerMeshRenderers = player.GetComponentsInChildren<MeshRenderer>(); 
+		for (int i = 0; i < playerMeshRenderers.Length; i++) {
 
 			if (DeffuseX == null) {
-				if (meshRenderers1 [i].material.shader.name.Equals ("Mobile/DiffuseX")) {
-					DeffuseX = meshRenderers1 [i].material.shader;
+				if (playerMeshRenderers [i].material.shader.name.Equals ("Mobile/DiffuseX")) {
+					DeffuseX = playerMeshRenderers [i].material.shader;
 				}
 			} else {
-				if (meshRenderers1 [i].material.shader.name.Equals ("Mobile/Diffuse")) {
-					meshRenderers1 [i].material.shader = DeffuseX;
+				if (playerMeshRenderers [i].material.shader.name.Equals ("Mobile/Diffuse")) {
+					playerMeshRenderers [i].material.shader = DeffuseX;
 				}
 			}
-			meshRenderers1 [i].material.color = this.WorldColor;
+			playerMeshRenderers [i].material.color = this.WorldColor;
 		}
 
-		SkinnedMeshRenderer[] skinnedMeshRenderers1 = player.GetComponentsInChildren<SkinnedMeshRenderer>();
-		for (int i = 0; i < skinnedMeshRenderers1.Length; i++) {
+		SkinnedMeshRenderer[] playerSkinnedMeshRenderers = player.GetComponentsInChildren<SkinnedMeshRenderer>();
+		for (int i = 0; i < playerSkinnedMeshRenderers.Length; i++) {
 			if (DeffuseX == null) {
-				if (skinnedMeshRenderers1 [i].material.shader.name.Equals ("Mobile/DiffuseX")) {
-					DeffuseX = skinnedMeshRenderers1 [i].material.shader;
+				if (playerSkinnedMeshRenderers [i].material.shader.name.Equals ("Mobile/DiffuseX")) {
+					DeffuseX = playerSkinnedMeshRenderers [i].material.shader;
 				}
 			} else {
-				if (skinnedMeshRenderers1 [i].material.shader.name.Equals ("Mobile/Diffuse")) {
-					skinnedMeshRenderers1 [i].material.shader = DeffuseX;
+				if (playerSkinnedMeshRenderers [i].material.shader.name.Equals ("Mobile/Diffuse")) {
+					playerSkinnedMeshRenderers [i].material.shader = DeffuseX;
 				}
 			}
-			skinnedMeshRenderers1 [i].material.color = this.WorldColor;
+			playerSkinnedMeshRenderers [i].material.color = this.WorldColor;
 		}
 
 		// 目标点
@@ -290,12 +290,12 @@ public class WorldManager : MonoBehaviour {
 	/// <param name="ga">Ga.</param>
 	public void ClearChild(GameObject ga){
 		
-		Transform[] MeshRenderarArr = ga.GetComponentsInChildren<Transform>();
-		for (int j = 0; j < MeshRenderarArr.Length; j++) {
-			if (MeshRenderarArr [j] != null && MeshRenderarArr [j] != ga.transform) {
+		Transform[] transforms = ga.GetComponentsInChildren<Transform>();
+		for (int j = 0; j < transforms.Length; j++) {
+			if (transforms [j] != null && transforms [j] != ga.transform) {
 				// DestroyImmediate runs during the loop; destroyed grandchildren turn null, which
 				// the check above skips.
-				DestroyImmediate(MeshRenderarArr [j].gameObject);
+				DestroyImmediate(transforms [j].gameObject);
 			}
 		}
 	}
