@@ -81,11 +81,11 @@ public class Chips : MonoBehaviour {
             Destroy(sphere);
         });
 
-        GameObject wait9 = new GameObject("wait");
+        GameObject wait = new GameObject("wait");
 		// The tween is a 2 s timer: the chips are restored and the object returned to the pool
 		// afterwards.
-		wait9.transform.DOLocalMoveX(wait9.transform.localPosition.x + 10f, 2f).SetEase(Ease.Linear).OnComplete(delegate {
-			Destroy(wait9);
+		wait.transform.DOLocalMoveX(wait.transform.localPosition.x + 10f, 2f).SetEase(Ease.Linear).OnComplete(delegate {
+			Destroy(wait);
 			Back();
             PoolManager.Instance.RetrunPrefab(gameObject);
         });

@@ -633,8 +633,7 @@ public class TargetAnimation : MonoBehaviour
                 gameObject.AddComponent<TargetSpecialForHostage>();
             }
             gameObject.GetComponent<TargetSpecialForHostage>().Begin();
-            // Hostage types start lying flat after Begin; their own component handles standing
-            // them up.
+            // Hostage types start lying flat after Begin.
             transform.localEulerAngles = new Vector3(90, 0, 0);
         }
 
@@ -1138,22 +1137,22 @@ public class TargetAnimation : MonoBehaviour
             // AnimationNumber. The target reparents under that owner's TrueTrack, so the
             // LineRenderer points are used as local positions.
             int t_ID = GetComponent<TargetPrefab>().AnimationNumber;
-            GameObject dt = null;
-            TargetPrefab[] Bab = _GameManager._inst.TargetParent.GetComponentsInChildren<TargetPrefab>();
-            for (int i = 0; i < Bab.Length; i++)
+            GameObject trackOwner = null;
+            TargetPrefab[] targets = _GameManager._inst.TargetParent.GetComponentsInChildren<TargetPrefab>();
+            for (int i = 0; i < targets.Length; i++)
             {
-                if (Bab[i].transform != transform)
+                if (targets[i].transform != transform)
                 {
-                    if (Bab[i].AnimationNumber == t_ID)
+                    if (targets[i].AnimationNumber == t_ID)
                     {
-                        dt = Bab[i].gameObject;
+                        trackOwner = targets[i].gameObject;
                         break;
                     }
                 }
             }
 
-            MB_LineRenderer = dt.GetComponentInChildren<LineRenderer>();
-            MB_TrueTrack = dt.GetComponentInChildren<TrueTrack>();
+            MB_LineRenderer = trackOwner.GetComponentInChildren<LineRenderer>();
+            MB_TrueTrack = trackOwner.GetComponentInChildren<TrueTrack>();
 
 
             GoBack = false;
@@ -1190,8 +1189,8 @@ public class TargetAnimation : MonoBehaviour
                     // The duration is distance over TrackSpeed, which keeps the speed constant
                     // across segments of different length. For example, 6 units at TrackSpeed 2
                     // take 3 s.
-                    float t_Speed = t_Dis / MB_TrueTrack.TrackSpeed;
-                    transform.DOLocalMove(MB_LineRenderer.GetPosition(0), t_Speed).SetEase(Ease.Linear)
+                    float t_Time = t_Dis / MB_TrueTrack.TrackSpeed;
+                    transform.DOLocalMove(MB_LineRenderer.GetPosition(0), t_Time).SetEase(Ease.Linear)
                         .OnComplete(
                         () =>
                         {
@@ -1209,8 +1208,8 @@ public class TargetAnimation : MonoBehaviour
             {
                 transform.DOKill(false);
                 float t_Dis = Vector3.Distance(MB_LineRenderer.GetPosition(number), MB_LineRenderer.GetPosition(number + 1));
-                float t_Speed = t_Dis / MB_TrueTrack.TrackSpeed;
-                transform.DOLocalMove(MB_LineRenderer.GetPosition(number + 1), t_Speed).SetEase(Ease.Linear)
+                float t_Time = t_Dis / MB_TrueTrack.TrackSpeed;
+                transform.DOLocalMove(MB_LineRenderer.GetPosition(number + 1), t_Time).SetEase(Ease.Linear)
                     .OnComplete(
                     () =>
                     {
@@ -1224,8 +1223,8 @@ public class TargetAnimation : MonoBehaviour
         {
             transform.DOKill(false);
             float t_Dis = Vector3.Distance(MB_LineRenderer.GetPosition(number), MB_LineRenderer.GetPosition(number - 1));
-            float t_Speed = t_Dis / MB_TrueTrack.TrackSpeed;
-            transform.DOLocalMove(MB_LineRenderer.GetPosition(number - 1), t_Speed).SetEase(Ease.Linear)
+            float t_Time = t_Dis / MB_TrueTrack.TrackSpeed;
+            transform.DOLocalMove(MB_LineRenderer.GetPosition(number - 1), t_Time).SetEase(Ease.Linear)
                .OnComplete(
               () =>
               {
