@@ -321,15 +321,15 @@ public class UIChallengePanel : UIBase {
     public void BtnMissionClick(GameObject ga)
     {
         AudioManager._inst.CreateAudio(AudioEnum.按钮音效1);
-        int a = int.Parse(ga.name);
-        int t = SaveManager._inst.playerData.ChallengeMissionData.Count + 1;
-        if (a <= t)
+        int missionId = int.Parse(ga.name);
+        int nextMissionId = SaveManager._inst.playerData.ChallengeMissionData.Count + 1;
+        if (missionId <= nextMissionId)
         {
-            OpenMissionDataPanel(a);
+            OpenMissionDataPanel(missionId);
         }
-        else if (a >= 10000)
+        else if (missionId >= 10000)
         {
-            OpenMissionDataPanel(a);
+            OpenMissionDataPanel(missionId);
         }
     }
 
@@ -701,11 +701,11 @@ public class UIChallengePanel : UIBase {
         {
             _GameManager._inst.NowStageData = DataManager._inst.StrToStageData(ga.GetComponent<StageDataPrefab>().DataContent);
         }
-        var t = _GameManager._inst.NowStageData;
+        var stageData = _GameManager._inst.NowStageData;
         string des = string.Empty;
         NormalStageGa.gameObject.SetActive(true);
         RewardStageGa.gameObject.SetActive(false);
-        switch (t.StageType)
+        switch (stageData.StageType)
         {
             case StageType.普通模式_1:
                 des = StrUtil.GetText("Achieve the target score with") + " " + _GameManager._inst.NowStageData.ArrowNumber + " " + StrUtil.GetText("arrows");
@@ -840,10 +840,10 @@ public class UIChallengePanel : UIBase {
             scrollBar.transform.localScale = Vector3.zero;
         }
 
-        float num = ImgNewMap.transform.parent.parent.GetComponent<RectTransform>().offsetMin.y;
+        float mapPosY = ImgNewMap.transform.parent.parent.GetComponent<RectTransform>().offsetMin.y;
         // The go-to-current button appears only after the map has scrolled 600 units or more from
         // the current stage's scroll target.
-        if (Mathf.Abs(num - NowBtnPosY) >= 600f)
+        if (Mathf.Abs(mapPosY - NowBtnPosY) >= 600f)
         {
             UIMainMenuPanel._inst.BtnGotoNowStage.gameObject.transform.localScale = Vector3.one;
         }

@@ -423,23 +423,23 @@ public class UIEquipmentPanel : UIBase
 				});
 				BtnBowList.Add(go);
 			}
-			foreach (KeyValuePair<int, ArrowData> item2 in ArrowC.mArrows)
+			foreach (KeyValuePair<int, ArrowData> arrowItem in ArrowC.mArrows)
 			{
 				GameObject go = Instantiate(BowPrefab);
-				go.name = item2.Key.ToString();
+				go.name = arrowItem.Key.ToString();
 				go.gameObject.SetActive(true);
 				go.transform.SetParent(Ga_WaitBtnList.transform);
 				go.transform.localPosition = Vector3.zero;
 				go.transform.localScale = Vector3.one;
-				go.transform.Find("ImgBowIcon").GetComponent<Image>().sprite = PoolManager.Instance.GetSprite("Equip_J", item2.Value.prefabName);
-				if (item2.Value.goldPrice > 0)
+				go.transform.Find("ImgBowIcon").GetComponent<Image>().sprite = PoolManager.Instance.GetSprite("Equip_J", arrowItem.Value.prefabName);
+				if (arrowItem.Value.goldPrice > 0)
 				{
-					go.transform.Find("ImgMoney/TxtMoney").GetComponent<Text>().text = item2.Value.goldPrice.ToString();
+					go.transform.Find("ImgMoney/TxtMoney").GetComponent<Text>().text = arrowItem.Value.goldPrice.ToString();
 					go.transform.Find("ImgMoney").GetComponent<Image>().sprite = EP_Sprite_Coin;
 				}
 				else
 				{
-					go.transform.Find("ImgMoney/TxtMoney").GetComponent<Text>().text = item2.Value.diamondPrice.ToString();
+					go.transform.Find("ImgMoney/TxtMoney").GetComponent<Text>().text = arrowItem.Value.diamondPrice.ToString();
 					go.transform.Find("ImgMoney").GetComponent<Image>().sprite = EP_Sprite_Diamond;
 				}
 				Button btn = go.transform.GetComponent<Button>();
@@ -450,23 +450,23 @@ public class UIEquipmentPanel : UIBase
 				});
 				BtnBowList.Add(go);
 			}
-			foreach (KeyValuePair<int, AimData> item3 in AimC.mAimc)
+			foreach (KeyValuePair<int, AimData> aimItem in AimC.mAimc)
 			{
 				GameObject go = Instantiate(BowPrefab);
-				go.name = item3.Key.ToString();
+				go.name = aimItem.Key.ToString();
 				go.gameObject.SetActive(true);
 				go.transform.SetParent(Ga_WaitBtnList.transform);
 				go.transform.localPosition = Vector3.zero;
 				go.transform.localScale = Vector3.one;
-				go.transform.Find("ImgBowIcon").GetComponent<Image>().sprite = PoolManager.Instance.GetSprite("Equip_M", item3.Value.prefabName);
-				if (item3.Value.goldPrice > 0)
+				go.transform.Find("ImgBowIcon").GetComponent<Image>().sprite = PoolManager.Instance.GetSprite("Equip_M", aimItem.Value.prefabName);
+				if (aimItem.Value.goldPrice > 0)
 				{
-					go.transform.Find("ImgMoney/TxtMoney").GetComponent<Text>().text = item3.Value.goldPrice.ToString();
+					go.transform.Find("ImgMoney/TxtMoney").GetComponent<Text>().text = aimItem.Value.goldPrice.ToString();
 					go.transform.Find("ImgMoney").GetComponent<Image>().sprite = EP_Sprite_Coin;
 				}
 				else
 				{
-					go.transform.Find("ImgMoney/TxtMoney").GetComponent<Text>().text = item3.Value.diamondPrice.ToString();
+					go.transform.Find("ImgMoney/TxtMoney").GetComponent<Text>().text = aimItem.Value.diamondPrice.ToString();
 					go.transform.Find("ImgMoney").GetComponent<Image>().sprite = EP_Sprite_Diamond;
 				}
 				Button btn = go.transform.GetComponent<Button>();
@@ -710,8 +710,8 @@ public class UIEquipmentPanel : UIBase
 			Ga_NewData2.gameObject.SetActive(false);
 			Txt_NewDataName1.text = StrUtil.GetText("Resist Wind");
 			Txt_NewData1.text = string.Format("+{0}%", ArrowC.mArrows[i].windResist);
-			float power2 = (float)ArrowC.mArrows[i].windResist / 300f * 450f;
-			RT_NewDataLine1.offsetMax = new Vector2(-410f + power2, RT_NewDataLine1.offsetMax.y);
+			float windResist = (float)ArrowC.mArrows[i].windResist / 300f * 450f;
+			RT_NewDataLine1.offsetMax = new Vector2(-410f + windResist, RT_NewDataLine1.offsetMax.y);
 			
 			RawImageFor3DBow._inst.Set3DBow(ArrowC.mArrows[i].prefabName);
 			if (hasUnlock)
@@ -734,8 +734,8 @@ public class UIEquipmentPanel : UIBase
 			Ga_NewData2.gameObject.SetActive(false);
 			Txt_NewDataName1.text = StrUtil.GetText("Zoom In");
 			Txt_NewData1.text = string.Format("+{0}%", AimC.mAimc[i].distance);
-			float power3 = (float)AimC.mAimc[i].distance / 300f * 450f;
-			RT_NewDataLine1.offsetMax = new Vector2(-410f + power3, RT_NewDataLine1.offsetMax.y);
+			float distance = (float)AimC.mAimc[i].distance / 300f * 450f;
+			RT_NewDataLine1.offsetMax = new Vector2(-410f + distance, RT_NewDataLine1.offsetMax.y);
 
 			RawImageFor3DBow._inst.Set3DBow(AimC.mAimc[i].prefabName);
 			if (hasUnlock)
