@@ -37,8 +37,8 @@ public class AdsManager : MonoBehaviour {
     //统计次数
     int failedNumber;
 
-    //统计次数
-    int Basic_Form;
+    //激励视频来源
+    int rewardVideoFrom;
 
     private void Awake() {
 
@@ -305,7 +305,7 @@ public class AdsManager : MonoBehaviour {
     public void ShowRewardVideo(int from =0) {
         // Stored even when no video is ready. The shown callback reports whichever value was
         // stored last.
-        Basic_Form = from;
+        rewardVideoFrom = from;
 
         Debug.Log("观看视频:" + from);
 
@@ -453,8 +453,8 @@ public class AdsManager : MonoBehaviour {
     }
 
     private void OnRewardedVideoShownEvent(string adUnitId){
-        // Basic_Form holds the from value of the latest ShowRewardVideo call.
-        StatServer.Instance.AdVideoSucc(Basic_Form);
+        // rewardVideoFrom holds the from value of the latest ShowRewardVideo call.
+        StatServer.Instance.AdVideoSucc(rewardVideoFrom);
         AppsFlyer.trackRichEvent("RewardVideoImpression", new Dictionary<string, string>());
         Debug.Log("OnRewardedVideoShownEvent: " + adUnitId);
     }

@@ -305,8 +305,8 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
             Application.platform == RuntimePlatform.OSXPlayer)
         {
             UIManager._inst.SetWaitingPanel(true); 
-            var appIdentifier = extension.GetExtension<IAppleExtensions>();
-            appIdentifier.RestoreTransactions(HandleRestored);
+            var appleExtensions = extension.GetExtension<IAppleExtensions>();
+            appleExtensions.RestoreTransactions(HandleRestored);
         }
         else if(Application.platform != RuntimePlatform.Android)
         {
@@ -337,9 +337,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
 
     int GetApplePrice(float price)
     {
-        int a = 0;
-        a = ((int)(price * 100) + 1) / 100;
-        return a;
+        return ((int)(price * 100) + 1) / 100;
     }
 
 }

@@ -22,9 +22,7 @@ public class StatServer : MonoBehaviour {
     public static string url{
         get
         {
-            string result = string.Empty;
-            result = "https://stats.example/archery/android/log";
-            return result;
+            return "https://stats.example/archery/android/log";
         }
         set { }
     }
