@@ -12,13 +12,11 @@ public class Util
     {
         // Degrees to radians (π/180). An angle of 0 points along +Z and 90 along +X, so (90, 10)
         // gives (10, 0, 0).
-        float rad = angles * 0.017453292f;
+        float rad = angles * Mathf.Deg2Rad;
         float x = force * Mathf.Sin(rad);
         float z = force * Mathf.Cos(rad);
 
-        Vector3 resultV3 = new Vector3(x, 0, z);
-
-        return resultV3;
+        return new Vector3(x, 0, z);
     }
 
     /// <summary>
@@ -26,12 +24,12 @@ public class Util
     /// </summary>
     public static float GetMinAngleByAngles(float angleA, float angleB)
     {
-        float value1 = Mathf.Abs(angleA - angleB);
-        if (value1 > 180)
+        float difference = Mathf.Abs(angleA - angleB);
+        if (difference > 180)
         {
-            return 360 - value1;
+            return 360 - difference;
         }
-        return value1;
+        return difference;
     }
 
 }

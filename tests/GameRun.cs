@@ -19,7 +19,7 @@ static class GameRun
         return Path.Combine(dir, "PlayerPrefs.txt");
     }
 
-    /// <summary>A new save with the tutorial passed, as the menu jobs start from.</summary>
+    /// <summary>A new save with the tutorial passed.</summary>
     public static string PassedSave()
     {
         string save = NewSave();

@@ -24,9 +24,9 @@ namespace UnityEngine
         /// <summary>The shortest difference between two angles in degrees (-180..180].</summary>
         public static float DeltaAngle(float current, float target)
         {
-            float num = (target - current) % 360f;
-            if (num < 0f) num += 360f;
-            return num > 180f ? num - 360f : num;
+            float delta = (target - current) % 360f;
+            if (delta < 0f) delta += 360f;
+            return delta > 180f ? delta - 360f : delta;
         }
     }
 }
